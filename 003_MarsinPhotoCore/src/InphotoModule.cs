@@ -1,0 +1,78 @@
+using System;
+using Autofac;
+using Autofac.Integration.Mef;
+using Mars.Common.Processing;
+using Mars.inPhoto.Core.Processing;
+using Mars.inPhoto.Core.Services;
+
+namespace Mars.inPhoto.Core
+{
+    using System.ComponentModel.Composition.Hosting;
+    using ActivationLib;
+
+    /// <summary>
+    /// Registers core services, the device-specific camera list and controller, activation, and
+    /// image processors.
+    /// </summary>
+    public class InphotoModule<TCameraList, TApplicationController> : ModuleBase
+        where TCameraList : ICameraList
+        where TApplicationController : IApplicationController
+    {
+        protected ApplicationInformation applicationInformation;
+
+        public InphotoModule(ApplicationInformation applicationInformation)
+        {
+            this.applicationInformation = applicationInformation;
+        }
+
+        protected override void Load(ContainerBuilder builder)
+        {
+            // The base call scans this module's own assembly for IService types, not the derived
+            // application assembly.
+            base.Load(builder);
+            builder.RegisterInstance(this.applicationInformation);
+            RegisterActivation(builder);
+            builder.RegisterType<TCameraList>().As<ICameraList>().SingleInstance();            
+            builder.RegisterType<TApplicationController>().As<IApplicationController>().AsSelf().SingleInstance().PropertiesAutowired();                                    
+            RegisterImageProcessors(builder);            
+        }
+        
+        private static void RegisterImageProcessors(ContainerBuilder builder)
+        {            
+            builder.RegisterType<ImageProcessorModule.IDImageProcessorService>().As<IImageProcessorService>();
+            // Every *Processing.dll in the working directory is loaded through MEF, so the set of
+            // processors depends on the files there.
+            builder.RegisterComposablePartCatalog(new DirectoryCatalog(".", "*Processing.dll"));
+
+            builder.Register<Func<IImageProcessorService>>(c =>
+            {
+                var cc = c.Resolve<IComponentContext>();
+                // Each call to the factory builds a fresh processor service from all the
+                // registered candidates.
+                return () =>
+                {
+                    var factory = new ImageProcessorFactory(cc.Resolve<System.Collections.Generic.IEnumerable<IImageProcessorService>>());                    
+                    var processorService = factory.Create();
+                    return cc.InjectUnsetProperties(processorService);
+                };
+            });
+            // Also exported to MEF so that the processing plugins can import it.
+            builder.RegisterType<DpiSettingsService>().As<IDpiSettings>().Exported(e => e.As<IDpiSettings>());            
+        }
+
+        private static void RegisterActivation(ContainerBuilder builder)
+        {
+            builder.RegisterInstance(new Func<ActivationParams>(CreateActivationParams));
+        }
+
+        private static ActivationParams CreateActivationParams()
+        {
+            return new ActivationParams(new[]
+            {
+                "https://activate.example/inphoto/",
+                "http://activation.example/inphoto/"
+            },
+            "http://activate.example/inphoto/", "request", "ACTIVATION_KEY_PLACEHOLDER");
+        }
+    }
+}
