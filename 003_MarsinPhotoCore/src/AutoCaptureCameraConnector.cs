@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Mars.Common.Tools;
 using Mars.inPhoto.Core.Messaging;
 using Mars.inPhoto.Core.Properties;
 using Mars.inPhoto.Core.Services;

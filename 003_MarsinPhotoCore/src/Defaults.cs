@@ -4,10 +4,6 @@ using Mars.Common;
 using Mars.Common.Tools;
 using Mars.inPhoto.Core.Properties;
 using Mars.inPhoto.Core.Services;
-using Mars.inPhoto.Core.StateMachine;
-using Mars.inPhoto.Core.UI.Presenters;
-using Mars.inPhoto.Core.UI.Views;
-using Mars.inPhoto.Core.Operation;
 
 namespace Mars.inPhoto.Core
 {

@@ -91,7 +91,9 @@ namespace Mars.inPhoto.Core
         protected ApplicationInformation GetAppInfo()
         {
             // IsCli and AllowUIwithCli are read at this point, so set them before Run.
-            return new ApplicationInformation(name, deviceType, GetProductType(), IsCli, AllowUIwithCli, GetAppCode(), GetModulesSettings());
+            var appInfo = new ApplicationInformation(name, deviceType, GetProductType(), IsCli, AllowUIwithCli, GetAppCode(), GetModulesSettings());
+            appInfo.Initialize();
+            return appInfo;
         }
         
         protected virtual ModuleAppSettings[] GetModulesSettings()

@@ -27,9 +27,8 @@ namespace Mars.inPhoto.Core
 
         protected override void Load(ContainerBuilder builder)
         {
-            // The base call scans this module's own assembly for IService types, not the derived
-            // application assembly.
-            base.Load(builder);
+            // CoreModule scans the core assembly; this one scans the application's assembly.
+            RegisterAssemblyServices(builder, typeof(TApplicationController).Assembly);
             builder.RegisterInstance(this.applicationInformation);
             RegisterActivation(builder);
             builder.RegisterType<TCameraList>().As<ICameraList>().SingleInstance();            

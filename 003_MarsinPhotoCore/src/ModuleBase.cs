@@ -11,7 +11,7 @@ namespace Mars.inPhoto.Core
     /// Registers every IService in the module assembly using the per-type settings from
     /// ServiceMetaAttribute and ServiceKeyAttribute.
     /// </summary>
-    public class ModuleBase : Module
+    public class ModuleBase : Autofac.Module
     {
         protected override void Load(ContainerBuilder builder)
         {

@@ -31,7 +31,7 @@ namespace Mars.inPhoto.Core.Messaging
                 profilesService.Value.Apply(message.CmdLine.Profile);
             }
 
-            if (message.CmdLine.WindowMode != CommandLine.WindowMode.Unspecified)
+            if (message.CmdLine.WindowMode != CommandLine.WindowMode.Default)
             {
                 bool isCompact = message.CmdLine.WindowMode == CommandLine.WindowMode.Compact;
                 handler.Value.SetCompactMode(isCompact);

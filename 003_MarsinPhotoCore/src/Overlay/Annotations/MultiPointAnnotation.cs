@@ -66,7 +66,7 @@ namespace Mars.inPhoto.Core.Overlay.Annotations
         protected override void DrawCreating(Graphics g, Converter c)
         {
             // Dashed pen while the shape is still being drawn, solid once frozen.
-            using (Pen pen = this.CreatePen(dash: true))
+            using (Pen pen = this.CreatePen(dashed: true))
             {
                 this.DrawInternal(g, pen, c);
             }
@@ -74,7 +74,7 @@ namespace Mars.inPhoto.Core.Overlay.Annotations
 
         protected override void DrawFrozen(Graphics g, Converter c)
         {
-            using (Pen pen = this.CreatePen(dash: false))
+            using (Pen pen = this.CreatePen(dashed: false))
             {
                 this.DrawInternal(g, pen, c);
             }

@@ -98,7 +98,7 @@ namespace Mars.inPhoto.Core.Overlay.Rulers
             var name = calibration.Name + "_Profile";
             // The profile name comes from the calibration name; a name clash is handled by the
             // service.
-            profilesService.Value.Create(name, SettingsType.Overlay, SettingsType.Calibration);
+            profilesService.Value.Create(name, new[] { SettingsType.Overlay, SettingsType.Calibration });
         }
 
         public ScaleBar LoadScaleBar()

@@ -192,4 +192,71 @@ namespace System.GAC
 		[PreserveSig]
 		int Clone(out IAssemblyEnum ppEnum);
 	}
+
+	[ComImport]
+	[Guid("CD193BC0-B4BC-11d2-9833-00C04FC31D2E")]
+	[InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+	public interface IAssemblyName
+	{
+		[PreserveSig]
+		int SetProperty(ASM_NAME PropertyId, IntPtr pvProperty, uint cbProperty);
+
+		[PreserveSig]
+		int GetProperty(ASM_NAME PropertyId, IntPtr pvProperty, ref uint pcbProperty);
+
+		[PreserveSig]
+		int Finalize();
+
+		[PreserveSig]
+		int GetDisplayName([Out, MarshalAs(UnmanagedType.LPWStr)] Text.StringBuilder szDisplayName, ref uint pccDisplayName, ASM_DISPLAY_FLAGS dwDisplayFlags);
+
+		[PreserveSig]
+		int BindToObject(ref Guid refIID, [MarshalAs(UnmanagedType.IUnknown)] object pUnkSink, [MarshalAs(UnmanagedType.IUnknown)] object pUnkContext, [MarshalAs(UnmanagedType.LPWStr)] string szCodeBase, long llFlags, IntPtr pvReserved, uint cbReserved, out IntPtr ppv);
+
+		[PreserveSig]
+		int GetName(ref uint lpcwBuffer, [Out, MarshalAs(UnmanagedType.LPWStr)] Text.StringBuilder pwzName);
+
+		[PreserveSig]
+		int GetVersion(out uint pdwVersionHi, out uint pdwVersionLow);
+
+		[PreserveSig]
+		int IsEqual(IAssemblyName pName, ASM_CMP_FLAGS dwCmpFlags);
+
+		[PreserveSig]
+		int Clone(out IAssemblyName pName);
+	}
+
+	/// <summary>
+	/// Calls into fusion.dll, which exists only on Windows.
+	/// </summary>
+	public static class AssemblyCache
+	{
+		[DllImport("fusion.dll")]
+		private static extern int CreateAssemblyEnum(out IAssemblyEnum ppEnum, IntPtr pUnkReserved, IAssemblyName pName, ASM_CACHE_FLAGS dwFlags, IntPtr pvReserved);
+
+		public static IAssemblyEnum CreateGACEnum()
+		{
+			IAssemblyEnum asmEnum;
+			Marshal.ThrowExceptionForHR(CreateAssemblyEnum(out asmEnum, IntPtr.Zero, null, ASM_CACHE_FLAGS.ASM_CACHE_GAC, IntPtr.Zero));
+			return asmEnum;
+		}
+
+		public static string GetDisplayName(IAssemblyName name, ASM_DISPLAY_FLAGS flags)
+		{
+			uint size = 0;
+			name.GetDisplayName(null, ref size, flags);
+			var result = new Text.StringBuilder((int)size);
+			name.GetDisplayName(result, ref size, flags);
+			return result.ToString();
+		}
+
+		public static string GetName(IAssemblyName name)
+		{
+			uint size = 0;
+			name.GetName(ref size, null);
+			var result = new Text.StringBuilder((int)size);
+			name.GetName(ref size, result);
+			return result.ToString();
+		}
+	}
 }

@@ -1,0 +1,8 @@
+namespace BackgroundCorrection
+{
+	public enum BackgroundCorrectionMode
+	{
+		Normalization,
+		Whitebalance
+	}
+}
