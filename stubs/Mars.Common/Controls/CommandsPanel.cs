@@ -24,7 +24,6 @@ namespace Mars.Common.Controls
 		public CommandsPanel()
 		{
 			Padding = new Padding(Gap);
-			AutoScroll = true;
 		}
 
 		/// <summary>Plain grey buttons instead of link-like ones on the panel's background.</summary>
@@ -86,12 +85,12 @@ namespace Mars.Common.Controls
 		{
 			base.OnLayout(e);
 
+			// The display rectangle is the client area less the padding.
 			var area = DisplayRectangle;
-			int width = Math.Max(0, ClientSize.Width - Padding.Horizontal);
-			int top = area.Top + Padding.Top;
+			int top = area.Top;
 			foreach (var button in buttons.Where(b => b.IsShown))
 			{
-				button.SetBounds(area.Left + Padding.Left, top, width, button.Height);
+				button.SetBounds(area.Left, top, area.Width, button.Height);
 				top += button.Height + Gap;
 			}
 		}
