@@ -1,8 +1,6 @@
-// Stand-in for the shared library's expression helpers: member names from lambdas, and data
-// bindings named by them.
+// Stand-in for the shared library's expression helpers: member names from lambdas.
 using System;
 using System.Linq.Expressions;
-using System.Windows.Forms;
 
 namespace Mars.Common.Expressions
 {
@@ -22,35 +20,6 @@ namespace Mars.Common.Expressions
 			if (member == null)
 				throw new ArgumentException("Expression does not read a member: " + expression, "expression");
 			return member.Member.Name;
-		}
-
-		/// <summary>
-		/// Binds a property of the control to a property of the source, both named by lambdas:
-		/// textBox.AddBinding(x =&gt; x.Text, tool, item =&gt; item.Title).
-		/// </summary>
-		public static Binding AddBinding<TControl, TSource, TValue>(this TControl control,
-			Expression<Func<TControl, TValue>> controlProperty, TSource source, Expression<Func<TSource, TValue>> sourceProperty)
-			where TControl : Control
-		{
-			var binding = new Binding(GetNameFor(controlProperty), source, GetNameFor(sourceProperty), true,
-				DataSourceUpdateMode.OnPropertyChanged);
-			control.DataBindings.Add(binding);
-			return binding;
-		}
-
-		/// <summary>
-		/// Removes the control's bindings of the named property, if any.
-		/// </summary>
-		public static void RemoveBinding<TControl, TValue>(this TControl control, Expression<Func<TControl, TValue>> controlProperty)
-			where TControl : Control
-		{
-			var name = GetNameFor(controlProperty);
-			for (var i = control.DataBindings.Count - 1; i >= 0; i--)
-			{
-				var binding = control.DataBindings[i];
-				if (string.Equals(binding.PropertyName, name, StringComparison.Ordinal))
-					control.DataBindings.Remove(binding);
-			}
 		}
 	}
 }
