@@ -66,18 +66,18 @@ namespace Mars.Common.Profiles
 			var result = new SettingsPropertyValueCollection();
 			foreach (SettingsProperty property in collection)
 			{
-				var value = new SettingsPropertyValue(property);
 				StoredValue storedValue;
-				object restored;
+				object loaded = null;
 				var fromConfig = stored.TryGetValue(property.Name, out storedValue) &&
-					SettingsValues.TryRestore(property, storedValue, out restored) && Assign(value, restored);
+					SettingsValues.TryRestore(property, storedValue, out loaded);
+				if (!fromConfig)
+					loaded = SettingsValues.DefaultOf(property);
 				if (module != null)
-				{
-					var loaded = value.PropertyValue;
-					var filtered = module.LoadingFilter(loaded, property.Name, fromConfig);
-					if (!Equals(filtered, loaded))
-						value.PropertyValue = filtered;
-				}
+					loaded = module.LoadingFilter(loaded, property.Name, fromConfig);
+
+				// The value is always set here: left to itself, the default of an array setting
+				// with an empty default fails to deserialize under Mono.
+				var value = new SettingsPropertyValue(property) { PropertyValue = loaded };
 				value.IsDirty = false;
 				result.Add(value);
 			}
@@ -113,12 +113,6 @@ namespace Mars.Common.Profiles
 		private string ModuleFile
 		{
 			get { return Path.Combine(AppInfo.UserDataDir, moduleId + SettingsExtension); }
-		}
-
-		private static bool Assign(SettingsPropertyValue value, object restored)
-		{
-			value.PropertyValue = restored;
-			return true;
 		}
 
 		#endregion

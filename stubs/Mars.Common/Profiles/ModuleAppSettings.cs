@@ -74,10 +74,5 @@ namespace Mars.Common.Profiles
 		{
 			get { return configSettings.ToArray(); }
 		}
-
-		internal bool IsRegistered(string name)
-		{
-			return configSettings.ContainsKey(name);
-		}
 	}
 }

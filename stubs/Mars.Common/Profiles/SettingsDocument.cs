@@ -10,7 +10,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Text;
 
 namespace Mars.Common.Profiles
@@ -41,11 +40,6 @@ namespace Mars.Common.Profiles
 	{
 		private readonly SortedDictionary<string, SortedDictionary<string, StoredValue>> sections =
 			new SortedDictionary<string, SortedDictionary<string, StoredValue>>(StringComparer.Ordinal);
-
-		public IEnumerable<string> SectionNames
-		{
-			get { return sections.Keys.ToArray(); }
-		}
 
 		/// <summary>
 		/// The named section, created when missing.

@@ -51,6 +51,23 @@ namespace Mars.Common.Profiles
 			return null;
 		}
 
+		/// <summary>
+		/// The setting's default value; a default that cannot be read gives null, or the type's
+		/// empty value for a value type.
+		/// </summary>
+		public static object DefaultOf(SettingsProperty property)
+		{
+			try
+			{
+				return new SettingsPropertyValue(property).PropertyValue;
+			}
+			catch (Exception)
+			{
+				var type = property.PropertyType;
+				return type.IsValueType ? Activator.CreateInstance(type) : null;
+			}
+		}
+
 		public static bool TryRestore(SettingsProperty property, StoredValue stored, out object value)
 		{
 			return TryRestore(property, stored, out value, true);
