@@ -103,14 +103,14 @@ namespace Mars.inPhoto.Voice
 			chkInformant.CheckedChanged += (s, e) => UpdateEnables();
 
 			lblPhrase.Text = "Phrase:";
-			lblPhrase.SetBounds(28, 72, 120, 20);
-			txtPhrase.SetBounds(150, 70, 238, 20);
+			lblPhrase.SetBounds(28, 72, 130, 20);
+			txtPhrase.SetBounds(160, 70, 228, 20);
 
 			lblCountdown.Text = "Countdown, seconds:";
-			lblCountdown.SetBounds(28, 100, 120, 20);
+			lblCountdown.SetBounds(28, 100, 130, 20);
 			spinCountdown.Minimum = 0;
 			spinCountdown.Maximum = 10;
-			spinCountdown.SetBounds(150, 98, 60, 20);
+			spinCountdown.SetBounds(160, 98, 60, 20);
 
 			chkVoiceCommands.Text = string.Format("Listen to voice commands (\"{0}\", \"{1}\", \"{2}\")",
 				InPhotoCommandListener.CaptureToFilePhrase, InPhotoCommandListener.CaptureToTwainPhrase,
