@@ -1,6 +1,7 @@
 // Stand-in for the error-report server, an outside server these machines cannot reach: a report
-// handed to it is written as a text file into the ErrorReports folder of the user data folder, and
-// the file's path is returned, so the user can be told where it went.
+// handed to it is written as one text file, holding each of the report's files in turn, into the
+// ErrorReports folder of the user data folder, and the file's path is returned, so the user can be
+// told where it went.
 using System;
 using System.Globalization;
 using System.IO;
@@ -16,33 +17,42 @@ namespace Mars.inPhoto.Core.Services
         {
             var folder = Path.Combine(AppInfo.UserDataDir, "ErrorReports");
             Directory.CreateDirectory(folder);
-            var path = Path.Combine(folder, string.Format(CultureInfo.InvariantCulture,
-                "ErrorReport-{0:yyyyMMdd-HHmmss}.txt", report.Created));
+            var name = string.Format(CultureInfo.InvariantCulture, "ErrorReport-{0:yyyyMMdd-HHmmss}", report.Created);
+            var path = Path.Combine(folder, name + ".txt");
             for (var n = 2; File.Exists(path); n++)
             {
-                path = Path.Combine(folder, string.Format(CultureInfo.InvariantCulture,
-                    "ErrorReport-{0:yyyyMMdd-HHmmss}-{1}.txt", report.Created, n));
+                path = Path.Combine(folder, name + "-" + n + ".txt");
             }
 
             var text = new StringBuilder();
-            text.AppendLine("Product: " + report.Product);
-            text.AppendLine("Version: " + report.Version);
-            text.AppendLine("Serial number: " + report.SerialNumber);
-            text.AppendLine("Created: " + report.Created.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
-            text.AppendLine();
-            text.AppendLine("[System]");
-            foreach (var fact in report.SystemInfo)
-            {
-                text.AppendLine(fact.Key + ": " + fact.Value);
-            }
-            foreach (var log in report.Logs)
+            text.AppendLine("Error report of " + report.Created.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
+            foreach (var file in report.Files)
             {
                 text.AppendLine();
-                text.AppendLine("[Log " + log.Key + "]");
-                text.AppendLine(log.Value);
+                text.AppendLine("[" + Path.GetFileName(file) + "]");
+                text.AppendLine(ReadShared(file));
             }
             File.WriteAllText(path, text.ToString(), Encoding.UTF8);
             return path;
+        }
+
+        /// <summary>
+        /// Logs are read while the program may still be writing to them.
+        /// </summary>
+        private static string ReadShared(string file)
+        {
+            try
+            {
+                using (var stream = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
+                using (var reader = new StreamReader(stream))
+                {
+                    return reader.ReadToEnd();
+                }
+            }
+            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+            {
+                return "(cannot be read: " + e.Message + ")";
+            }
         }
     }
 }

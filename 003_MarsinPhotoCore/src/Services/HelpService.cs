@@ -16,6 +16,7 @@ namespace Mars.inPhoto.Core.Services
     /// </summary>
     internal class HelpService : IHelpService, IService
     {
+        internal const string SystemInfoFileName = "SystemInfo.txt";
         private static readonly string[] HelpExtensions = { ".chm", ".pdf" };
 
         private readonly IMessagingService messaging;
@@ -64,42 +65,28 @@ namespace Mars.inPhoto.Core.Services
         }
 
         /// <summary>
-        /// Every *.log file of the user data folder goes into the report, read while the program
-        /// may still be writing to it.
+        /// The report holds the logs of the user data folder and a SystemInfo.txt written there
+        /// now, with the product, version, serial number and facts about the system.
         /// </summary>
         public ErrorReport CreateErrorReport()
         {
-            var report = new ErrorReport
+            var facts = new[]
             {
-                Product = AppInfo.ProductName,
-                Version = UpdaterService.ProgramVersion().ToString(),
-                SerialNumber = AppInfo.SerialNumber,
-                Created = DateTime.Now
+                "Product: " + AppInfo.ProductName,
+                "Version: " + UpdaterService.ProgramVersion(),
+                "Serial number: " + AppInfo.SerialNumber,
+                "Device: " + AppInfo.Device,
+                "Operating system: " + Environment.OSVersion,
+                "Runtime: " + (Type.GetType("Mono.Runtime") != null ? "Mono, CLR " : "CLR ") + Environment.Version,
+                "64-bit process: " + Environment.Is64BitProcess,
+                "Processors: " + Environment.ProcessorCount,
+                "Culture: " + CultureInfo.CurrentCulture.DisplayName,
+                "Program folder: " + AppDomain.CurrentDomain.BaseDirectory
             };
-            var system = report.SystemInfo;
-            system["Operating system"] = Environment.OSVersion.ToString();
-            system["Runtime"] = (Type.GetType("Mono.Runtime") != null ? "Mono, CLR " : "CLR ") + Environment.Version;
-            system["64-bit process"] = Environment.Is64BitProcess.ToString();
-            system["Processors"] = Environment.ProcessorCount.ToString(CultureInfo.InvariantCulture);
-            system["Culture"] = CultureInfo.CurrentCulture.DisplayName;
-            system["Device"] = AppInfo.Device.ToString();
-            system["Program folder"] = AppDomain.CurrentDomain.BaseDirectory;
-
-            foreach (var file in Directory.GetFiles(AppInfo.UserDataDir, "*.log").OrderBy(f => f))
-            {
-                try
-                {
-                    using (var stream = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
-                    using (var reader = new StreamReader(stream))
-                    {
-                        report.Logs[Path.GetFileName(file)] = reader.ReadToEnd();
-                    }
-                }
-                catch (IOException e)
-                {
-                    report.Logs[Path.GetFileName(file)] = "(cannot be read: " + e.Message + ")";
-                }
-            }
+            var report = new ErrorReport();
+            var systemInfo = Path.Combine(AppInfo.UserDataDir, SystemInfoFileName);
+            File.WriteAllLines(systemInfo, facts);
+            report.Files.Insert(0, systemInfo);
             return report;
         }
     }
