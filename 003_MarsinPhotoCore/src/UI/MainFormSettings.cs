@@ -49,18 +49,14 @@ namespace Mars.inPhoto.Core.UI
 
 		protected override void ApplyLocation(Point location)
 		{
-			// An empty (0,0) location means nothing was saved, so the default placement stays.
-			if (!location.IsEmpty)
-			{
-				// Negative coordinates are valid on multi-monitor layouts; with one screen they
-				// would push the window off-screen, so they are clamped to 0.
-				bool singleScreen = Screen.AllScreens.Length == 1;
-				if (location.X < 0 && singleScreen)
-					location.X = 0;
-				if (location.Y < 0 && singleScreen)
-					location.Y = 0;
-				form.Location = location;
-			}
+			// Negative coordinates are valid on multi-monitor layouts; with one screen they would
+			// push the window off-screen, so they are clamped to 0.
+			bool singleScreen = Screen.AllScreens.Length == 1;
+			if (location.X < 0 && singleScreen)
+				location.X = 0;
+			if (location.Y < 0 && singleScreen)
+				location.Y = 0;
+			base.ApplyLocation(location);
 		}
 	}
 }
