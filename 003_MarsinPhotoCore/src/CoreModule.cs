@@ -21,6 +21,7 @@ using Autofac.Core;
 using Autofac.Core.Activators;
 using Autofac.Core.Lifetime;
 using Autofac.Core.Registration;
+using ControlScheduler = Mars.inPhoto.Core.Concurrency.ControlScheduler;
 
 namespace Mars.inPhoto.Core
 {

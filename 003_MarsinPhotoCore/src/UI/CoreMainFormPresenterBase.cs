@@ -31,6 +31,7 @@ using Autofac;
 using ImageProcessorModule;
 using ActivationRes = Mars.inPhoto.Core.Properties.Resources;
 using TxtRes = Mars.inPhoto.Core.Protection.TxtRes;
+using ControlScheduler = Mars.inPhoto.Core.Concurrency.ControlScheduler;
 
 namespace Mars.inPhoto.Core.UI
 {
