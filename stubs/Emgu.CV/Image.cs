@@ -84,8 +84,6 @@ namespace Emgu.CV
             }
         }
 
-        internal int Channels => channels;
-
         internal int Stride => paddedWidth * channels;
 
         /// <summary>Offset of the ROI's first byte from the start of the array.</summary>
@@ -306,7 +304,7 @@ namespace Emgu.CV
         {
             if (v <= 0) return 0;
             if (v >= 255) return 255;
-            return (byte)Math.Round(v);
+            return (byte)(v + 0.5);
         }
 
         #endregion
@@ -387,34 +385,48 @@ namespace Emgu.CV
             if (dst.Width != Width || dst.Height != Height)
                 throw new ArgumentException("Images differ in size.");
             int w = Width, h = Height, n = channels, kh = kernel.GetLength(0), kw = kernel.GetLength(1);
-            // Work on a copy, so filtering in place reads only the original pixels.
-            var src = Copy();
-            var k = new float[kh * kw];
-            var xs = new int[kw * w];
+            // A copy with the mirrored border around it: filtering in place then reads only the
+            // original pixels, and the sums below need no bounds checks.
+            int pw = w + kw - 1, ph = h + kh - 1, rowLength = w * n;
+            var padded = new byte[pw * ph * n];
+            var xs = new int[pw];
+            for (int px = 0; px < pw; px++)
+                xs[px] = Reflect(px - anchor.X, w) * n;
+            // Sums are kept in fixed point, 16 fractional bits.
+            var k = new int[kh * kw];
             for (int ky = 0; ky < kh; ky++)
                 for (int kx = 0; kx < kw; kx++)
-                    k[ky * kw + kx] = kernel[ky, kx];
-            for (int kx = 0; kx < kw; kx++)
-                for (int x = 0; x < w; x++)
-                    xs[kx * w + x] = Reflect(x + kx - anchor.X, w) * n;
-            var rows = new byte*[kh];
-            fixed (byte* ps = src.data, pd0 = dst.WritePixels())
+                    k[ky * kw + kx] = (int)Math.Round(kernel[ky, kx] * 65536.0);
+            var taps = new int[kh * kw];
+            for (int ky = 0; ky < kh; ky++)
+                for (int kx = 0; kx < kw; kx++)
+                    taps[ky * kw + kx] = (ky * pw + kx) * n;
+            int count = taps.Length;
+            fixed (byte* ps0 = ReadPixels(), pp = padded)
             {
-                byte* pd = pd0 + dst.Origin;
-                for (int y = 0; y < h; y++)
+                byte* ps = ps0 + Origin;
+                for (int py = 0; py < ph; py++)
                 {
-                    for (int ky = 0; ky < kh; ky++)
-                        rows[ky] = ps + Reflect(y + ky - anchor.Y, h) * src.Stride;
-                    byte* d = pd + y * dst.Stride;
-                    for (int x = 0; x < w; x++)
+                    byte* s = ps + Reflect(py - anchor.Y, h) * Stride, d = pp + py * pw * n;
+                    for (int px = 0; px < pw; px++)
                         for (int c = 0; c < n; c++)
+                            *d++ = s[xs[px] + c];
+                }
+                fixed (byte* pd0 = dst.WritePixels())
+                fixed (int* pk = k, pt = taps)
+                {
+                    for (int y = 0; y < h; y++)
+                    {
+                        byte* s = pp + y * pw * n, d = pd0 + dst.Origin + y * dst.Stride;
+                        for (int i = 0; i < rowLength; i++)
                         {
-                            float sum = 0;
-                            for (int ky = 0; ky < kh; ky++)
-                                for (int kx = 0; kx < kw; kx++)
-                                    sum += k[ky * kw + kx] * rows[ky][xs[kx * w + x] + c];
-                            *d++ = Saturate(sum);
+                            int sum = 32768;
+                            for (int t = 0; t < count; t++)
+                                sum += pk[t] * s[pt[t] + i];
+                            int v = sum >> 16;
+                            d[i] = v < 0 ? (byte)0 : v > 255 ? (byte)255 : (byte)v;
                         }
+                    }
                 }
             }
         }
@@ -500,24 +512,37 @@ namespace Emgu.CV
         }
 
         /// <summary>Dilation with a 3x3 square: each pixel takes the largest value around it.</summary>
-        public Image<TColor, TDepth> Dilate(int iterations)
+        public unsafe Image<TColor, TDepth> Dilate(int iterations)
         {
             var res = Copy();
-            int n = channels;
-            for (int it = 0; it < iterations; it++)
+            int n = channels, w = res.width, h = res.height, stride = res.Stride;
+            var rowMax = new byte[res.data.Length];
+            fixed (byte* p = res.data, r = rowMax)
             {
-                int w = res.width, h = res.height;
-                var src = (byte[,,])res.data.Clone();
-                for (int y = 0; y < h; y++)
-                    for (int x = 0; x < w; x++)
-                        for (int c = 0; c < n; c++)
+                for (int it = 0; it < iterations; it++)
+                {
+                    // Largest of each pixel and its left and right neighbours, then of each
+                    // result and the ones above and below.
+                    for (int y = 0; y < h; y++)
+                        for (int x = 0; x < w; x++)
+                            for (int c = 0; c < n; c++)
+                            {
+                                byte* s = p + y * stride + x * n + c;
+                                byte m = *s;
+                                if (x > 0 && s[-n] > m) m = s[-n];
+                                if (x < w - 1 && s[n] > m) m = s[n];
+                                r[y * stride + x * n + c] = m;
+                            }
+                    for (int y = 0; y < h; y++)
+                        for (int i = 0; i < w * n; i++)
                         {
-                            byte max = 0;
-                            for (int ny = Math.Max(0, y - 1); ny <= Math.Min(h - 1, y + 1); ny++)
-                                for (int nx = Math.Max(0, x - 1); nx <= Math.Min(w - 1, x + 1); nx++)
-                                    if (src[ny, nx, c] > max) max = src[ny, nx, c];
-                            res.data[y, x, c] = max;
+                            byte* s = r + y * stride + i;
+                            byte m = *s;
+                            if (y > 0 && s[-stride] > m) m = s[-stride];
+                            if (y < h - 1 && s[stride] > m) m = s[stride];
+                            p[y * stride + i] = m;
                         }
+                }
             }
             return res;
         }
