@@ -1,5 +1,7 @@
 // Stand-in for the shared library's ImageProcessorResult: what one processing run returns.
+using System.Collections.Generic;
 using System.Drawing;
+using ExifUtils.Exif;
 
 namespace Mars.Common.Processing
 {
@@ -26,5 +28,10 @@ namespace Mars.Common.Processing
 		/// Resolution for the saved image, or null to use the configured one.
 		/// </summary>
 		public int? Dpi { get; set; }
+
+		/// <summary>
+		/// EXIF tags to write into the saved image.
+		/// </summary>
+		public List<ExifProperty> Tags { get; } = new List<ExifProperty>();
 	}
 }
