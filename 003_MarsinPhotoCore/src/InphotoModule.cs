@@ -39,6 +39,7 @@ namespace Mars.inPhoto.Core
         private static void RegisterImageProcessors(ContainerBuilder builder)
         {            
             builder.RegisterType<ImageProcessorModule.IDImageProcessorService>().As<IImageProcessorService>();
+            builder.RegisterType<ImageProcessorModule.ObjectImageProcessorService>().As<IImageProcessorService>();
             // Every *Processing.dll in the working directory is loaded through MEF, so the set of
             // processors depends on the files there.
             builder.RegisterComposablePartCatalog(new DirectoryCatalog(".", "*Processing.dll"));

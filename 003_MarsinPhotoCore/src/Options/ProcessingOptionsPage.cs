@@ -146,7 +146,7 @@ namespace Mars.inPhoto.Core.Options
             rbProcessingNecessary.Checked = true;
             var alg = (IImageProcessorService)cmbProcessingType.SelectedItem;
             // Reset processing window position
-            if (alg.GetType() == typeof (IDImageProcessing) || alg.GetType() == typeof (ObjectImageProcessing))
+            if (alg is IDImageProcessorService || alg is ObjectImageProcessorService)
                 ImageProcessorForm.ResetStartPosition();
 
             UpdateEnables();
