@@ -11,8 +11,8 @@ namespace Mars.inPhoto.Core.Processing
             // under the byte limit; otherwise one fixed level is always used.
             if (Properties.Settings.Default.LimitImageSize)
             {
-                // The size limit setting is multiplied by 1024, so 200 becomes 204800.
-                var limit = Properties.Settings.Default.ImageSizeLimit*1024;
+                // The size limit setting is already in bytes (the default 4194304 is 4 MB).
+                var limit = Properties.Settings.Default.ImageSizeLimit;
                 strategy = new AdaptiveImageCompressionStrategy(
                     Properties.Settings.Default.MaxImageCompression,
                     Properties.Settings.Default.ImageCompression,
