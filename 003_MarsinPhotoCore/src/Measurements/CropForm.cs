@@ -11,7 +11,6 @@ using Mars.inPhoto.Core.Overlay.Annotations;
 using Mars.inPhoto.Core.Overlay.Rulers;
 using Mars.inPhoto.Core.Properties;
 using Mars.inPhoto.Core.UI;
-using Mars.inPhoto.Core.UI.Extensions;
 using Calibration = Mars.inPhoto.Core.Overlay.Rulers.Calibration;
 using Converter = Mars.inPhoto.Core.Overlay.Annotations.Converter;
 
@@ -441,32 +440,32 @@ namespace Mars.inPhoto.Core.Measurements
 
 		protected override Point SavedLocation
 		{
-			get { return Properties.Settings.Default.MwFormLocation; }
-			set { Properties.Settings.Default.MwFormLocation = value; }
+			get { return Properties.Settings.Default.MwCropFormLocation; }
+			set { Properties.Settings.Default.MwCropFormLocation = value; }
 		}
 
 		protected override Size? SavedSize
 		{
-			get { return Properties.Settings.Default.MwFormSize; }
+			get { return Properties.Settings.Default.MwCropFormSize; }
 			set
 			{
 				// Null leaves the stored size unchanged.
 				if (value.HasValue)
 				{
-					Properties.Settings.Default.MwFormSize = value.Value;
+					Properties.Settings.Default.MwCropFormSize = value.Value;
 				}
 			}
 		}
 
 		protected override FormWindowState? SavedWindowsState
 		{
-			get { return Properties.Settings.Default.MwWindowState; }
+			get { return Properties.Settings.Default.MwCropWindowState; }
 			set
 			{
 				// Null leaves the stored window state unchanged.
 				if (value.HasValue)
 				{
-					Properties.Settings.Default.MwWindowState = value.Value;
+					Properties.Settings.Default.MwCropWindowState = value.Value;
 				}
 			}
 		}
