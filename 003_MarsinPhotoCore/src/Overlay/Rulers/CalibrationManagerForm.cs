@@ -93,8 +93,8 @@ namespace Mars.inPhoto.Core.Overlay.Rulers
             for (int i = 0; i < calibrations.Length; i++)
             {
                 var c = calibrations[i];
-                list.Items.Add(string.Format("{0}{1} ({2}, {3})", i == currentIndex ? "* " : "", c.Name,
-                    c.Unit?.Caption, c.Format(c.Measure.DisplayValue)));
+                list.Items.Add(string.Format("{0}{1} ({2})", i == currentIndex ? "* " : "", c.Name,
+                    c.Format(c.Measure.DisplayValue)));
             }
             list.EndUpdate();
             list.SelectedIndex = Math.Min(Math.Max(selectedIndex, -1), calibrations.Length - 1);
