@@ -56,13 +56,8 @@ namespace Mars.inPhoto.Core.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Available macrosPath and name of the original file (without extension)FileNameFull pathPathFile extensionExt
-        ///FolderCurrent folder nameDateFormat of &quot;%Folder%&quot; is &quot;yyyyMMdd&quot;Date &quot;dd.MM.yyyy&quot;Time &quot;HH-mm-ss&quot;FileProfileCurrent profile nameShotSequential numberShotShot number with &quot;_1&quot;, &quot;_2&quot;.. suffixes.
-        ///If %Shot% was used multiple times then it will be replaced by the same suffix in current capture
-        ///
-        ///
-        ///Modifiers:|SocalcalculatorexampleSee also Date ///and Time dependent ///macros.
-        ///.
+        ///   Looks up a localized string similar to Available macros:
+        ///{0} - the saved picture files, each in quotes, separated by spaces.
         /// </summary>
         public static string AvailableMacros {
             get {
