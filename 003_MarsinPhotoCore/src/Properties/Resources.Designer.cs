@@ -1235,7 +1235,7 @@ namespace Mars.inPhoto.Core.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to -Measurements.
+        ///   Looks up a localized string similar to  (after processing).
         /// </summary>
         public static string PostProcessingToolTitleSuffix {
             get {
