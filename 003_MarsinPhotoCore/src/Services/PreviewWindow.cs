@@ -64,8 +64,12 @@ namespace Mars.inPhoto.Core.Services
         private PreviewWindowForm CreateForm()
         {
             var newForm = new PreviewWindowForm();
+            // Closed with the main window, so that it stores its place.
+            FormClosedEventHandler closeWithMainForm = (s, e) => newForm.Close();
+            mainForm.Value.FormClosed += closeWithMainForm;
             newForm.FormClosed += (s, e) =>
             {
+                mainForm.Value.FormClosed -= closeWithMainForm;
                 form = null;
                 // Only the user closing the window closes it for good; the window going away with
                 // the main window at exit leaves the choice as it was.
