@@ -349,7 +349,7 @@ public sealed class Settings : ApplicationSettingsBase
     [SettingsProvider(typeof(IPMSettingsProvider))]
     [UserScopedSetting]
     [DebuggerNonUserCode]
-    [DefaultSettingValue("False")]
+    [DefaultSettingValue("True")]
     public bool EnlargeEnabled
     {
         get { return (bool)this["EnlargeEnabled"]; }
