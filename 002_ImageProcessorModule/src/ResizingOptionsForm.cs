@@ -24,7 +24,7 @@ namespace ImageProcessorModule
             MaximizeBox = MinimizeBox = false;
             ShowInTaskbar = false;
             StartPosition = FormStartPosition.CenterParent;
-            ClientSize = new Size(300, 170);
+            ClientSize = new Size(330, 170);
 
             chkResizingEnabled = new CheckBox { Text = "Resize the result", Location = new Point(12, 12), AutoSize = true };
             chkResizingEnabled.CheckedChanged += (s, e) => EnableControls();
@@ -33,12 +33,12 @@ namespace ImageProcessorModule
             numWidth = new NumericUpDown { Location = new Point(80, 46), Size = new Size(80, 20), Minimum = 5, Maximum = MaxSide, Value = 300 };
             var lblHeight = new Label { Text = "Height", Location = new Point(12, 78), AutoSize = true };
             numHeight = new NumericUpDown { Location = new Point(80, 76), Size = new Size(80, 20), Minimum = 5, Maximum = MaxSide, Value = 400 };
-            var lblPixels = new Label { Text = "pixels (the result fits inside)", Location = new Point(166, 64), AutoSize = true };
+            var lblPixels = new Label { Text = "pixels, the result\nfits inside", Location = new Point(170, 56), AutoSize = true };
 
             chkEnlargeEnabled = new CheckBox { Text = "Enlarge smaller results", Location = new Point(12, 106), AutoSize = true };
 
-            var btnOk = new Button { Text = "OK", DialogResult = DialogResult.OK, Location = new Point(132, 136), Size = new Size(75, 26) };
-            var btnCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point(213, 136), Size = new Size(75, 26) };
+            var btnOk = new Button { Text = "OK", DialogResult = DialogResult.OK, Location = new Point(162, 136), Size = new Size(75, 26) };
+            var btnCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point(243, 136), Size = new Size(75, 26) };
             AcceptButton = btnOk;
             CancelButton = btnCancel;
 
