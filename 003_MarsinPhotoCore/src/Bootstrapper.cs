@@ -92,6 +92,8 @@ namespace Mars.inPhoto.Core
             {
                 messenger.Value.Start();
                 disposables.Add(new Disposable(messenger.Value.Stop));
+                Messaging.Twain.TwainMessenger.Instance.Start();
+                disposables.Add(new Disposable(Messaging.Twain.TwainMessenger.Instance.Stop));
             }
             catch (Exception e)
             {

@@ -1,0 +1,46 @@
+using System.Drawing;
+using System.Linq;
+using Mars.Common.Tools;
+using Mars.inPhoto.Core.Processing;
+using Mars.inPhoto.Core.Services;
+
+namespace Mars.inPhoto.Core.CaptureDestinations
+{
+    /// <summary>
+    /// Saves the processed picture, and the extra picture a processor may add, as the file options
+    /// say; the external tool marked to run after processing then gets the saved files.
+    /// </summary>
+    public class FileCaptureDestination : ICaptureDestination
+    {
+        private readonly IImageSaver imageSaver;
+
+        public FileCaptureDestination(IImageSaver imageSaver)
+        {
+            this.imageSaver = imageSaver;
+        }
+
+        public IExternalToolsService ExternalToolsService { get; set; }
+
+        public void Receive(ProcessorContext context)
+        {
+            var files = new[] { context.Preview, context.Extra }
+                .Where(image => image != null)
+                .Select(image => Save(image, context))
+                .Where(file => file.HasValue)
+                .Select(file => file.Value)
+                .ToArray();
+            if (files.Length > 0)
+                ExternalToolsService?.ExecutePostProcess(files);
+        }
+
+        private Maybe<string> Save(Image image, ProcessorContext context)
+        {
+            var file = imageSaver.Save(image, context);
+            // The resolution is written into the file itself, since not every imaging library
+            // keeps the bitmap's resolution when it saves.
+            if (file.HasValue && context.Dpi.HasValue)
+                ImageFileResolution.Write(file.Value, context.Dpi.Value);
+            return file;
+        }
+    }
+}
