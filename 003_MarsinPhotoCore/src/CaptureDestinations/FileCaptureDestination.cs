@@ -1,5 +1,8 @@
 using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
 using System.Linq;
+using ExifUtils.Exif.IO;
 using Mars.Common.Tools;
 using Mars.inPhoto.Core.Processing;
 using Mars.inPhoto.Core.Services;
@@ -36,11 +39,19 @@ namespace Mars.inPhoto.Core.CaptureDestinations
         private Maybe<string> Save(Image image, ProcessorContext context)
         {
             var file = imageSaver.Save(image, context);
-            // The resolution is written into the file itself, since not every imaging library
-            // keeps the bitmap's resolution when it saves.
-            if (file.HasValue && context.Dpi.HasValue)
+            // The tags and the resolution given to the picture are written into the file itself,
+            // since not every imaging library (libgdiplus) keeps them when it saves: into a JPEG
+            // through the EXIF writer, into the other formats' headers the resolution alone.
+            if (file.HasValue && IsJpeg(file.Value))
+                ExifWriter.AddExifData(file.Value, ExifReader.GetExifData(image));
+            else if (file.HasValue && context.Dpi.HasValue)
                 ImageFileResolution.Write(file.Value, context.Dpi.Value);
             return file;
+        }
+
+        private static bool IsJpeg(string file)
+        {
+            return ImageFormatConverter.GetFormatInfo(ImageFormat.Jpeg).Match(Path.GetExtension(file).ToLowerInvariant());
         }
     }
 }

@@ -6,10 +6,11 @@ using System.Linq;
 namespace Mars.inPhoto.Core.Processing
 {
     /// <summary>
-    /// Writes the resolution into a saved image file's own header: the JFIF density of a JPEG, the
-    /// pHYs chunk of a PNG, the pixels per metre of a BMP and the resolution tags of a TIFF. GIF
-    /// has no place for it. Needed where the imaging library does not write the bitmap's
-    /// resolution into the files it saves (libgdiplus under Mono).
+    /// Writes the resolution into a saved image file's own header: the pHYs chunk of a PNG, the
+    /// pixels per metre of a BMP and the resolution tags of a TIFF; other files are left as they
+    /// are (a JPEG gets it through the EXIF writer, GIF has no place for it). Needed where the
+    /// imaging library does not write the bitmap's resolution into the files it saves (libgdiplus
+    /// under Mono).
     /// </summary>
     public static class ImageFileResolution
     {
@@ -17,9 +18,7 @@ namespace Mars.inPhoto.Core.Processing
         {
             var data = File.ReadAllBytes(fileName);
             byte[] result;
-            if (data.Length > 4 && data[0] == 0xFF && data[1] == 0xD8)
-                result = WriteJpeg(data, dpi);
-            else if (data.Length > 33 && data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
+            if (data.Length > 33 && data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
                 result = WritePng(data, dpi);
             else if (data.Length > 46 && data[0] == 'B' && data[1] == 'M')
                 result = WriteBmp(data, dpi);
@@ -28,20 +27,6 @@ namespace Mars.inPhoto.Core.Processing
             else
                 return;
             File.WriteAllBytes(fileName, result);
-        }
-
-        /// <summary>
-        /// Patches the JFIF segment to dots per inch, or puts one right after the start marker.
-        /// </summary>
-        static byte[] WriteJpeg(byte[] data, int dpi)
-        {
-            var jfif = new byte[] { 0xFF, 0xE0, 0, 16, (byte)'J', (byte)'F', (byte)'I', (byte)'F', 0, 1, 1, 1, 0, 0, 0, 0, 0, 0 };
-            var hasJfif = data[2] == 0xFF && data[3] == 0xE0 && data.Skip(6).Take(5).SequenceEqual(jfif.Skip(4).Take(5));
-            var result = hasJfif ? data : data.Take(2).Concat(jfif).Concat(data.Skip(2)).ToArray();
-            result[13] = 1;
-            PutBigEndian(result, 14, dpi, 2);
-            PutBigEndian(result, 16, dpi, 2);
-            return result;
         }
 
         /// <summary>

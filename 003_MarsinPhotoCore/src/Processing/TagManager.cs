@@ -21,7 +21,12 @@ namespace Mars.inPhoto.Core.Processing {
 		static void SetPropertyItems(Image image, ProcessorContext context) {
 			// Thumbnail tags are skipped so the copied source thumbnail is not carried into the
 			// processed image.
-			context.PropertyItems.Where(PropertyItemFilter).ForEach(image.SetPropertyItem);
+			try {
+				context.PropertyItems.Where(PropertyItemFilter).ForEach(image.SetPropertyItem);
+			}
+			catch (System.NotSupportedException) {
+				// libgdiplus (Mono) takes no property items on a bitmap made in memory.
+			}
 			context.Tags.ForEach(exifProperty => ExifWriter.AddExifData(image, exifProperty));
 
 			FixImageOrientation(image);
