@@ -64,7 +64,7 @@ namespace Mars.inPhoto.Core.Profiles
                     string.Format(
                         Resources.ProfileHasBeenSuccessfullyRenamed, 
                         selectedName, 
-                        newName));
+                        newName.Value));
 
             };
 
