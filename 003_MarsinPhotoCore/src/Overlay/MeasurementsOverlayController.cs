@@ -32,10 +32,7 @@ namespace Mars.inPhoto.Core.Overlay
 			this.settings = settings;
 			editor = new MeasurementsEditor(settings, profilesService);
 
-			currentCalibration = settings.LoadCurrentCalibration();
-			ruler = editor.Load();
-			scaleBar = editor.LoadScaleBar();
-			ApplyCalibration();
+			LoadSettings();
 
 			menuItems = new List<MenuItemAdapter> {
 				new MenuItemAdapter(Resources.Measurements_NewCalibration, null, (s, e) => StartNewCalibration()),
@@ -73,6 +70,21 @@ namespace Mars.inPhoto.Core.Overlay
 			graphics.Restore(state);
 
 			notification.Draw(graphics, bounds);
+		}
+
+		/// <summary>
+		/// Reads the ruler, scale bar and calibration again, e.g. after a profile was applied.
+		/// </summary>
+		public void ApplySettings() {
+			LoadSettings();
+			OverlayController.RefreshViews();
+		}
+
+		void LoadSettings() {
+			currentCalibration = settings.LoadCurrentCalibration();
+			ruler = editor.Load();
+			scaleBar = editor.LoadScaleBar();
+			ApplyCalibration();
 		}
 
 		void ApplyCalibration() {
