@@ -415,6 +415,11 @@ namespace Mars.inPhoto.Core.Protection
                     }
                 }
             }
+            catch (NotImplementedException)
+            {
+                // Where there is no service manager (Mono), the licence library is asked directly.
+                return ExitCode.None;
+            }
             catch
             {
                 return ExitCode.UnknownError;
