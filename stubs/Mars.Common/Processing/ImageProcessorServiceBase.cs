@@ -25,10 +25,17 @@ namespace Mars.Common.Processing
 		{
 			if (result != null && result.Image != null)
 			{
-				foreach (var item in tags)
+				try
 				{
-					if (!ThumbnailTagsFilter.IsThumbnailTag(item))
-						result.Image.SetPropertyItem(item);
+					foreach (var item in tags)
+					{
+						if (!ThumbnailTagsFilter.IsThumbnailTag(item))
+							result.Image.SetPropertyItem(item);
+					}
+				}
+				catch (System.NotSupportedException)
+				{
+					// libgdiplus takes no property items on a bitmap made in memory.
 				}
 			}
 			tags = new PropertyItem[0];
