@@ -51,7 +51,7 @@ namespace Mars.inPhoto.Core.CaptureDestinations
 
         private static bool IsJpeg(string file)
         {
-            return ImageFormatConverter.GetFormatInfo(ImageFormat.Jpeg).Match(Path.GetExtension(file).ToLowerInvariant());
+            return Processing.ImageFormatConverter.GetFormatInfo(ImageFormat.Jpeg).Match(Path.GetExtension(file).ToLowerInvariant());
         }
     }
 }
