@@ -158,6 +158,7 @@ namespace Mars.inPhoto.Core
 		{
 			Log.InfoFormat("Camera connected: {0}", cameraName);
 			cameraConnected.OnNext(true);
+			StatusService?.Update(() => Resources.Main_CameraFound);
 			previewStarted.OnNext(Unit.Default);
 		}
 

@@ -27,6 +27,8 @@ namespace Mars.inPhoto.Core.Processors
 
             var destSize = curSize.StretchTo(TargetSize);
             var resized = new Bitmap(context.Preview, destSize.Size);
+            // libgdiplus gives a new bitmap no resolution; the drawing processors copy it.
+            resized.SetResolution(context.Preview.HorizontalResolution, context.Preview.VerticalResolution);
             context.Preview = resized;
         }
 

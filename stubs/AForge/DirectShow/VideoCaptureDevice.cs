@@ -214,6 +214,8 @@ namespace AForge.Video.DirectShow
 			Size size = format?.FrameSize ?? picture.Size;
 			using (var frame = new Bitmap(size.Width, size.Height, PixelFormat.Format24bppRgb))
 			{
+				// Device frames come at the screen resolution; libgdiplus would give a new bitmap none.
+				frame.SetResolution(96, 96);
 				using (var graphics = Graphics.FromImage(frame))
 					graphics.DrawImage(picture, 0, 0, size.Width, size.Height);
 
