@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 
+// The tests share the program's static settings and its local messaging, so they run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace System.Runtime.CompilerServices
 {
 	[AttributeUsage(AttributeTargets.Method)]
