@@ -16,6 +16,7 @@ namespace Mars.inPhoto.Wdm
 		protected override void CustomizeUI(IMainForm mainForm)
 		{
 			base.CustomizeUI(mainForm);
+			AddBackgroundCorrectionOptionsItem();
 			mainPanel.SizeChanged += (s, e) => UpdateLiveViewSize();
 		}
 
