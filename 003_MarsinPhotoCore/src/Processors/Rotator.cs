@@ -33,7 +33,10 @@ namespace Mars.inPhoto.Core.Processors
             stream.Position = 0;
             bitmap.Save(stream, format);
             stream.Position = 0;
-            return (Bitmap)Image.FromStream(stream);
+            var rotated = (Bitmap)Image.FromStream(stream);
+            // libgdiplus reads the BMP back without its resolution.
+            rotated.SetResolution(bitmap.HorizontalResolution, bitmap.VerticalResolution);
+            return rotated;
         }
 
         public void Dispose()
