@@ -1,0 +1,120 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Mars.inPhoto.Core.Controls;
+using Mars.inPhoto.Core.Properties;
+using Xunit;
+
+namespace MarsinPhoto.Tests
+{
+	/// <summary>
+	/// Stand-in cameras (picture files in MARS_CAMERA_DIR) connected by the program's own
+	/// CameraConnector at start, their frames on the live-view stream, the camera choice and the
+	/// camera's loss.
+	/// </summary>
+	public class CameraTests
+	{
+		[Fact]
+		public void TheOnlyCameraConnectsAtStartAndItsFramesReachTheLiveView()
+		{
+			var folder = RunningProgram.CameraFolder("Desk");
+			using (var program = new RunningProgram(folder))
+			{
+				var frames = new List<Size>();
+				using (program.Controller.NextPreviewFrame.Subscribe(f => { lock (frames) frames.Add(f.Size); }))
+				{
+					Assert.True(RunningProgram.WaitFor(() => { lock (frames) return frames.Count >= 2; }), "no live view frames");
+				}
+
+				Assert.True(program.Controller.IsCameraConnected);
+				Assert.Equal(Path.Combine(folder, "Desk.png"), program.Controller.CurrentCameraID);
+				Assert.Equal(new Size(640, 480), program.Controller.PreviewFrameSize);
+				Assert.True(RunningProgram.WaitFor(() => program.StatusText == Resources.Main_CameraFound), program.StatusText);
+				// The frames are shrunk to the live view, whose size the presenter gives the controller.
+				var liveView = program.OnUi(() => program.Presenter.LiveViewSize);
+				Assert.True(RunningProgram.WaitFor(() => { lock (frames) return frames.Last().Width <= liveView.Width && frames.Last().Height <= liveView.Height; }));
+			}
+		}
+
+		/// <summary>
+		/// With several cameras the saved one connects; a saved camera that is gone gives the first.
+		/// </summary>
+		[Theory]
+		[InlineData("B", "B")]
+		[InlineData("gone", "A")]
+		public void WithSeveralCamerasTheSavedOneElseTheFirstConnects(string saved, string expected)
+		{
+			var folder = RunningProgram.CameraFolder("A", "B", "C");
+			using (var program = new RunningProgram(folder, s => s.CameraName = Path.Combine(folder, saved + ".png")))
+			{
+				Assert.True(RunningProgram.WaitFor(() => program.Controller.IsCameraConnected));
+				Assert.Equal(Path.Combine(folder, expected + ".png"), program.Controller.CurrentCameraID);
+				Assert.Equal(Path.Combine(folder, expected + ".png"), Settings.Default.CameraName);
+			}
+		}
+
+		[Fact]
+		public void SelectCameraOffersEveryCameraAndSwitchesToTheChosenOne()
+		{
+			var folder = RunningProgram.CameraFolder("A", "B");
+			using (var program = new RunningProgram(folder))
+			{
+				Assert.True(RunningProgram.WaitFor(() => program.Controller.IsCameraConnected));
+				Assert.Equal(Path.Combine(folder, "A.png"), program.Controller.CurrentCameraID);
+
+				string[] offered = null;
+				program.WhenOpen<CameraSelectForm>(form =>
+				{
+					var list = form.Controls.OfType<ListBox>().Single();
+					offered = list.Items.Cast<object>().Select(i => i.ToString()).ToArray();
+					list.SelectedIndex = 1;
+					((Button)form.AcceptButton).PerformClick();
+				});
+				program.Click(Resources.Main_MenuSelectCamera);
+
+				Assert.Equal(2, offered.Length);
+				Assert.True(RunningProgram.WaitFor(() => program.Controller.CurrentCameraID == Path.Combine(folder, "B.png") && program.Controller.IsCameraConnected));
+			}
+		}
+
+		/// <summary>
+		/// A camera whose picture file goes away is unplugged: the controller reports the
+		/// disconnection and the status says there is no camera. A device that fails (a picture
+		/// that cannot be read, failing at start) is disconnected with its error in the status.
+		/// </summary>
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void ALostCameraIsReportedAsDisconnectedWithItsReason(bool failing)
+		{
+			var folder = RunningProgram.CameraFolder("A");
+			var file = Path.Combine(folder, "A.png");
+			if (failing)
+				File.WriteAllText(file, "not a picture");
+			using (var program = new RunningProgram(folder))
+			{
+				var connected = new List<bool>();
+				using (program.Controller.CameraConnected.Subscribe(c => { lock (connected) connected.Add(c); }))
+				{
+					if (failing)
+					{
+						Assert.True(RunningProgram.WaitFor(() => program.StatusText.StartsWith("Camera error: ")), program.StatusText);
+					}
+					else
+					{
+						Assert.True(RunningProgram.WaitFor(() => program.StatusText == Resources.Main_CameraFound), program.StatusText);
+						File.Delete(file);
+						Assert.True(RunningProgram.WaitFor(() => program.StatusText == Resources.Status_NoCamera), program.StatusText);
+						lock (connected)
+							Assert.Equal(new[] { false }, connected);
+					}
+				}
+				Assert.False(program.Controller.IsCameraConnected);
+				Assert.Null(program.Controller.CurrentCameraID);
+			}
+		}
+	}
+}
