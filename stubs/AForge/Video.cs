@@ -12,6 +12,8 @@ namespace AForge.Video
 
 	public enum ReasonToFinishPlaying
 	{
+		/// <summary>Stop or SignalToStop was called.</summary>
+		StoppedByUser,
 		/// <summary>The device went away while playing (for the stand-in: its picture file).</summary>
 		DeviceLost
 	}

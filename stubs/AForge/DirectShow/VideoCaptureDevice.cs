@@ -73,7 +73,7 @@ namespace AForge.Video.DirectShow
 		public event NewFrameEventHandler NewFrame;
 		public event NewFrameEventHandler SnapshotFrame;
 		public event VideoSourceErrorEventHandler VideoSourceError;
-		/// <summary>Raised on the device thread when the picture file disappears.</summary>
+		/// <summary>Raised on the device thread when playing ends: stopped, or the picture file gone.</summary>
 		public event PlayingFinishedEventHandler PlayingFinished;
 
 		private void ReadCapabilities()
@@ -163,13 +163,14 @@ namespace AForge.Video.DirectShow
 		{
 			var stop = (WaitHandle)state;
 			Bitmap picture = null;
+			var reason = ReasonToFinishPlaying.StoppedByUser;
 			try
 			{
 				do
 				{
 					if (!File.Exists(Source))
 					{
-						PlayingFinished?.Invoke(this, ReasonToFinishPlaying.DeviceLost);
+						reason = ReasonToFinishPlaying.DeviceLost;
 						return;
 					}
 
@@ -191,6 +192,8 @@ namespace AForge.Video.DirectShow
 			finally
 			{
 				picture?.Dispose();
+				// Every end of playing is reported, a stop asked for as well as a lost device.
+				PlayingFinished?.Invoke(this, reason);
 			}
 		}
 
