@@ -61,6 +61,14 @@ namespace Mars.inPhoto.Core.UI
 			ResumeLayout(true);
 		}
 
+		/// <summary>
+		/// A size set from code keeps to MinimumSize, as on Windows; Mono's Form lets it go below.
+		/// </summary>
+		protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified)
+		{
+			base.SetBoundsCore(x, y, System.Math.Max(width, MinimumSize.Width), System.Math.Max(height, MinimumSize.Height), specified);
+		}
+
 		public void ResetWaitCursor()
 		{
 			UseWaitCursor = false;
