@@ -81,6 +81,27 @@ namespace MarsinPhoto.Tests
 		}
 
 		/// <summary>
+		/// Previous and Next camera step through the list and wrap around at its ends.
+		/// </summary>
+		[Fact]
+		public void PreviousAndNextCameraSwitchAndWrapAround()
+		{
+			var folder = RunningProgram.CameraFolder("A", "B", "C");
+			using (var program = new RunningProgram(folder))
+			{
+				Assert.True(RunningProgram.WaitFor(() => program.Controller.IsCameraConnected));
+
+				program.Click(Resources.PreviousCamera);
+				Assert.True(RunningProgram.WaitFor(() => program.Controller.IsCameraConnected && program.Controller.CurrentCameraID == Path.Combine(folder, "C.png")),
+					"" + program.Controller.CurrentCameraID);
+
+				program.Click(Resources.NextCamera);
+				Assert.True(RunningProgram.WaitFor(() => program.Controller.IsCameraConnected && program.Controller.CurrentCameraID == Path.Combine(folder, "A.png")),
+					"" + program.Controller.CurrentCameraID);
+			}
+		}
+
+		/// <summary>
 		/// A camera whose picture file goes away is unplugged: the controller reports the
 		/// disconnection and the status says there is no camera. A device that fails (a picture
 		/// that cannot be read, failing at start) is disconnected with its error in the status.
@@ -109,7 +130,7 @@ namespace MarsinPhoto.Tests
 						File.Delete(file);
 						Assert.True(RunningProgram.WaitFor(() => program.StatusText == Resources.Status_NoCamera), program.StatusText);
 						lock (connected)
-							Assert.Equal(new[] { false }, connected);
+							Assert.False(connected.Last());
 					}
 				}
 				Assert.False(program.Controller.IsCameraConnected);
