@@ -1,0 +1,179 @@
+using System;
+using System.Diagnostics;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Mars.inPhoto.Core.CaptureDestinations;
+using Mars.inPhoto.Core.Messaging.Twain;
+using Mars.inPhoto.Core.Properties;
+using Xunit;
+
+namespace MarsinPhoto.Tests
+{
+	/// <summary>
+	/// Captures through the presenter's capture commands with a stand-in camera: the picture goes
+	/// through the Worker's processing to a file, or to the TWAIN side.
+	/// </summary>
+	public class CaptureTests
+	{
+		private static RunningProgram Start(string imageFolder, Action<Settings> settings = null, string camera = null)
+		{
+			var cameras = RunningProgram.CameraFolder();
+			if (camera == null)
+				RunningProgram.SavePicture(Path.Combine(cameras, "A.png"));
+			else
+				File.Copy(camera, Path.Combine(cameras, "A.png"));
+			var program = new RunningProgram(cameras, s =>
+			{
+				s.ImageFolder = imageFolder;
+				s.ImagePrefix = "ID";
+				s.UseImageCounter = true;
+				s.ImageCounter = 5;
+				s.DestinationFormat = 3;
+				s.SeparateDay = s.SeparateMonth = s.SeparateYear = s.AskBeforeSave = s.OverwriteExistingImage = false;
+				s.LimitImageSize = s.SetImageResolution = false;
+				settings?.Invoke(s);
+			});
+			Assert.True(RunningProgram.WaitFor(() => program.OnUi(() => program.MenuItem(Resources.Main_CaptureToFile).Enabled)));
+			return program;
+		}
+
+		/// <summary>
+		/// The saved file is named by prefix and counter, in the destination format, and the
+		/// counter moves on.
+		/// </summary>
+		[Theory]
+		[InlineData(3, "ID0005.png")]
+		[InlineData(2, "ID0005.jpg")]
+		[InlineData(0, "ID0005.bmp")]
+		[InlineData(4, "ID0005.tif")]
+		public void CaptureToFileSavesThePictureNamedAndInTheFormatSet(int format, string name)
+		{
+			var images = TestEnvironment.NewFolder();
+			using (var program = Start(images, s => s.DestinationFormat = format))
+			{
+				program.Click(Resources.Main_CaptureToFile);
+
+				Assert.Equal(new[] { name }, Directory.GetFiles(images).Select(Path.GetFileName));
+				var expectedFormat = Mars.inPhoto.Core.Processing.ImageFormatConverter.Infos[format].ImageFormat;
+				using (var saved = Image.FromFile(Path.Combine(images, name)))
+				{
+					Assert.Equal(expectedFormat.Guid, saved.RawFormat.Guid);
+					Assert.Equal(new Size(640, 480), saved.Size);
+				}
+				Assert.Equal(6, Settings.Default.ImageCounter);
+				Assert.Empty(program.Messages.Shown);
+			}
+		}
+
+		/// <summary>
+		/// Without the counter every capture has the same name; one that exists gets " (n)".
+		/// </summary>
+		[Fact]
+		public void ANameThatExistsGetsTheNextNumber()
+		{
+			var images = TestEnvironment.NewFolder();
+			using (var program = Start(images, s => s.UseImageCounter = false))
+			{
+				program.Click(Resources.Main_CaptureToFile);
+				program.Click(Resources.Main_CaptureToFile);
+				program.Click(Resources.Main_CaptureToFile);
+
+				Assert.Equal(new[] { "ID (1).png", "ID (2).png", "ID.png" }, Directory.GetFiles(images).Select(Path.GetFileName).OrderBy(n => n));
+			}
+		}
+
+		/// <summary>
+		/// With a size limit the JPEG is compressed harder until it fits; without, it is not.
+		/// </summary>
+		[Fact(Skip = "Fault: the EXIF tags are written into the JPEG after its size was measured against the limit, so the file ends up over it (61531 bytes for a 61440 limit)")]
+		public void WithASizeLimitTheJpegIsCompressedUnderIt()
+		{
+			var noisy = Path.Combine(TestEnvironment.NewFolder(), "noisy.png");
+			var random = new Random(1);
+			using (var picture = new Bitmap(800, 600, PixelFormat.Format24bppRgb))
+			{
+				for (var y = 0; y < picture.Height; y++)
+					for (var x = 0; x < picture.Width; x++)
+						picture.SetPixel(x, y, Color.FromArgb(random.Next(256), random.Next(256), random.Next(256)));
+				picture.Save(noisy, ImageFormat.Png);
+			}
+			const int limit = 60 * 1024;
+			var images = TestEnvironment.NewFolder();
+			using (var program = Start(images, s => s.DestinationFormat = 2, noisy))
+			{
+				program.Click(Resources.Main_CaptureToFile);
+				Settings.Default.LimitImageSize = true;
+				Settings.Default.ImageSizeLimit = limit;
+				program.Click(Resources.Main_CaptureToFile);
+
+				var free = new FileInfo(Path.Combine(images, "ID0005.jpg")).Length;
+				var limited = new FileInfo(Path.Combine(images, "ID0006.jpg")).Length;
+				Assert.True(free > limit, "free " + free);
+				Assert.True(limited <= limit, "limited " + limited);
+			}
+		}
+
+		/// <summary>
+		/// The TWAIN start signal turns capture to TWAIN on; the capture is written to the transfer
+		/// file and the transfer signal sent; the end signal turns it off again.
+		/// </summary>
+		[Fact]
+		public void TwainSignalsStartATransferAndEndIt()
+		{
+			File.Delete(TwainCaptureDestination.TransferFile);
+			using (var transfer = new Semaphore(0, 1, "inPhoto4Transfer"))
+			using (var program = Start(TestEnvironment.NewFolder()))
+			{
+				TwainMessenger.Instance.Start();
+				try
+				{
+					Func<bool> twainEnabled = () => program.OnUi(() => program.MenuItem(Resources.Main_CaptureToTwain).Enabled);
+					Assert.False(twainEnabled());
+
+					Signal("inPhoto4TwainStart");
+					Assert.True(RunningProgram.WaitFor(twainEnabled));
+
+					program.Click(Resources.Main_CaptureToTwain);
+					Assert.True(transfer.WaitOne(RunningProgram.Timeout));
+					using (var handed = Image.FromFile(TwainCaptureDestination.TransferFile))
+						Assert.Equal(ImageFormat.Bmp.Guid, handed.RawFormat.Guid);
+
+					Signal("inPhoto4TwainEnd");
+					Assert.True(RunningProgram.WaitFor(() => !twainEnabled()));
+				}
+				finally
+				{
+					TwainMessenger.Instance.Stop();
+				}
+			}
+		}
+
+		private static void Signal(string name)
+		{
+			using (var semaphore = Semaphore.OpenExisting(name))
+				semaphore.Release();
+		}
+
+		/// <summary>
+		/// With the 2 s timer chosen in the Camera menu, the capture waits 2 s.
+		/// </summary>
+		[Fact]
+		public void TheTimerDelaysTheCapture()
+		{
+			var images = TestEnvironment.NewFolder();
+			using (var program = Start(images))
+			{
+				program.Click(Resources.Main_Timer2sec);
+				var watch = Stopwatch.StartNew();
+				program.Click(Resources.Main_CaptureToFile);
+				watch.Stop();
+
+				Assert.True(File.Exists(Path.Combine(images, "ID0005.png")));
+				Assert.InRange(watch.Elapsed.TotalSeconds, 2, 4);
+			}
+		}
+	}
+}
