@@ -88,7 +88,7 @@ namespace MarsinPhoto.Tests
 		/// <summary>
 		/// With a size limit the JPEG is compressed harder until it fits; without, it is not.
 		/// </summary>
-		[Fact(Skip = "Fault: the EXIF tags are written into the JPEG after its size was measured against the limit, so the file ends up over it (61531 bytes for a 61440 limit)")]
+		[Fact]
 		public void WithASizeLimitTheJpegIsCompressedUnderIt()
 		{
 			var noisy = Path.Combine(TestEnvironment.NewFolder(), "noisy.png");

@@ -127,7 +127,6 @@ namespace Mars.inPhoto.Core.Processing {
 				try {
 					strategy.Execute(image);
 					image.Save(Path, strategy.Encoder, strategy.EncoderParams);
-					ExifUtils.Exif.IO.ExifWriter.AddExifData(Path, ExifUtils.Exif.IO.ExifReader.GetExifData(image)); // libgdiplus writes no EXIF
 				}
 				catch (Exception exception) {
 					error = exception;

@@ -73,7 +73,8 @@ namespace Mars.Common.Tools
 				using (var stream = new MemoryStream())
 				{
 					image.Save(stream, Encoder, parameters);
-					if (stream.Length <= limit)
+					// The EXIF block the saved file gets counts too.
+					if (ExifUtils.Exif.IO.JpegExif.Write(stream.ToArray(), ExifUtils.Exif.IO.ExifReader.GetExifData(image)).Length <= limit)
 					{
 						EncoderParams = parameters;
 						return;
