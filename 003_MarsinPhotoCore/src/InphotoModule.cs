@@ -1,4 +1,5 @@
 using System;
+using System.Reactive.Concurrency;
 using Autofac;
 using Autofac.Integration.Mef;
 using Mars.Common.Processing;
@@ -34,6 +35,14 @@ namespace Mars.inPhoto.Core
             builder.RegisterType<TCameraList>().As<ICameraList>().SingleInstance();            
             builder.RegisterType<TApplicationController>().As<IApplicationController>().AsSelf().SingleInstance().PropertiesAutowired();                                    
             RegisterImageProcessors(builder);            
+            if (applicationInformation.IsCli)
+            {
+                // No window: work runs on the calling thread, the file is named by /SaveAs, and an
+                // exit request ends the console run.
+                builder.RegisterInstance(ImmediateScheduler.Instance).As<IScheduler>();
+                builder.RegisterType<Cli.ConsoleFileNameProvider>().As<IFileNameProvider>();
+                builder.RegisterType<Cli.ConsoleApplication>().AsSelf().As<IApplicationStateManager>().SingleInstance().PropertiesAutowired();
+            }
         }
         
         private static void RegisterImageProcessors(ContainerBuilder builder)

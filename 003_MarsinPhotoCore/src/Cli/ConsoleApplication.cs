@@ -21,11 +21,13 @@ namespace Mars.inPhoto.Core.Cli
 	/// return.
 	/// </summary>
 	[ServiceMeta(RegisterSelf = true)]
-	public class ConsoleApplication : IService
+	public class ConsoleApplication : IService, IApplicationStateManager
 	{
 		private CommandLineParameters parameters;
 		protected IImageSourceConnector imageSourceConnector;
 		private readonly EventWaitHandle previewStarted = new AutoResetEvent(false);
+		private readonly EventWaitHandle captureDone = new ManualResetEvent(false);
+		private readonly EventWaitHandle exitRequested = new ManualResetEvent(false);
 		protected readonly Subject<bool> isCapturing = new Subject<bool>();
 		private readonly IObservable<Unit> captureCompleted;
 
@@ -43,6 +45,8 @@ namespace Mars.inPhoto.Core.Cli
 			// Emits once capturing turns from true to false; DistinctUntilChanged stops repeated
 			// false values from firing again.
 			this.captureCompleted = isCapturing.DistinctUntilChanged().Where(x => !x).Select(_ => Unit.Default);
+			// Watched from the start, so a capture that ends before Started waits is still seen.
+			captureCompleted.Subscribe(_ => captureDone.Set());
 		}
 
 		public void Run(CommandLineParameters parameters)
@@ -50,6 +54,8 @@ namespace Mars.inPhoto.Core.Cli
 			this.parameters = parameters;
 			ApplySettings();
 			StartApplication();
+			// The camera is let go before the program ends, not cut off mid-frame.
+			ApplicationController.Stop();
 		}
 
 		private void ApplySettings()
@@ -82,7 +88,9 @@ namespace Mars.inPhoto.Core.Cli
 			// Handlers are subscribed before Initialize so events raised during initialization are
 			// not missed.
 			ApplicationController.CaptureCompleted.Subscribe(OnCaptureCompleted);
-			ApplicationController.PreviewStarted.Subscribe(_ => PreviewStarted());
+			// The first preview frame, not the start of the preview: only then has the worker a
+			// frame to capture.
+			ApplicationController.NextPreviewFrame.Take(1).Subscribe(_ => previewStarted.Set());
 			ApplicationController.Initialize();
 		}
 
@@ -94,12 +102,21 @@ namespace Mars.inPhoto.Core.Cli
 		protected virtual void Started()
 		{
 			var PreviewTimeout = TimeSpan.FromSeconds(5);
-			// Waits up to 5 seconds for the preview, then blocks until a capture ends.
-			var previewStartedResult = previewStarted.WaitOne(PreviewTimeout);
-			if (previewStartedResult)
-				captureCompleted.First();
-			else
+			// Waits up to 5 seconds for the preview, captures on this thread, then blocks until the
+			// capture ends; an exit request (no camera) ends either wait.
+			var signalled = WaitHandle.WaitAny(new[] { previewStarted, exitRequested }, PreviewTimeout);
+			if (signalled == 0)
+			{
+				CaptureInCurrentMode();
+				WaitHandle.WaitAny(new[] { captureDone, exitRequested });
+			}
+			else if (signalled == WaitHandle.WaitTimeout)
 				Log.Warn("Failed to start preview. Exiting.");
+		}
+
+		public void Exit()
+		{
+			exitRequested.Set();
 		}
 
 		#region Events
@@ -109,13 +126,6 @@ namespace Mars.inPhoto.Core.Cli
 			imageSourceConnector = ImageSourceConnectorFactory.Invoke(true, parameters.Source);
 			var src = parameters.Source.IsNullOrEmpty() ? "current source" : parameters.Source;
 			Log.InfoFormat("Capturing from {0}", src);
-		}
-
-		private void PreviewStarted()
-		{
-			previewStarted.Set();
-			// Capture starts as soon as the preview runs, on the thread that raised the event.
-			CaptureInCurrentMode();
 		}
 
 		public void CaptureToFile()
@@ -162,6 +172,8 @@ namespace Mars.inPhoto.Core.Cli
 
 		protected void OnCaptureCompleted(CaptureResult result)
 		{
+			if (result != CaptureResult.Success)
+				Console.WriteLine("Capture failed.");
 			OnCaptureAfter();
 		}
 

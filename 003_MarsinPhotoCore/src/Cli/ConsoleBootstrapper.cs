@@ -80,8 +80,8 @@ namespace Mars.inPhoto.Core.Cli
 			messenger.Value.SendCommandLine(command);
 
 			var endTime = DateTime.Now + TimeSpan.FromSeconds(timeoutSecs);
-			// Polls without sleeping until the other instance is gone or the time runs out; the
-			// final 500 ms pause gives it time to finish exiting.
+			// Polls every 200 ms until the other instance is gone or the time runs out; the final
+			// 500 ms pause gives it time to finish exiting.
 			while (DateTime.Now < endTime)
 			{
 				var isAlreadyRunning = IsAlreadyRunning();
@@ -91,6 +91,7 @@ namespace Mars.inPhoto.Core.Cli
 					Thread.Sleep(500);
 					return true;
 				}
+				Thread.Sleep(200);
 			}
 
 			return false;

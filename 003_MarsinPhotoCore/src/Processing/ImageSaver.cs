@@ -25,12 +25,13 @@ namespace Mars.inPhoto.Core.Processing {
 		}
 
 		bool CheckPath() {
-			var optionsService = optionsServiceFactory();
-			optionsService.OnlyPages(page => page is FileOptionsPage);
 			// Keeps showing the file options page until both folder and prefix contain only valid
-			// characters; cancelling the dialog aborts the save.
+			// characters; cancelling the dialog aborts the save. The page is built only when shown,
+			// so a valid path needs no window.
 			while (Settings.Default.ImageFolder.IndexOfAny(Path.GetInvalidPathChars()) >= 0 ||
 				Settings.Default.ImagePrefix.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0) {
+				var optionsService = optionsServiceFactory();
+				optionsService.OnlyPages(page => page is FileOptionsPage);
 				if (!optionsService.Show()) {
 					return false;
 				}

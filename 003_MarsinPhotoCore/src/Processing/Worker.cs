@@ -139,6 +139,9 @@ namespace Mars.inPhoto.Core.Processing {
 
 		CaptureResult ProcessCapturedImage(ProcessorContext context, string sourceFile) {
 			var mode = (ImageProcessorMode) coreSettings.ProcessingWindowMode;
+			// The console program has no one to answer the processing window: it processes unseen.
+			if (Mars.Common.AppInfo.IsCli && coreSettings.EnableFaceDetection)
+				mode = ImageProcessorMode.StayInvisible;
 			// Processing runs only when face detection is on or the mode is StayInvisible. It runs
 			// on the UI scheduler and blocks this thread while the lock is held.
 			if (coreSettings.EnableFaceDetection || mode == ImageProcessorMode.StayInvisible) {

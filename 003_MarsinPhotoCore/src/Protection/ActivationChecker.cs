@@ -265,7 +265,11 @@ namespace Mars.inPhoto.Core.Protection
         
         private static void ShowError(string message)
         {
-            MessageBox.Show(message, AppInfo.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            // The console program has no one to close a dialog, so the error is printed there.
+            if (AppInfo.IsCli)
+                Console.WriteLine(message);
+            else
+                MessageBox.Show(message, AppInfo.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
         private static void LogError(Exception ex)

@@ -77,8 +77,16 @@ namespace Mars.inPhoto.Core.Services
             }
         }
 
+        /// <summary>
+        /// The console program has no one at the screen: the message is printed and answered No.
+        /// </summary>
         private static DialogResult Show(string message, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
         {
+            if (Mars.Common.AppInfo.IsCli)
+            {
+                System.Console.WriteLine(caption + ": " + message);
+                return DialogResult.None;
+            }
             var owner = Form.ActiveForm;
             return owner != null
                 ? MessageBox.Show(owner, message, caption, buttons, icon)

@@ -23,7 +23,11 @@ namespace Mars.inPhoto.Core.Services
         {
             // The text delegate is evaluated on the UI scheduler, not on the caller's thread. Both
             // Lazy values are first resolved on the first Update.
-            this.uiScheduler.Value.Schedule(() => this.mainForm.Value.UpdateStatus(status()));
+            // The console program has no window: its status goes to the log.
+            if (Mars.Common.AppInfo.IsCli)
+                Mars.Common.Logging.Log.Info(status());
+            else
+                this.uiScheduler.Value.Schedule(() => this.mainForm.Value.UpdateStatus(status()));
         }
     }
 }
