@@ -63,6 +63,8 @@ namespace Mars.inPhoto.Core.Messaging.Twain
             {
                 signal.Semaphore.Close();
             }
+            // Closed semaphores are dropped, so a later Start listens on new ones only.
+            signals.Clear();
         }
 
         protected bool CreateSemaphore(string name, Action handler)
