@@ -56,7 +56,7 @@ namespace Mars.inPhoto.Core
 				AppInfo.IsCli,
 				c.Resolve<ICommandLineMessageDispatcher>(),
 				c.Resolve<ILogMessageHandler>()
-				)).AsImplementedInterfaces();
+				)).AsImplementedInterfaces().SingleInstance();
 			builder.RegisterType<Worker>().AsSelf();
 			builder.RegisterType<FileNameProvider>().As<IFileNameProvider>();
 

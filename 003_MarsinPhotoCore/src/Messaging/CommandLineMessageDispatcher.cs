@@ -1,4 +1,5 @@
 using System;
+using System.Reactive.Concurrency;
 
 namespace Mars.inPhoto.Core.Messaging
 {
@@ -6,18 +7,26 @@ namespace Mars.inPhoto.Core.Messaging
     {
         private readonly Lazy<IMessageHandler> handler;
         private readonly Lazy<Profiles.IProfilesService> profilesService;
+        private readonly Lazy<IScheduler> uiScheduler;
 
-        public CommandLineMessageDispatcher(Lazy<IMessageHandler> handler, Lazy<Profiles.IProfilesService> profilesService)
+        public CommandLineMessageDispatcher(Lazy<IMessageHandler> handler, Lazy<Profiles.IProfilesService> profilesService, Lazy<IScheduler> uiScheduler)
         {
             this.handler = handler;
             this.profilesService = profilesService;
+            this.uiScheduler = uiScheduler;
         }
 
         /// <summary>
         /// The checks run in a fixed order: activate, apply profile, window mode, TWAIN mode, then
-        /// shutdown last so the other steps run first.
+        /// capture, then shutdown last so the other steps run first. They run on the UI thread: a
+        /// forwarded message arrives on the channel's thread.
         /// </summary>
         public void Dispatch(CommandLineMessage message)
+        {
+            uiScheduler.Value.Schedule(() => DispatchNow(message));
+        }
+
+        private void DispatchNow(CommandLineMessage message)
         {
             // A shutdown request never activates the window, even when activation is also asked
             // for.
@@ -41,6 +50,11 @@ namespace Mars.inPhoto.Core.Messaging
             if (message.CmdLine.Twain && !message.CmdLine.Activate)
             {
                 handler.Value.SetTwainMode();
+            }
+
+            if (message.CmdLine.Capture)
+            {
+                handler.Value.Capture(message.CmdLine.Source);
             }
 
             if (message.CmdLine.Shutdown)

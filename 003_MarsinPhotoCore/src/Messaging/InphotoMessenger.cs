@@ -67,9 +67,16 @@ namespace Mars.inPhoto.Core.Messaging
             return GetClient().IsServerRunning();
         }
 
+        /// <summary>
+        /// The instance that runs the server hands its own command line straight to the
+        /// dispatcher, on the calling thread, so it is applied before the message loop starts.
+        /// </summary>
         public void SendCommandLine(CommandLineParameters cmdLine)
         {
-            GetClient().Send(new CommandLineMessage { CmdLine = cmdLine });
+            if (IsStarted)
+                commandLineDispatcher.Dispatch(new CommandLineMessage { CmdLine = cmdLine });
+            else
+                GetClient().Send(new CommandLineMessage { CmdLine = cmdLine });
         }
 
         /// <summary>
@@ -99,7 +106,9 @@ namespace Mars.inPhoto.Core.Messaging
             server.RegisterMessageHandler<CommandLineMessage>(commandLineDispatcher.Dispatch);
             server.RegisterMessageHandler<IsCliRequest, IsCliResponse>(_ => HandleCliRequest());
             server.RegisterMessageHandler<LogMessage>(logMessageHandler.HandleLogMessage);
-            server.Start();
+            // After a failed start IsStarted is false again, so the command line goes to the
+            // instance that serves the name.
+            try { server.Start(); } catch { server = null; throw; }
         }
 
         private IsCliResponse HandleCliRequest()

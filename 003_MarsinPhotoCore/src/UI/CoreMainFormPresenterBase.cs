@@ -244,8 +244,10 @@ namespace Mars.inPhoto.Core.UI
 
         public void Shutdown()
         {
-            // The processor form is closed before the message loop is told to exit.
+            // The processor form is closed before the message loop is told to exit. The main form
+            // is closed first, as Mono's Application.Exit does not raise FormClosed.
             CloseImageProcessorForm();
+            ExitApplication();
             Application.Exit();
         }
 
