@@ -48,28 +48,18 @@ namespace MarsinPhoto.Tests
 				new Lazy<IScheduler>(() => uiScheduler));
 		}
 
-		[Theory]
-		[InlineData("/Shutdown /Profile=Studio", true, "Profile Studio|Shutdown")]
-		[InlineData("/Twain", false, "Twain")]
-		[InlineData("/Twain", true, "Activate")]
-		[InlineData("", true, "Activate")]
-		[InlineData("/WindowMode=Compact", false, "Compact True")]
-		[InlineData("/WindowMode=Normal", false, "Compact False")]
-		[InlineData("/Capture /Source=cam2", false, "Capture cam2")]
-		[InlineData("/Capture", false, "Capture ")]
-		public void TheDispatcherActsOnTheUiSchedulerByItsRules(string switches, bool activate, string expected)
+		/// <summary>The dispatcher's rules are in DispatcherTests; here, that it acts only on the UI scheduler.</summary>
+		[Fact]
+		public void AForwardedCommandLineActsOnlyWhenTheUiSchedulerRuns()
 		{
-			var cmdLine = new CommandLineService<CommandLineParameters>(
-				switches.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries), null).Parameters;
-			cmdLine.Activate = activate;
 			var instance = new RecordingInstance();
 			var uiScheduler = new HistoricalScheduler();
 
-			Dispatcher(instance, uiScheduler).Dispatch(new CommandLineMessage { CmdLine = cmdLine });
+			Dispatcher(instance, uiScheduler).Dispatch(new CommandLineMessage { CmdLine = new CommandLineParameters { WindowMode = WindowMode.Compact, Shutdown = true } });
 			Assert.Empty(instance.Calls);
 			uiScheduler.Start();
 
-			Assert.Equal(expected, string.Join("|", instance.Calls));
+			Assert.Equal(new[] { "Compact True", "Shutdown" }, instance.Calls);
 		}
 
 		/// <summary>
