@@ -140,10 +140,8 @@ namespace Mars.inPhoto.Core.Profiles.Wizard
 
             if (!inAllEvent)
             {
-                // cbAll is checked only when every SettingsType value except All is in the
-                // selection.
-                var types = ((SettingsType[])System.Enum.GetValues(typeof(SettingsType))).Cast<SettingsType>().Except(new[] { SettingsType.All });
-                cbAll.Checked = types.All(selectedTypes.Contains);
+                // cbAll is checked only when every group shown is in the selection.
+                cbAll.Checked = allowedTypes.All(selectedTypes.Contains);
             }
 
             OnReady();
@@ -160,7 +158,9 @@ namespace Mars.inPhoto.Core.Profiles.Wizard
 
         public override Common.Wizard.Page OnBeforeLeave()
         {
-            // Copies the selection into the shared data, where the wizard's Finish reads it.
+            // Copies the selection into the shared data, where the wizard's Finish reads it; a
+            // selection made before going back is replaced.
+            data.SettingsTypes.Clear();
             data.SettingsTypes.AddRange(selectedTypes);
 
             return base.OnBeforeLeave();
