@@ -41,6 +41,8 @@ namespace MarsinPhoto.Tests
 		{
 			public readonly List<string> Shown = new List<string>();
 			public bool Answer { get; set; }
+			/// <summary>What the input dialog is answered with; null cancels it.</summary>
+			public string Input { get; set; }
 
 			private bool Record(string message) { lock (Shown) Shown.Add(message); return Answer; }
 			public bool Info(string message, bool cancellable = false) { return Record(message); }
@@ -50,7 +52,7 @@ namespace MarsinPhoto.Tests
 			public bool QuestionDialog(string message) { return Record(message); }
 			public bool ErrorDialog(string message) { return Record(message); }
 			public bool WarnDialog(string message) { return Record(message); }
-			public Maybe<string> InputDialog(string title, string description) { Record(title); return Maybe<string>.Nothing; }
+			public Maybe<string> InputDialog(string title, string description) { Record(title); return Input == null ? Maybe<string>.Nothing : Input; }
 			public Maybe<int> NumberInputDialog(string title, string description, int minValue, int maxValue, int value) { Record(title); return Maybe<int>.Nothing; }
 		}
 
