@@ -203,6 +203,26 @@ namespace MarsinPhoto.Tests
 			});
 		}
 
+		/// <summary>
+		/// Clicks the menu command and answers the dialog of this type it opens. A dialog the
+		/// answer leaves open is closed, so a failing answer cannot hang the test; its error is
+		/// thrown here.
+		/// </summary>
+		public void Answer<TForm>(string command, Action<TForm> answer) where TForm : Form
+		{
+			Exception error = null;
+			WhenOpen<TForm>(form =>
+			{
+				try { answer(form); }
+				catch (Exception e) { error = e; }
+				if (form.Visible && form.DialogResult == DialogResult.None)
+					form.Close();
+			});
+			Click(command);
+			if (error != null)
+				throw new Exception("The dialog's answer failed.", error);
+		}
+
 		public static bool WaitFor(Func<bool> condition)
 		{
 			return WaitFor(condition, Timeout);
