@@ -102,25 +102,6 @@ namespace MarsinPhoto.Tests
 
 		#region The program's profile windows
 
-		/// <summary>
-		/// Answers the next dialog of this type on the UI thread, then closes it if the answer left
-		/// it open, so a failing test cannot hang on it; a failure of the answer is thrown here.
-		/// </summary>
-		private void Answer<TForm>(string command, Action<TForm> answer) where TForm : Form
-		{
-			Exception error = null;
-			program.WhenOpen<TForm>(form =>
-			{
-				try { answer(form); }
-				catch (Exception e) { error = e; }
-				if (form.Visible && form.DialogResult == DialogResult.None)
-					form.Close();
-			});
-			program.Click(command);
-			if (error != null)
-				throw new Exception("The dialog's answer failed.", error);
-		}
-
 		private static T Find<T>(Control parent, string name) where T : Control
 		{
 			return (T)parent.Controls.Find(name, true).Single();
@@ -144,7 +125,7 @@ namespace MarsinPhoto.Tests
 		/// <summary>New Profile: ticks the group boxes, Next, types the name, Finish.</summary>
 		private void CreateInWizard(string name, params string[] boxes)
 		{
-			Answer<MasterForm>(Resources.Main_MenuNewProfile, wizard =>
+			program.Answer<MasterForm>(Resources.Main_MenuNewProfile, wizard =>
 			{
 				foreach (var box in boxes)
 					Find<CheckBox>(wizard, box).Checked = true;
@@ -157,7 +138,7 @@ namespace MarsinPhoto.Tests
 		/// <summary>Profile Manager: the profile chosen, then Set.</summary>
 		private void SetInManager(string name)
 		{
-			Answer<ProfilesManagerForm>(Resources.ProfileManager, manager =>
+			program.Answer<ProfilesManagerForm>(Resources.ProfileManager, manager =>
 			{
 				Find<ListBox>(manager, "lstProfiles").SelectedItem = name;
 				Find<Button>(manager, "btnSet").PerformClick();
@@ -219,7 +200,7 @@ namespace MarsinPhoto.Tests
 			var updated = Change("ImageProcessorModule.ZoomV2");
 			Assert.True(RunningProgram.WaitFor(() => Caption() == CaptionOf(name) + "*"), Caption());
 
-			Answer<UpdateProfileForm>(Resources.Main_MenuUpdateProfile, form =>
+			program.Answer<UpdateProfileForm>(Resources.Main_MenuUpdateProfile, form =>
 			{
 				Find<ListBox>(form, "lstProfiles").SelectedItem = name;
 				Find<Button>(form, "btnOK").PerformClick();
@@ -243,7 +224,7 @@ namespace MarsinPhoto.Tests
 			Profiles.Create(name, new[] { SettingsType.CropFrame });
 			string[] listed = null, afterNo = null, afterYes = null;
 
-			Answer<ProfilesManagerForm>(Resources.ProfileManager, manager =>
+			program.Answer<ProfilesManagerForm>(Resources.ProfileManager, manager =>
 			{
 				var list = Find<ListBox>(manager, "lstProfiles");
 				program.Messages.Input = newName;
@@ -326,7 +307,7 @@ namespace MarsinPhoto.Tests
 		public void AGroupUntickedAfterGoingBackIsLeftOut()
 		{
 			var name = NewName();
-			Answer<MasterForm>(Resources.Main_MenuNewProfile, wizard =>
+			program.Answer<MasterForm>(Resources.Main_MenuNewProfile, wizard =>
 			{
 				Find<CheckBox>(wizard, "cbCamera").Checked = true;
 				Find<CheckBox>(wizard, "cbCropFrame").Checked = true;
@@ -356,7 +337,7 @@ namespace MarsinPhoto.Tests
 		{
 			var boxes = new[] { "cbCamera", "cbCropFrame", "cbImageResizing", "cbImageCorrection", "cbMeasurements", "cbApplication" };
 			bool allAfterEach = false, allAfterOneOff = true, everyAfterAll = false;
-			Answer<MasterForm>(Resources.Main_MenuNewProfile, wizard =>
+			program.Answer<MasterForm>(Resources.Main_MenuNewProfile, wizard =>
 			{
 				var all = Find<CheckBox>(wizard, "cbAll");
 				foreach (var box in boxes)
@@ -389,7 +370,7 @@ namespace MarsinPhoto.Tests
 			program.Messages.Answer = confirm;
 			var stayedOpen = false;
 
-			Answer<MasterForm>(Resources.Main_MenuNewProfile, wizard =>
+			program.Answer<MasterForm>(Resources.Main_MenuNewProfile, wizard =>
 			{
 				Find<CheckBox>(wizard, "cbCropFrame").Checked = true;
 				Press(wizard, "Next >");
