@@ -18,7 +18,7 @@ namespace AForge.Video.DirectShow
 		private const int FramesPerSecond = 12;
 		private const int FrameBitCount = 24;
 
-		/// <summary>Video modes a common webcam offers; the picture is stretched to them.</summary>
+		/// <summary>Video modes a common webcam offers; the picture is fitted into them.</summary>
 		private static readonly Size[] VideoFrameSizes = { new Size(640, 480), new Size(1280, 720) };
 
 		private VideoCapabilities[] videoCapabilities;
@@ -219,8 +219,11 @@ namespace AForge.Video.DirectShow
 			{
 				// Device frames come at the screen resolution; libgdiplus would give a new bitmap none.
 				frame.SetResolution(96, 96);
+				// The picture keeps its proportions, centred on black, as a camera does not stretch.
+				var scale = Math.Min((float)size.Width / picture.Width, (float)size.Height / picture.Height);
+				int width = (int)(picture.Width * scale), height = (int)(picture.Height * scale);
 				using (var graphics = Graphics.FromImage(frame))
-					graphics.DrawImage(picture, 0, 0, size.Width, size.Height);
+					graphics.DrawImage(picture, (size.Width - width) / 2, (size.Height - height) / 2, width, height);
 
 				BitCount = Image.GetPixelFormatSize(frame.PixelFormat);
 				handler?.Invoke(this, new NewFrameEventArgs(frame));
