@@ -147,6 +147,8 @@ namespace Mars.inPhoto.Core
 					? ProcessorMode.Preview | ProcessorMode.Capturing
 					: ProcessorMode.Capturing;
 			});
+			// The options dialog applies through here; what it applied is kept for the next start.
+			settings.Save();
 		}
 
 		private void OnNextPreviewFrame(Bitmap frame)

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Threading.Tasks;
+using System.Windows.Forms;
 using ImageProcessorModule;
 using Mars.inPhoto.Core.Processing;
 using Mars.inPhoto.Core.Processors;
@@ -243,6 +244,39 @@ namespace MarsinPhoto.Tests
 					Assert.Equal(new Size(48, 64), captured.Size);
 					Assert.Equal(0, Pictures.Count(captured, c => c.ToArgb() != black));
 				}
+			}
+		}
+
+		/// <summary>
+		/// File > Background correction options: what OK applies is kept for the next start.
+		/// </summary>
+		[Fact]
+		public void BackgroundCorrectionOptionsAreKeptForTheNextStart()
+		{
+			var settings = BackgroundCorrection.Properties.Settings.Default;
+			try
+			{
+				using (var program = new RunningProgram(RunningProgram.CameraFolder()))
+				{
+					var answered = new System.Threading.ManualResetEventSlim();
+					program.WhenOpen<BackgroundCorrectionOptionsForm>(form =>
+					{
+						((CheckBox)form.Controls.Find("chkProcessingEnabled", true)[0]).Checked = true;
+						((CheckBox)form.Controls.Find("chkProcessOnPreview", true)[0]).Checked = true;
+						((Button)form.Controls.Find("btnOk", true)[0]).PerformClick();
+						answered.Set();
+					});
+					program.Click(CoreResources.Main_MenuBackgroundCorrectionOptions);
+					Assert.True(answered.Wait(RunningProgram.Timeout));
+				}
+				settings.Reload();
+				Assert.True(settings.Enabled);
+				Assert.True(settings.ProcessPreview);
+			}
+			finally
+			{
+				settings.Enabled = settings.ProcessPreview = false;
+				settings.Save();
 			}
 		}
 	}
