@@ -77,7 +77,7 @@ namespace Mars.inPhoto.Core
 
 			ApplyFaceDetectionSettings();
 			ApplyRotationSettings();
-			ApplyBackgroundProcessingSettings();
+			ApplyBackgroundCorrection();
 		}
 
 		public abstract void ConnectCamera(ICameraInfo cameraInfo);
@@ -135,7 +135,16 @@ namespace Mars.inPhoto.Core
 			Settings.Default.Save();
 		}
 
+		/// <summary>
+		/// The options dialog applies through here; what it applied is kept for the next start.
+		/// </summary>
 		public void ApplyBackgroundProcessingSettings()
+		{
+			ApplyBackgroundCorrection();
+			BackgroundCorrection.Properties.Settings.Default.Save();
+		}
+
+		private void ApplyBackgroundCorrection()
 		{
 			var settings = BackgroundCorrection.Properties.Settings.Default;
 			backgroundCorrectionProcessor.DoSynchronized(() =>
@@ -147,8 +156,6 @@ namespace Mars.inPhoto.Core
 					? ProcessorMode.Preview | ProcessorMode.Capturing
 					: ProcessorMode.Capturing;
 			});
-			// The options dialog applies through here; what it applied is kept for the next start.
-			settings.Save();
 		}
 
 		private void OnNextPreviewFrame(Bitmap frame)
