@@ -18,7 +18,11 @@ namespace MarsinPhoto.Tests
 	/// </summary>
 	public class CaptureTests
 	{
-		private static RunningProgram Start(string imageFolder, Action<Settings> settings = null, string camera = null)
+		/// <summary>
+		/// The running program with a stand-in camera (this picture, else a dark square on white),
+		/// capturing to PNG files named ID0005.png and on in the folder.
+		/// </summary>
+		internal static RunningProgram Start(string imageFolder, Action<Settings> settings = null, string camera = null)
 		{
 			var cameras = RunningProgram.CameraFolder();
 			if (camera == null)

@@ -75,7 +75,7 @@ namespace MarsinPhoto.Tests
 				picture.Save(camera, ImageFormat.Png);
 			}
 			var images = TestEnvironment.NewFolder();
-			using (var program = Pictures.Start(images, camera))
+			using (var program = CaptureTests.Start(images, camera: camera))
 			{
 				foreach (var command in commands)
 					program.Click(command == 'R' ? CoreResources.Main_RotateRight : command == 'L' ? CoreResources.Main_RotateLeft : CoreResources.Main_ResetRotation);

@@ -34,26 +34,12 @@ namespace MarsinPhoto.Tests
 
 		private static RunningProgram Start(string imageFolder, Action<Settings> settings = null)
 		{
-			var program = new RunningProgram(RunningProgram.CameraFolder("A"), s =>
+			return CaptureTests.Start(imageFolder, s =>
 			{
-				s.ImageFolder = imageFolder;
-				s.ImagePrefix = "ID";
-				s.UseImageCounter = true;
-				s.ImageCounter = 5;
-				s.DestinationFormat = 3;
-				s.SeparateDay = s.SeparateMonth = s.SeparateYear = s.AskBeforeSave = s.OverwriteExistingImage = false;
-				s.LimitImageSize = s.SetImageResolution = false;
 				s.ExternalTools = new ExternalTool[0];
 				settings?.Invoke(s);
 				s.Save();
 			});
-			Assert.True(RunningProgram.WaitFor(() => program.OnUi(() => program.MenuItem(Resources.Main_CaptureToFile).Enabled)));
-			return program;
-		}
-
-		private static T Find<T>(Control parent, string name) where T : Control
-		{
-			return (T)parent.Controls.Find(name, true).Single();
 		}
 
 		/// <summary>Shows the page of this name in the dialog.</summary>
@@ -82,9 +68,9 @@ namespace MarsinPhoto.Tests
 				var oldPhrase = VoiceSettings.Default.InformantPhrase;
 				program.Answer<OptionsForm>(Resources.Main_MenuOptions, form =>
 				{
-					Find<TextBox>(form, "txtPrefix").Text = "Passport";
+					RunningProgram.Find<TextBox>(form, "txtPrefix").Text = "Passport";
 					ShowPage(form, "VoiceOptionsPage").Controls.OfType<TextBox>().Single().Text = "Smile";
-					Find<Button>(form, ok ? "btnOk" : "btnCancel").PerformClick();
+					RunningProgram.Find<Button>(form, ok ? "btnOk" : "btnCancel").PerformClick();
 				});
 
 				var prefix = ok ? "Passport" : "ID";
@@ -112,8 +98,8 @@ namespace MarsinPhoto.Tests
 				program.Answer<OptionsForm>(Resources.Main_CaptureToFile, form =>
 				{
 					pages = form.Controls.OfType<ListBox>().Single().Items.Cast<string>().ToArray();
-					Find<TextBox>(form, "txtPrefix").Text = "Passport";
-					Find<Button>(form, button).PerformClick();
+					RunningProgram.Find<TextBox>(form, "txtPrefix").Text = "Passport";
+					RunningProgram.Find<Button>(form, button).PerformClick();
 				});
 
 				Assert.Single(pages);
@@ -134,9 +120,9 @@ namespace MarsinPhoto.Tests
 				bool stayedOpen = false, reasonShown = false;
 				program.Answer<OptionsForm>(Resources.Main_MenuOptions, form =>
 				{
-					Find<CheckBox>(form, "cbAskBeforeSave").Checked = !ask;
-					Find<TextBox>(form, "txtPrefix").Text = "a/b";
-					Find<Button>(form, "btnOk").PerformClick();
+					RunningProgram.Find<CheckBox>(form, "cbAskBeforeSave").Checked = !ask;
+					RunningProgram.Find<TextBox>(form, "txtPrefix").Text = "a/b";
+					RunningProgram.Find<Button>(form, "btnOk").PerformClick();
 					stayedOpen = form.DialogResult == DialogResult.None;
 					reasonShown = form.Controls.OfType<Label>().Any(l => l.Text == Resources.ProfileNameHasInvalidChars);
 				});
@@ -160,13 +146,13 @@ namespace MarsinPhoto.Tests
 				program.Answer<OptionsForm>(Resources.Main_MenuOptions, form =>
 				{
 					ShowPage(form, "ExternalToolsOptionsPage");
-					Find<Button>(form, "btnAdd").PerformClick();
-					Find<TextBox>(form, "txtTitle").Text = "Viewer";
-					Find<TextBox>(form, "txtCommand").Text = "/usr/bin/viewer";
-					Find<TextBox>(form, "txtArguments").Text = "--open $(ImageList)";
-					Find<TextBox>(form, "txtDirectory").Text = "/tmp";
-					Find<CheckBox>(form, "chkExecuteAfterProcessing").Checked = true;
-					Find<Button>(form, "btnOk").PerformClick();
+					RunningProgram.Find<Button>(form, "btnAdd").PerformClick();
+					RunningProgram.Find<TextBox>(form, "txtTitle").Text = "Viewer";
+					RunningProgram.Find<TextBox>(form, "txtCommand").Text = "/usr/bin/viewer";
+					RunningProgram.Find<TextBox>(form, "txtArguments").Text = "--open $(ImageList)";
+					RunningProgram.Find<TextBox>(form, "txtDirectory").Text = "/tmp";
+					RunningProgram.Find<CheckBox>(form, "chkExecuteAfterProcessing").Checked = true;
+					RunningProgram.Find<Button>(form, "btnOk").PerformClick();
 				});
 
 				Func<ExternalTool, string> describe = t => string.Join("|", t.Title, t.Command, t.Arguments, t.Directory, t.ExecuteAfterProcessing);

@@ -84,29 +84,6 @@ namespace MarsinPhoto.Tests
 				ExceptionDispatchInfo.Capture(error).Throw();
 		}
 
-		/// <summary>
-		/// Once a dialog of this type (and kind) is shown on this thread, answers it.
-		/// </summary>
-		private static void WhenShown<TForm>(Action<TForm> answer, Func<TForm, bool> which = null) where TForm : Form
-		{
-			var timer = new System.Windows.Forms.Timer { Interval = 30 };
-			timer.Tick += (o, e) =>
-			{
-				var open = Application.OpenForms.OfType<TForm>().FirstOrDefault(f => f.Visible && (which == null || which(f)));
-				if (open == null)
-					return;
-				timer.Stop();
-				timer.Dispose();
-				answer(open);
-			};
-			timer.Start();
-		}
-
-		private static T Find<T>(Control parent, string name) where T : Control
-		{
-			return (T) parent.Controls.Find(name, true).Single();
-		}
-
 		private static MouseEventArgs Mouse(Point p, MouseButtons button = MouseButtons.Left)
 		{
 			return new MouseEventArgs(button, 1, p.X, p.Y, 0);
@@ -293,12 +270,12 @@ namespace MarsinPhoto.Tests
 				Draw(overlay).Dispose();
 
 				Click(overlay.MainMenuItems, Resources.Measurements_NewCalibration);
-				WhenShown<NewCalibrationForm>(form =>
+				RunningProgram.WhenShown<NewCalibrationForm>(form =>
 				{
-					Find<TextBox>(form, "txtName").Text = "Ten";
-					Find<TextBox>(form, "txtLength").Text = "10.0";
-					Find<ComboBox>(form, "cmbUnit").SelectedItem = Unit.Millimetres;
-					Find<Button>(form, "btnSave").PerformClick();
+					RunningProgram.Find<TextBox>(form, "txtName").Text = "Ten";
+					RunningProgram.Find<TextBox>(form, "txtLength").Text = "10.0";
+					RunningProgram.Find<ComboBox>(form, "cmbUnit").SelectedItem = Unit.Millimetres;
+					RunningProgram.Find<Button>(form, "btnSave").PerformClick();
 				});
 				Drag(controller, new Point(100, 100), new Point(160, 180));
 
@@ -461,7 +438,7 @@ namespace MarsinPhoto.Tests
 				using (var source = CropSource())
 				using (var form = new CropForm())
 				{
-					WhenShown<CropForm>(f =>
+					RunningProgram.WhenShown<CropForm>(f =>
 					{
 						var surface = Surface(f);
 						var view = surface.CalcPreviewRect();
@@ -471,7 +448,7 @@ namespace MarsinPhoto.Tests
 						RaiseMouse(surface, "OnMouseMove", new Point(view.Left + view.Width * 3 / 4, view.Top + view.Height * 3 / 4));
 						Assert.True(moved.Wait(RunningProgram.Timeout), "the frame did not follow");
 						RaiseMouse(surface, "OnMouseUp", new Point(view.Left + view.Width * 3 / 4, view.Top + view.Height * 3 / 4));
-						Find<Button>(f, "btnSave").PerformClick();
+						RunningProgram.Find<Button>(f, "btnSave").PerformClick();
 					});
 					var result = form.ProcessImage(source);
 
@@ -507,7 +484,7 @@ namespace MarsinPhoto.Tests
 				using (var source = CropSource())
 				using (var form = new CropForm())
 				{
-					WhenShown<CropForm>(f => Find<Button>(f, button).PerformClick());
+					RunningProgram.WhenShown<CropForm>(f => RunningProgram.Find<Button>(f, button).PerformClick());
 					var result = form.ProcessImage(source);
 
 					Assert.Equal(given, result.HasValue);
@@ -608,15 +585,15 @@ namespace MarsinPhoto.Tests
 				Draw(overlay).Dispose();
 				var asked = 0;
 				var refused = new List<bool>();
-				WhenShown<NewCalibrationForm>(form =>
+				RunningProgram.WhenShown<NewCalibrationForm>(form =>
 				{
 					asked++;
-					var save = Find<Button>(form, "btnSave");
+					var save = RunningProgram.Find<Button>(form, "btnSave");
 					Action<string, string, Unit> enter = (name, length, unit) =>
 					{
-						Find<TextBox>(form, "txtName").Text = name;
-						Find<TextBox>(form, "txtLength").Text = length;
-						Find<ComboBox>(form, "cmbUnit").SelectedItem = unit;
+						RunningProgram.Find<TextBox>(form, "txtName").Text = name;
+						RunningProgram.Find<TextBox>(form, "txtLength").Text = length;
+						RunningProgram.Find<ComboBox>(form, "cmbUnit").SelectedItem = unit;
 						refused.Add(!save.Enabled);
 					};
 					enter(" ten ", "2.5", Unit.Millimetres);
@@ -624,7 +601,7 @@ namespace MarsinPhoto.Tests
 					enter("Other", "0", Unit.Millimetres);
 					enter("Other", "2.5", null);
 					enter("Other", "2.5", Unit.Millimetres);
-					Find<Button>(form, "btnCancle").PerformClick();
+					RunningProgram.Find<Button>(form, "btnCancle").PerformClick();
 				});
 
 				Click(overlay.MainMenuItems, Resources.Measurements_NewCalibration);
@@ -661,7 +638,7 @@ namespace MarsinPhoto.Tests
 			OnUiThread(() =>
 			{
 				overlay = Measurements();
-				WhenShown<CalibrationManagerForm>(form =>
+				RunningProgram.WhenShown<CalibrationManagerForm>(form =>
 				{
 					act(form, form.Controls.OfType<ListBox>().Single());
 					ButtonOf(form, Resources.Main_Close).PerformClick();
@@ -708,7 +685,7 @@ namespace MarsinPhoto.Tests
 				list.SelectedIndex = 2;
 				foreach (var name in new[] { " b ", "  ", "c " })
 				{
-					WhenShown<InputDialogForm>(dialog =>
+					RunningProgram.WhenShown<InputDialogForm>(dialog =>
 					{
 						dialog.Input.Text = name;
 						((Button) dialog.AcceptButton).PerformClick();
@@ -735,7 +712,7 @@ namespace MarsinPhoto.Tests
 			var overlay = InCalibrationManager((form, list) =>
 			{
 				list.SelectedIndex = deleted;
-				WhenShown<Form>(box => box.DialogResult = DialogResult.Yes, box => box.GetType().Assembly == typeof(MessageBox).Assembly);
+				RunningProgram.WhenShown<Form>(box => box.DialogResult = DialogResult.Yes, box => box.GetType().Assembly == typeof(MessageBox).Assembly);
 				ButtonOf(form, Resources.CalibrationManagerForm_CalibrationDeleteCaption).PerformClick();
 			});
 

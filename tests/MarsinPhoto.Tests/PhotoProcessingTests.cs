@@ -157,17 +157,17 @@ namespace MarsinPhoto.Tests
 		public void EachProcessingWindowButtonReachesTheCapture(string button, bool saved, bool closes)
 		{
 			var images = TestEnvironment.NewFolder();
-			using (var program = Pictures.Start(images, Pictures.FaceFrame(), s =>
+			using (var program = CaptureTests.Start(images, s =>
 			{
 				s.EnableImageProcessing = s.EnableFaceDetection = true;
 				s.ProcessingWindowMode = (int)ImageProcessorMode.ManualProcessing;
-			}))
+			}, Pictures.FaceFrame()))
 			{
 				var shown = false;
 				program.WhenOpen<ImageProcessorForm>(form =>
 				{
 					shown = true;
-					Pictures.Find<Button>(form, button).PerformClick();
+					RunningProgram.Find<Button>(form, button).PerformClick();
 				});
 				program.Click(CoreResources.Main_CaptureToFile);
 
@@ -252,11 +252,6 @@ namespace MarsinPhoto.Tests
 			return count;
 		}
 
-		public static T Find<T>(Control parent, string name) where T : Control
-		{
-			return (T)parent.Controls.Find(name, true).Single();
-		}
-
 		/// <summary>
 		/// Processing that must not open the processing window: if it does, the window is closed
 		/// with Back (so the test fails instead of waiting for a person).
@@ -272,36 +267,13 @@ namespace MarsinPhoto.Tests
 					if (form == null)
 						return;
 					opened = true;
-					Find<Button>(form, "btnCancel").PerformClick();
+					RunningProgram.Find<Button>(form, "btnCancel").PerformClick();
 				};
 				timer.Start();
 				var result = process();
 				Assert.False(opened, "The processing window opened.");
 				return result;
 			}
-		}
-
-		/// <summary>
-		/// The running program with this picture as its camera, capturing to PNG files named
-		/// ID0005.png and on in the folder.
-		/// </summary>
-		public static RunningProgram Start(string imageFolder, string camera, Action<CoreSettings> settings = null)
-		{
-			var cameras = TestEnvironment.NewFolder();
-			File.Copy(camera, Path.Combine(cameras, "A.png"));
-			var program = new RunningProgram(cameras, s =>
-			{
-				s.ImageFolder = imageFolder;
-				s.ImagePrefix = "ID";
-				s.UseImageCounter = true;
-				s.ImageCounter = 5;
-				s.DestinationFormat = 3;
-				s.SeparateDay = s.SeparateMonth = s.SeparateYear = s.AskBeforeSave = s.OverwriteExistingImage = false;
-				s.LimitImageSize = s.SetImageResolution = false;
-				settings?.Invoke(s);
-			});
-			Assert.True(RunningProgram.WaitFor(() => program.OnUi(() => program.MenuItem(CoreResources.Main_CaptureToFile).Enabled)));
-			return program;
 		}
 
 		/// <summary>

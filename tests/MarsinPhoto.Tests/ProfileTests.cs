@@ -102,11 +102,6 @@ namespace MarsinPhoto.Tests
 
 		#region The program's profile windows
 
-		private static T Find<T>(Control parent, string name) where T : Control
-		{
-			return (T)parent.Controls.Find(name, true).Single();
-		}
-
 		private static void Press(Form form, string text)
 		{
 			AllControls(form).OfType<Button>().Single(b => b.Text == text).PerformClick();
@@ -128,9 +123,9 @@ namespace MarsinPhoto.Tests
 			program.Answer<MasterForm>(Resources.Main_MenuNewProfile, wizard =>
 			{
 				foreach (var box in boxes)
-					Find<CheckBox>(wizard, box).Checked = true;
+					RunningProgram.Find<CheckBox>(wizard, box).Checked = true;
 				Press(wizard, "Next >");
-				Find<TextBox>(wizard, "txtProfileName").Text = name;
+				RunningProgram.Find<TextBox>(wizard, "txtProfileName").Text = name;
 				Press(wizard, "Finish");
 			});
 		}
@@ -140,9 +135,9 @@ namespace MarsinPhoto.Tests
 		{
 			program.Answer<ProfilesManagerForm>(Resources.ProfileManager, manager =>
 			{
-				Find<ListBox>(manager, "lstProfiles").SelectedItem = name;
-				Find<Button>(manager, "btnSet").PerformClick();
-				Find<Button>(manager, "btnClose").PerformClick();
+				RunningProgram.Find<ListBox>(manager, "lstProfiles").SelectedItem = name;
+				RunningProgram.Find<Button>(manager, "btnSet").PerformClick();
+				RunningProgram.Find<Button>(manager, "btnClose").PerformClick();
 			});
 		}
 
@@ -202,8 +197,8 @@ namespace MarsinPhoto.Tests
 
 			program.Answer<UpdateProfileForm>(Resources.Main_MenuUpdateProfile, form =>
 			{
-				Find<ListBox>(form, "lstProfiles").SelectedItem = name;
-				Find<Button>(form, "btnOK").PerformClick();
+				RunningProgram.Find<ListBox>(form, "lstProfiles").SelectedItem = name;
+				RunningProgram.Find<Button>(form, "btnOK").PerformClick();
 			});
 
 			Assert.Equal(CaptionOf(name), Caption());
@@ -226,20 +221,20 @@ namespace MarsinPhoto.Tests
 
 			program.Answer<ProfilesManagerForm>(Resources.ProfileManager, manager =>
 			{
-				var list = Find<ListBox>(manager, "lstProfiles");
+				var list = RunningProgram.Find<ListBox>(manager, "lstProfiles");
 				program.Messages.Input = newName;
 				list.SelectedItem = name;
-				Find<Button>(manager, "btnRename").PerformClick();
+				RunningProgram.Find<Button>(manager, "btnRename").PerformClick();
 				listed = list.Items.Cast<string>().ToArray();
 
 				program.Messages.Answer = false;
 				list.SelectedItem = newName;
-				Find<Button>(manager, "btnDelete").PerformClick();
+				RunningProgram.Find<Button>(manager, "btnDelete").PerformClick();
 				afterNo = Profiles.Profiles;
 
 				program.Messages.Answer = true;
 				list.SelectedItem = newName;
-				Find<Button>(manager, "btnDelete").PerformClick();
+				RunningProgram.Find<Button>(manager, "btnDelete").PerformClick();
 				afterYes = list.Items.Cast<string>().ToArray();
 			});
 
@@ -309,13 +304,13 @@ namespace MarsinPhoto.Tests
 			var name = NewName();
 			program.Answer<MasterForm>(Resources.Main_MenuNewProfile, wizard =>
 			{
-				Find<CheckBox>(wizard, "cbCamera").Checked = true;
-				Find<CheckBox>(wizard, "cbCropFrame").Checked = true;
+				RunningProgram.Find<CheckBox>(wizard, "cbCamera").Checked = true;
+				RunningProgram.Find<CheckBox>(wizard, "cbCropFrame").Checked = true;
 				Press(wizard, "Next >");
 				Press(wizard, "< Back");
-				Find<CheckBox>(wizard, "cbCamera").Checked = false;
+				RunningProgram.Find<CheckBox>(wizard, "cbCamera").Checked = false;
 				Press(wizard, "Next >");
-				Find<TextBox>(wizard, "txtProfileName").Text = name;
+				RunningProgram.Find<TextBox>(wizard, "txtProfileName").Text = name;
 				Press(wizard, "Finish");
 			});
 
@@ -339,14 +334,14 @@ namespace MarsinPhoto.Tests
 			bool allAfterEach = false, allAfterOneOff = true, everyAfterAll = false;
 			program.Answer<MasterForm>(Resources.Main_MenuNewProfile, wizard =>
 			{
-				var all = Find<CheckBox>(wizard, "cbAll");
+				var all = RunningProgram.Find<CheckBox>(wizard, "cbAll");
 				foreach (var box in boxes)
-					Find<CheckBox>(wizard, box).Checked = true;
+					RunningProgram.Find<CheckBox>(wizard, box).Checked = true;
 				allAfterEach = all.Checked;
-				Find<CheckBox>(wizard, "cbCamera").Checked = false;
+				RunningProgram.Find<CheckBox>(wizard, "cbCamera").Checked = false;
 				allAfterOneOff = all.Checked;
 				all.Checked = true;
-				everyAfterAll = boxes.All(b => Find<CheckBox>(wizard, b).Checked);
+				everyAfterAll = boxes.All(b => RunningProgram.Find<CheckBox>(wizard, b).Checked);
 			});
 
 			Assert.True(allAfterEach, "all six ticked");
@@ -372,9 +367,9 @@ namespace MarsinPhoto.Tests
 
 			program.Answer<MasterForm>(Resources.Main_MenuNewProfile, wizard =>
 			{
-				Find<CheckBox>(wizard, "cbCropFrame").Checked = true;
+				RunningProgram.Find<CheckBox>(wizard, "cbCropFrame").Checked = true;
 				Press(wizard, "Next >");
-				Find<TextBox>(wizard, "txtProfileName").Text = name;
+				RunningProgram.Find<TextBox>(wizard, "txtProfileName").Text = name;
 				Press(wizard, "Finish");
 				stayedOpen = wizard.DialogResult == DialogResult.None;
 			});

@@ -187,20 +187,30 @@ namespace MarsinPhoto.Tests
 		/// </summary>
 		public void WhenOpen<TForm>(Action<TForm> answer) where TForm : Form
 		{
-			OnUi(() =>
+			OnUi(() => WhenShown(answer));
+		}
+
+		/// <summary>
+		/// Once a dialog of this type (and kind) is shown on this thread, answers it.
+		/// </summary>
+		public static void WhenShown<TForm>(Action<TForm> answer, Func<TForm, bool> which = null) where TForm : Form
+		{
+			var timer = new System.Windows.Forms.Timer { Interval = 30 };
+			timer.Tick += (s, e) =>
 			{
-				var timer = new System.Windows.Forms.Timer { Interval = 30 };
-				timer.Tick += (s, e) =>
-				{
-					var open = System.Windows.Forms.Application.OpenForms.OfType<TForm>().FirstOrDefault(f => f.Visible);
-					if (open == null)
-						return;
-					timer.Stop();
-					timer.Dispose();
-					answer(open);
-				};
-				timer.Start();
-			});
+				var open = System.Windows.Forms.Application.OpenForms.OfType<TForm>().FirstOrDefault(f => f.Visible && (which == null || which(f)));
+				if (open == null)
+					return;
+				timer.Stop();
+				timer.Dispose();
+				answer(open);
+			};
+			timer.Start();
+		}
+
+		public static T Find<T>(Control parent, string name) where T : Control
+		{
+			return (T)parent.Controls.Find(name, true).Single();
 		}
 
 		/// <summary>
