@@ -107,8 +107,12 @@ namespace Mars.inPhoto.Wdm
 
 		private void ClosePage()
 		{
+			// Mono ignores Close on a disabled window, and a lost camera locks the page first.
 			foreach (var form in PageForms())
+			{
+				form.Enabled = true;
 				form.Close();
+			}
 		}
 
 		private IEnumerable<Form> PageForms()

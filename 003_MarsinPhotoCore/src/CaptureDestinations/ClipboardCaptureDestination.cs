@@ -36,15 +36,17 @@ namespace Mars.inPhoto.Core.CaptureDestinations
             // A copy goes to the clipboard, because the context disposes its pictures afterwards;
             // the clipboard is used from the UI thread, which is STA.
             var copy = new Bitmap(image);
-            uiScheduler.ScheduleAndWait(() => Clipboard.SetImage(copy));
             if (Type.GetType("Mono.Runtime") != null && Environment.OSVersion.Platform == PlatformID.Unix)
                 CopyWithXclip(copy);
+            else
+                uiScheduler.ScheduleAndWait(() => Clipboard.SetImage(copy));
             Log.Info("Image copied to clipboard");
         }
 
         /// <summary>
-        /// Mono's X11 clipboard keeps images to itself (other programs see no formats), so there
-        /// the picture is also handed to xclip as PNG, which then owns the clipboard.
+        /// Mono's X11 clipboard keeps images to itself (other programs see no formats) and claims
+        /// the clipboard again from its message loop, so there the picture goes to xclip alone, as
+        /// PNG; xclip then owns the clipboard until the next copy.
         /// </summary>
         private static void CopyWithXclip(Image image)
         {

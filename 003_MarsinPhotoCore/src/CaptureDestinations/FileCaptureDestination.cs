@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -15,11 +16,15 @@ namespace Mars.inPhoto.Core.CaptureDestinations
     /// </summary>
     public class FileCaptureDestination : ICaptureDestination
     {
-        private readonly IImageSaver imageSaver;
+        private readonly Func<IImageSaver> imageSaverFactory;
 
-        public FileCaptureDestination(IImageSaver imageSaver)
+        /// <summary>
+        /// A saver reads the file format once, so each picture gets a new one, made with the
+        /// options in force at that moment.
+        /// </summary>
+        public FileCaptureDestination(Func<IImageSaver> imageSaverFactory)
         {
-            this.imageSaver = imageSaver;
+            this.imageSaverFactory = imageSaverFactory;
         }
 
         public IExternalToolsService ExternalToolsService { get; set; }
@@ -38,7 +43,7 @@ namespace Mars.inPhoto.Core.CaptureDestinations
 
         private Maybe<string> Save(Image image, ProcessorContext context)
         {
-            var file = imageSaver.Save(image, context);
+            var file = imageSaverFactory().Save(image, context);
             // The tags and the resolution given to the picture are written into the file itself,
             // since not every imaging library (libgdiplus) keeps them when it saves: into a JPEG
             // through the EXIF writer, into the other formats' headers the resolution alone.

@@ -63,6 +63,8 @@ namespace Mars.inPhoto.Core.Processing {
 			}
 			catch (ArgumentOutOfRangeException) {
 				messaging.Error(Properties.Resources.ImageSizeLimitTooLow);
+				temp.Dispose();
+				return Maybe<string>.Nothing;
 			}
 
 			var jpgConverter = new ImageFormatConverter(destinationFormatInfo);

@@ -68,7 +68,12 @@ namespace Mars.inPhoto.Core.Processors
         Bitmap CreateFrame()
         {
             // Each call decodes a fresh bitmap, so Preview and Source never share one instance.
-            return new Bitmap(memory);
+            // libgdiplus reads a JPEG whose header gives no resolution as 0 dpi, which no copy of
+            // the frame accepts, so such a picture gets the screen's usual 96 dpi.
+            var frame = new Bitmap(memory);
+            if (frame.HorizontalResolution <= 0 || frame.VerticalResolution <= 0)
+                frame.SetResolution(96, 96);
+            return frame;
         }
 
         public override void Process(ProcessorContext context)
