@@ -39,7 +39,11 @@ namespace Mars.inPhoto.Core.Services
             }
             try
             {
-                Process.Start(new ProcessStartInfo(file) { UseShellExecute = true });
+                // Mono can not shell-execute a document; there the desktop's opener opens it.
+                var start = Environment.OSVersion.Platform == PlatformID.Unix
+                    ? new ProcessStartInfo("xdg-open", "\"" + file + "\"") { UseShellExecute = false }
+                    : new ProcessStartInfo(file) { UseShellExecute = true };
+                Process.Start(start)?.Dispose();
             }
             catch (Exception e)
             {

@@ -232,7 +232,7 @@ namespace Mars.inPhoto.Core.UI
             UIScheduler.Schedule(ShowMainForm);
         }
 
-        public void Capture(string source)
+        public virtual void Capture(string source)
         {
             isAutoCaptureMode = true;
             imageSourceConnector = ImageSourceConnectorFactory(isAutoCaptureMode, source);
@@ -776,11 +776,13 @@ namespace Mars.inPhoto.Core.UI
         {
             OnCaptureAfter();
 
-            // Auto capture is one-shot. The flag is cleared and the window hidden, then the saved
-            // location is applied, which OnLoad skipped while auto capture was on.
+            // Auto capture is one-shot. The flag is cleared, the interactive connector is back and
+            // the window hidden, then the saved location is applied, which OnLoad skipped while
+            // auto capture was on.
             if (isAutoCaptureMode)
             {
                 isAutoCaptureMode = false;
+                imageSourceConnector = ImageSourceConnectorFactory(false, null);
                 mainForm.Hide();
                 ApplyMainFormLocation();
             }

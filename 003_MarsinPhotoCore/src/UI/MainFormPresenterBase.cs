@@ -34,6 +34,7 @@ namespace Mars.inPhoto.Core.UI
         protected MenuItemAdapter miNextCamera = null;
         protected MenuItemAdapter miNextCameraAuto = null;
         protected MenuItemAdapter miTimeLapseCapture = null;
+        protected MenuItemAdapter miBackgroundCorrectionOptions = null;
         protected CommandLink btnRotateRight = null;
         protected CommandLink btnRotateLeft = null;
         protected CommandLink btnUpdateAeAf = null;
@@ -427,7 +428,7 @@ namespace Mars.inPhoto.Core.UI
         private void RegisterStandardHotKeys()
         {
             HotKeyManager.RegisterHotKey(Keys.F2, _ => UpdateAeAf());
-            HotKeyManager.RegisterHotKey(Keys.F3, _ => ToggleCameraSettings());
+            HotKeyManager.RegisterHotKey(Keys.F3, _ => { if (miCameraSettings.Enabled) ToggleCameraSettings(); });
             HotKeyManager.RegisterHotKey(Keys.F4, _ => CaptureToTwain());
             HotKeyManager.RegisterHotKey(Keys.F5, _ => CaptureToFile());
             HotKeyManager.RegisterHotKey(Keys.F6, _ => CaptureToClipboard());
@@ -757,6 +758,8 @@ namespace Mars.inPhoto.Core.UI
 
             miSelectCamera.Enabled = enable;
             miOptions.Enabled = enable && !AuthService.LockedMode;
+            if (miBackgroundCorrectionOptions != null)
+                miBackgroundCorrectionOptions.Enabled = enable && !AuthService.LockedMode;
 
             miWindowMode.Enabled = miCompactMode.Enabled = enable && !AuthService.LockedMode;
 
@@ -818,6 +821,21 @@ namespace Mars.inPhoto.Core.UI
                 .Subscribe(_ => action());
 
             ApplicationController.Stop();
+        }
+
+        /// <summary>
+        /// At start the main window's load connects through the auto-capture connector; a running
+        /// program (which has a connector already) connects through it here, after the current
+        /// camera has gone.
+        /// </summary>
+        public override void Capture(string source)
+        {
+            var running = imageSourceConnector != null;
+            base.Capture(source);
+            if (running && IsCameraConnected)
+                DisconnectThenExecute(ConnectToSource);
+            else if (running)
+                ConnectToSource();
         }
 
         protected void ReconnectCamera()
@@ -991,7 +1009,7 @@ namespace Mars.inPhoto.Core.UI
             // settings item being in it. The new item goes right after it.
             var menuFile = menuItems[0];
             var insertIndex = menuFile.Items.IndexOf(miProcessingSettings) + 1;
-            menuFile.Items.Insert(insertIndex, new MenuItemAdapter(
+            menuFile.Items.Insert(insertIndex, miBackgroundCorrectionOptions = new MenuItemAdapter(
                 Resources.Main_MenuBackgroundCorrectionOptions, null,
                 (s, e) => ShowBackgroundCorrectionSettings()));
         }
