@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using Mars.Common.Logging;
 using Mars.inPhoto.Core.Properties;
@@ -37,7 +38,8 @@ namespace Mars.inPhoto.Core.Services
 
         public void Execute(ExternalTool tool, string[] files)
         {
-            var imageList = string.Join(" ", files.Select(f => "\"" + f + "\""));
+            // Full paths, as the tool may start in a folder of its own.
+            var imageList = string.Join(" ", files.Select(f => "\"" + Path.GetFullPath(f) + "\""));
             var arguments = (tool.Arguments ?? string.Empty).Replace(ImageListMacro, imageList);
             var startInfo = new ProcessStartInfo(tool.Command, arguments) { UseShellExecute = false };
             if (!string.IsNullOrEmpty(tool.Directory))

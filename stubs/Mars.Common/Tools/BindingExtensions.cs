@@ -31,8 +31,11 @@ namespace Mars.Common.Tools
 			for (var i = control.DataBindings.Count - 1; i >= 0; i--)
 			{
 				var binding = control.DataBindings[i];
-				if (string.Equals(binding.PropertyName, name, StringComparison.Ordinal))
-					control.DataBindings.Remove(binding);
+				if (!string.Equals(binding.PropertyName, name, StringComparison.Ordinal))
+					continue;
+				// Mono's binding keeps writing the control back into its source after removal.
+				binding.DataSourceUpdateMode = DataSourceUpdateMode.Never;
+				control.DataBindings.Remove(binding);
 			}
 		}
 	}

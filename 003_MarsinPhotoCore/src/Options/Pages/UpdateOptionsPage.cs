@@ -56,6 +56,7 @@ namespace Mars.inPhoto.Core.Options.Pages
         public void Reset()
         {
             cmbPeriod.SelectedIndex = (int)UpdaterService.DefaultPeriod;
+            txtServer.Text = string.Empty;
         }
     }
 }
