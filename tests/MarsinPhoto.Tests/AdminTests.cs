@@ -1,7 +1,9 @@
 using System.Linq;
 using System.Windows.Forms;
+using Autofac;
 using Mars.inPhoto.Core.Properties;
 using Mars.inPhoto.Core.Protection;
+using Mars.inPhoto.Core.UI.HotKeys;
 using Xunit;
 
 namespace MarsinPhoto.Tests
@@ -19,7 +21,7 @@ namespace MarsinPhoto.Tests
 			Resources.Main_MenuUpdateProfile, Resources.ProfileManager, Resources.Main_MenuOptions,
 			Resources.Main_MenuProcessingSettings, Resources.Main_RotateRight, Resources.Main_RotateLeft,
 			Resources.Main_ResetRotation, Resources.Main_MenuCameraSettings, Resources.Main_WindowMode,
-			Resources.Main_CompactMode
+			Resources.Main_CompactMode, Resources.Main_MenuBackgroundCorrectionOptions
 		};
 
 		private static bool[] Enabled(RunningProgram program, params string[] commands)
@@ -60,6 +62,9 @@ namespace MarsinPhoto.Tests
 				// Capturing stays allowed, and the same command now unblocks.
 				Assert.True(program.OnUi(() => program.MenuItem(Resources.Main_CaptureToFile).Enabled));
 				Assert.True(LockShown(program));
+				// Nor does the camera settings' key open them.
+				program.OnUi(() => program.Container.Resolve<IHotKeyManager>().ProcessKey(Keys.F3));
+				Assert.False(program.OnUi(() => program.MenuItem(Resources.Main_MenuCameraSettings).Checked));
 
 				program.Click(Resources.Main_UnblockParameters);
 

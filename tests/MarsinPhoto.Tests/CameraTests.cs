@@ -102,6 +102,28 @@ namespace MarsinPhoto.Tests
 		}
 
 		/// <summary>
+		/// The camera settings window closes when its camera goes, and the main window takes input
+		/// again.
+		/// </summary>
+		[Fact]
+		public void TheCameraSettingsWindowClosesWithItsCamera()
+		{
+			var folder = RunningProgram.CameraFolder("A");
+			using (var program = new RunningProgram(folder))
+			{
+				Assert.True(RunningProgram.WaitFor(() => program.StatusText == Resources.Main_CameraFound), program.StatusText);
+				program.Click(Resources.Main_MenuCameraSettings);
+				Func<bool> open = () => program.OnUi(() => Application.OpenForms.Cast<Form>().Any(f => f.Text == "A Properties"));
+				Assert.True(RunningProgram.WaitFor(open), "not opened");
+
+				File.Delete(Path.Combine(folder, "A.png"));
+
+				Assert.True(RunningProgram.WaitFor(() => !open()), "not closed");
+				Assert.True(program.OnUi(() => program.Form.Enabled));
+			}
+		}
+
+		/// <summary>
 		/// A camera whose picture file goes away is unplugged: the controller reports the
 		/// disconnection and the status says there is no camera. A device that fails (a picture
 		/// that cannot be read, failing at start) is disconnected with its error in the status.

@@ -5,7 +5,10 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using Autofac;
+using Mars.inPhoto.Core.CommandLine;
 using Mars.inPhoto.Core.CaptureDestinations;
+using Mars.inPhoto.Core.Messaging;
 using Mars.inPhoto.Core.Messaging.Twain;
 using Mars.inPhoto.Core.Properties;
 using Xunit;
@@ -45,29 +48,33 @@ namespace MarsinPhoto.Tests
 		}
 
 		/// <summary>
-		/// The saved file is named by prefix and counter, in the destination format, and the
-		/// counter moves on.
+		/// Each saved file is named by prefix and counter, in the destination format set at that
+		/// moment, and the counter moves on.
 		/// </summary>
-		[Theory]
-		[InlineData(3, "ID0005.png")]
-		[InlineData(2, "ID0005.jpg")]
-		[InlineData(0, "ID0005.bmp")]
-		[InlineData(4, "ID0005.tif")]
-		public void CaptureToFileSavesThePictureNamedAndInTheFormatSet(int format, string name)
+		[Fact]
+		public void CaptureToFileSavesEachPictureNamedAndInTheFormatSetThen()
 		{
 			var images = TestEnvironment.NewFolder();
-			using (var program = Start(images, s => s.DestinationFormat = format))
+			using (var program = Start(images))
 			{
-				program.Click(Resources.Main_CaptureToFile);
-
-				Assert.Equal(new[] { name }, Directory.GetFiles(images).Select(Path.GetFileName));
-				var expectedFormat = Mars.inPhoto.Core.Processing.ImageFormatConverter.Infos[format].ImageFormat;
-				using (var saved = Image.FromFile(Path.Combine(images, name)))
+				var formats = new[] { 3, 2, 0, 4 };
+				foreach (var format in formats)
 				{
-					Assert.Equal(expectedFormat.Guid, saved.RawFormat.Guid);
-					Assert.Equal(new Size(640, 480), saved.Size);
+					Settings.Default.DestinationFormat = format;
+					program.Click(Resources.Main_CaptureToFile);
 				}
-				Assert.Equal(6, Settings.Default.ImageCounter);
+
+				Assert.Equal(new[] { "ID0005.png", "ID0006.jpg", "ID0007.bmp", "ID0008.tif" }, Directory.GetFiles(images).Select(Path.GetFileName).OrderBy(n => n));
+				for (var i = 0; i < formats.Length; i++)
+				{
+					var info = Mars.inPhoto.Core.Processing.ImageFormatConverter.Infos[formats[i]];
+					using (var saved = Image.FromFile(Path.Combine(images, "ID000" + (5 + i) + info.Extension)))
+					{
+						Assert.Equal(info.ImageFormat.Guid, saved.RawFormat.Guid);
+						Assert.Equal(new Size(640, 480), saved.Size);
+					}
+				}
+				Assert.Equal(9, Settings.Default.ImageCounter);
 				Assert.Empty(program.Messages.Shown);
 			}
 		}
@@ -117,6 +124,71 @@ namespace MarsinPhoto.Tests
 				var limited = new FileInfo(Path.Combine(images, "ID0006.jpg")).Length;
 				Assert.True(free > limit, "free " + free);
 				Assert.True(limited <= limit, "limited " + limited);
+			}
+		}
+
+		/// <summary>
+		/// A size limit no compression reaches is reported; nothing is saved, the temporary file
+		/// is removed and the next capture is saved as usual.
+		/// </summary>
+		[Fact]
+		public void ASizeLimitTooSmallSavesNothingAndCapturingGoesOn()
+		{
+			var images = TestEnvironment.NewFolder();
+			var temporary = Directory.GetFiles(Path.GetTempPath(), "*.jpg");
+			using (var program = Start(images, s => { s.DestinationFormat = 2; s.LimitImageSize = true; s.ImageSizeLimit = 1024; }))
+			{
+				program.Click(Resources.Main_CaptureToFile);
+
+				Assert.Equal(new[] { Resources.ImageSizeLimitTooLow }, program.Messages.Shown);
+				Assert.Empty(Directory.GetFiles(images));
+				Assert.Equal(temporary, Directory.GetFiles(Path.GetTempPath(), "*.jpg"));
+
+				Settings.Default.LimitImageSize = false;
+				program.Click(Resources.Main_CaptureToFile);
+				Assert.Single(Directory.GetFiles(images));
+			}
+		}
+
+		/// <summary>
+		/// Capture to clipboard leaves the picture for other programs as PNG.
+		/// </summary>
+		[Fact]
+		public void CaptureToClipboardLeavesThePictureForOtherProgramsAsPng()
+		{
+			using (var program = Start(TestEnvironment.NewFolder()))
+			{
+				program.Click(Resources.Main_CaptureToClipboard);
+
+				var read = new ProcessStartInfo("xclip", "-selection clipboard -t image/png -o") { UseShellExecute = false, RedirectStandardOutput = true };
+				var png = new MemoryStream();
+				using (var xclip = Process.Start(read))
+					xclip.StandardOutput.BaseStream.CopyTo(png);
+				using (var pasted = Image.FromStream(png))
+					Assert.Equal(new Size(640, 480), pasted.Size);
+			}
+		}
+
+		/// <summary>
+		/// /Capture /Source=ID handed to the running program takes the picture from that camera in
+		/// place of the current one; Reconnect camera works again after it.
+		/// </summary>
+		[Fact]
+		public void AForwardedCaptureTakesThePictureFromTheNamedCameraAndReconnectWorksAfterIt()
+		{
+			var images = TestEnvironment.NewFolder();
+			using (var program = Start(images))
+			{
+				var other = Path.Combine(Path.GetDirectoryName(program.Controller.CurrentCameraID), "B.png");
+				RunningProgram.SavePicture(other);
+				program.Container.Resolve<ICommandLineMessageDispatcher>().Dispatch(new CommandLineMessage { CmdLine = new CommandLineParameters { Capture = true, Source = other } });
+
+				Assert.True(RunningProgram.WaitFor(() => File.Exists(Path.Combine(images, "ID0005.png"))), "not captured");
+				Assert.Equal(other, program.Controller.CurrentCameraID);
+
+				program.OnUi(() => program.Presenter.Activate());
+				program.Click(Resources.Main_MenuReconnectCamera);
+				Assert.True(RunningProgram.WaitFor(() => program.Controller.IsCameraConnected), "not reconnected");
 			}
 		}
 

@@ -1,6 +1,8 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using Mars.Common;
 using Mars.Common.Logging;
 using Mars.inPhoto.Core.Properties;
 using Mars.inPhoto.Core.Services;
@@ -93,6 +95,47 @@ namespace MarsinPhoto.Tests
 		{
 			var last = lastCheck == null ? (DateTime?)null : DateTime.Parse(lastCheck);
 			Assert.Equal(due, UpdaterService.IsDue((UpdatePeriod)period, last, new DateTime(2026, 2, 28)));
+		}
+
+		/// <summary>
+		/// Help opens the help file beside the program with the desktop's opener (one that records
+		/// what it is given here); without the file it says so.
+		/// </summary>
+		[Fact]
+		public void HelpOpensTheHelpFileWithTheOpenerElseSaysItIsMissing()
+		{
+			var folder = TestEnvironment.NewFolder();
+			var opened = Path.Combine(folder, "opened");
+			var opener = Path.Combine(folder, "xdg-open");
+			File.WriteAllText(opener, "#!/bin/sh\necho \"$1\" > \"" + opened + "\"\n");
+			Process.Start("chmod", "+x \"" + opener + "\"").WaitForExit();
+			var path = Environment.GetEnvironmentVariable("PATH");
+			var shipped = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "inPhoto.pdf");
+			var help = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, AppInfo.Name + ".pdf");
+			var kept = Path.Combine(folder, "help.pdf");
+			File.Copy(shipped, kept);
+			Environment.SetEnvironmentVariable("PATH", folder + ":" + path);
+			try
+			{
+				File.Delete(help);
+				var messages = new RunningProgram.RecordingMessages();
+				new HelpService(messages).ShowHelpContent();
+				Assert.Equal(new[] { Resources.Main_HelpFileNotFound }, messages.Shown);
+
+				File.Copy(kept, help);
+				new HelpService(messages).ShowHelpContent();
+				Assert.True(RunningProgram.WaitFor(() => File.Exists(opened) && File.ReadAllText(opened).EndsWith("\n")), "not opened");
+				Assert.Equal(help, File.ReadAllText(opened).Trim());
+				Assert.Single(messages.Shown);
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("PATH", path);
+				if (help != shipped)
+					File.Delete(help);
+				if (!File.Exists(shipped))
+					File.Copy(kept, shipped);
+			}
 		}
 
 		/// <summary>

@@ -248,6 +248,38 @@ namespace MarsinPhoto.Tests
 		}
 
 		/// <summary>
+		/// The registry value StillPreview puts its picture in place of the camera's frames, also a
+		/// JPEG whose header gives no resolution (JFIF units and densities of 0).
+		/// </summary>
+		[Fact]
+		public void AStillPreviewReplacesTheFrames()
+		{
+			var still = Path.Combine(TestEnvironment.NewFolder(), "still.jpg");
+			using (var picture = Pictures.Plain(64, 48, Color.Blue))
+				picture.Save(still, ImageFormat.Jpeg);
+			var bytes = File.ReadAllBytes(still);
+			Array.Clear(bytes, System.Text.Encoding.ASCII.GetString(bytes).IndexOf("JFIF\0") + 7, 5);
+			File.WriteAllBytes(still, bytes);
+			using (var key = Mars.Common.AppInfo.OpenAppRegKey())
+				key.SetValue("StillPreview", still);
+			try
+			{
+				var worker = NewWorker(new StillPreviewProcessor(), new PreviewResizingProcessor { TargetSize = new Size(32, 24) });
+				using (var frame = Pictures.Plain(64, 48, Color.Black))
+				using (var shown = Live(worker, frame))
+				{
+					Assert.Equal(new Size(32, 24), shown.Size);
+					Assert.True(shown.GetPixel(16, 12).B > 200);
+				}
+			}
+			finally
+			{
+				using (var key = Mars.Common.AppInfo.OpenAppRegKey())
+					key.DeleteValue("StillPreview", false);
+			}
+		}
+
+		/// <summary>
 		/// File > Background correction options: what OK applies is kept for the next start.
 		/// </summary>
 		[Fact]

@@ -164,26 +164,92 @@ namespace MarsinPhoto.Tests
 		}
 
 		/// <summary>
+		/// With several tools, an edit changes only the tool selected, also after moving between
+		/// them.
+		/// </summary>
+		[Fact]
+		public void AnEditChangesOnlyTheSelectedTool()
+		{
+			using (var program = Start(TestEnvironment.NewFolder(), s => s.ExternalTools = new[]
+			{
+				new ExternalTool { Title = "Other", Command = "/bin/other" },
+				new ExternalTool { Title = "Post", Command = "/bin/post" }
+			}))
+			{
+				program.Answer<OptionsForm>(Resources.Main_MenuOptions, form =>
+				{
+					ShowPage(form, "ExternalToolsOptionsPage");
+					var list = RunningProgram.Find<ListBox>(form, "lstTools");
+					var command = RunningProgram.Find<TextBox>(form, "txtCommand");
+					list.SelectedIndex = 0;
+					list.SelectedIndex = 1;
+					list.SelectedIndex = 0;
+					list.SelectedIndex = 1;
+					command.Text = "/bin/post2";
+					form.ValidateChildren();
+					list.SelectedIndex = 0;
+					form.ValidateChildren();
+					RunningProgram.Find<Button>(form, "btnOk").PerformClick();
+				});
+
+				Assert.Equal(new[] { "Other /bin/other", "Post /bin/post2" }, Settings.Default.ExternalTools.Select(t => t.Title + " " + t.Command));
+			}
+		}
+
+		/// <summary>
+		/// Reset puts the shown page back to its defaults: on the Updates page, the period and no
+		/// server.
+		/// </summary>
+		[Fact]
+		public void ResetPutsThePageBackToItsDefaults()
+		{
+			UpdaterService.Period = UpdatePeriod.Weekly;
+			UpdaterService.ServerAddress = "http://localhost/updates";
+			using (var program = Start(TestEnvironment.NewFolder()))
+			{
+				program.Answer<OptionsForm>(Resources.Main_MenuOptions, form =>
+				{
+					form.Controls.OfType<ListBox>().Single().SelectedItem = "Updates";
+					form.Controls.OfType<Button>().Single(b => b.Text == Resources.Option_Reset).PerformClick();
+					RunningProgram.Find<Button>(form, "btnOk").PerformClick();
+				});
+
+				Assert.Equal(UpdaterService.DefaultPeriod, UpdaterService.Period);
+				Assert.Equal("", UpdaterService.ServerAddress);
+			}
+		}
+
+		/// <summary>
 		/// After a capture the tool marked to run after processing, and not another, is started
-		/// with the saved file for $(ImageList), quoted as one argument.
+		/// in its own folder with the saved file's full path for $(ImageList), quoted as one
+		/// argument, also when the image folder is relative.
 		/// </summary>
 		[Fact]
 		public void TheToolMarkedForAfterProcessingGetsTheSavedFile()
 		{
-			var images = Directory.CreateDirectory(Path.Combine(TestEnvironment.NewFolder(), "my images")).FullName;
+			var current = Environment.CurrentDirectory;
+			Environment.CurrentDirectory = TestEnvironment.NewFolder();
+			var images = Path.GetFullPath("my images");
 			var output = Path.Combine(TestEnvironment.NewFolder(), "list.txt");
-			var list = "-c 'printf \"%s\\n\" $(ImageList) > \"" + output + "\"'";
-			using (var program = Start(images, s => s.ExternalTools = new[]
+			var list = "-c 'ls $(ImageList) > \"" + output + "\"'";
+			try
 			{
-				new ExternalTool { Title = "Other", Command = "/bin/sh", Arguments = "-c 'echo other > \"" + output + "\"'" },
-				new ExternalTool { Title = "List", Command = "/bin/sh", Arguments = list, ExecuteAfterProcessing = true }
-			}))
-			{
-				program.Click(Resources.Main_CaptureToFile);
+				using (var program = Start("my images", s => s.ExternalTools = new[]
+				{
+					new ExternalTool { Title = "Other", Command = "/bin/sh", Arguments = "-c 'echo other > \"" + output + "\"'" },
+					new ExternalTool { Title = "List", Command = "/bin/sh", Arguments = list, Directory = TestEnvironment.NewFolder(), ExecuteAfterProcessing = true }
+				}))
+				{
+					program.Click(Resources.Main_CaptureToFile);
 
-				Assert.True(RunningProgram.WaitFor(() => File.Exists(output) && File.ReadAllText(output).EndsWith("\n")), "not run");
-				Assert.Equal(new[] { Path.Combine(images, "ID0005.png") }, File.ReadAllLines(output));
-				Assert.Empty(program.Messages.Shown);
+					Assert.True(RunningProgram.WaitFor(() => File.Exists(output) && File.ReadAllText(output).EndsWith("\n")), "not run");
+					Assert.Equal(new[] { Path.Combine(images, "ID0005.png") }, File.ReadAllLines(output));
+					Assert.Empty(program.Messages.Shown);
+				}
+			}
+			finally
+			{
+				Environment.CurrentDirectory = current;
 			}
 		}
 
