@@ -39,7 +39,7 @@ namespace Mars.inPhoto.Core.Services
             }
             try
             {
-                // Mono can not shell-execute a document; there the desktop's opener opens it.
+                // On Unix Mono can not shell-execute a document, so the desktop's opener opens it.
                 var start = Environment.OSVersion.Platform == PlatformID.Unix
                     ? new ProcessStartInfo("xdg-open", "\"" + file + "\"") { UseShellExecute = false }
                     : new ProcessStartInfo(file) { UseShellExecute = true };
