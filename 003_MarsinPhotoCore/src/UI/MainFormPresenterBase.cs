@@ -428,7 +428,7 @@ namespace Mars.inPhoto.Core.UI
         private void RegisterStandardHotKeys()
         {
             HotKeyManager.RegisterHotKey(Keys.F2, _ => UpdateAeAf());
-            HotKeyManager.RegisterHotKey(Keys.F3, _ => { if (miCameraSettings.Enabled) ToggleCameraSettings(); });
+            HotKeyManager.RegisterHotKey(Keys.F3, _ => ToggleCameraSettings());
             HotKeyManager.RegisterHotKey(Keys.F4, _ => CaptureToTwain());
             HotKeyManager.RegisterHotKey(Keys.F5, _ => CaptureToFile());
             HotKeyManager.RegisterHotKey(Keys.F6, _ => CaptureToClipboard());
@@ -676,6 +676,9 @@ namespace Mars.inPhoto.Core.UI
 
         public virtual void ToggleCameraSettings()
         {
+            if (!miCameraSettings.Enabled)
+                return;
+
             if (!miCameraSettings.Checked)
             {
                 CameraSettingsUI.Show();
