@@ -28,9 +28,10 @@ namespace MarsinPhoto.Tests
 		{
 			Directory.CreateDirectory(Root);
 			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Root, "config"));
-			Environment.SetEnvironmentVariable("HOME", Path.Combine(Root, "home"));
+			var home = Path.Combine(Root, "home");
+			Environment.SetEnvironmentVariable("HOME", home);
 			if (Type.GetType("Mono.Runtime") != null)
-				UseOwnRegistry(Path.Combine(Root, "home", ".mono", "registry"));
+				UseOwnRegistry(Path.Combine(home, ".mono", "registry"));
 			Environment.SetEnvironmentVariable("MARS_CAMERA_DIR", null);
 		}
 
