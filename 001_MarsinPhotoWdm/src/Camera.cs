@@ -181,6 +181,8 @@ namespace Mars.inPhoto.Wdm
 			if (restarting)
 				return;
 
+			// A stopped device is not checked again; Start starts the checks anew.
+			timer.Stop();
 			UnsubscribeFromCameraEvents();
 			PlayingFinished(this, eventArgs);
 		}

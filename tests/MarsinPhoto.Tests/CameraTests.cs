@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Mars.inPhoto.Core.Controls;
 using Mars.inPhoto.Core.Properties;
@@ -157,6 +158,34 @@ namespace MarsinPhoto.Tests
 				}
 				Assert.False(program.Controller.IsCameraConnected);
 				Assert.Null(program.Controller.CurrentCameraID);
+			}
+		}
+
+		/// <summary>
+		/// A camera that failed is checked no more: its file going away later does not disconnect
+		/// the camera chosen after it.
+		/// </summary>
+		[Fact]
+		public void AFailedCameraThatGoesAwayLeavesTheNextCameraConnected()
+		{
+			var folder = RunningProgram.CameraFolder("A", "B");
+			File.WriteAllText(Path.Combine(folder, "A.png"), "not a picture");
+			using (var program = new RunningProgram(folder))
+			{
+				Assert.True(RunningProgram.WaitFor(() => program.StatusText.StartsWith("Camera error: ")), program.StatusText);
+				program.WhenOpen<CameraSelectForm>(form =>
+				{
+					form.Controls.OfType<ListBox>().Single().SelectedIndex = 1;
+					((Button)form.AcceptButton).PerformClick();
+				});
+				program.Click(Resources.Main_MenuSelectCamera);
+				Assert.True(RunningProgram.WaitFor(() => program.StatusText == Resources.Main_CameraFound), program.StatusText);
+
+				File.Delete(Path.Combine(folder, "A.png"));
+				Thread.Sleep(5000);
+
+				Assert.True(program.Controller.IsCameraConnected);
+				Assert.Equal(Path.Combine(folder, "B.png"), program.Controller.CurrentCameraID);
 			}
 		}
 	}
