@@ -21,12 +21,14 @@ namespace MarsinPhoto.Tests
 		private readonly string prefix = Settings.Default.ImagePrefix;
 		private readonly ExternalTool[] tools = Settings.Default.ExternalTools;
 		private readonly string phrase = VoiceSettings.Default.InformantPhrase;
+		private readonly string algorithm = Settings.Default.ImageProcessingType;
 
 		/// <summary>The stored file prefix, tools and voice phrase are put back.</summary>
 		public void Dispose()
 		{
 			Settings.Default.ImagePrefix = prefix;
 			Settings.Default.ExternalTools = tools;
+			Settings.Default.ImageProcessingType = algorithm;
 			Settings.Default.Save();
 			VoiceSettings.Default.InformantPhrase = phrase;
 			VoiceSettings.Default.Save();
@@ -79,6 +81,26 @@ namespace MarsinPhoto.Tests
 				Assert.Equal(prefix, Stored.ImagePrefix);
 				Assert.Equal(phrase, VoiceSettings.Default.InformantPhrase);
 				Assert.Equal(phrase, new VoiceSettings().InformantPhrase);
+			}
+		}
+
+		/// <summary>
+		/// A saved algorithm that is not listed leaves the processing page with none chosen; OK
+		/// still saves the pages and keeps that algorithm.
+		/// </summary>
+		[Fact]
+		public void OkWithNoAlgorithmChosenSavesThePages()
+		{
+			using (var program = Start(TestEnvironment.NewFolder(), s => s.ImageProcessingType = "Not listed"))
+			{
+				program.Answer<OptionsForm>(Resources.Main_MenuOptions, form =>
+				{
+					RunningProgram.Find<TextBox>(form, "txtPrefix").Text = "Passport";
+					RunningProgram.Find<Button>(form, "btnOk").PerformClick();
+				});
+
+				Assert.Equal("Passport", Stored.ImagePrefix);
+				Assert.Equal("Not listed", Stored.ImageProcessingType);
 			}
 		}
 

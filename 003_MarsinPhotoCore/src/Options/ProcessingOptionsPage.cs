@@ -126,7 +126,9 @@ namespace Mars.inPhoto.Core.Options
             var prevAlgorithmName = Settings.Default.ImageProcessingType;
             var alg = (IImageProcessorService)cmbProcessingType.SelectedItem;
             // Casting the selected item gives null when nothing is selected, for example after
-            // loading a name that matched no algorithm.
+            // loading a name that matched no algorithm; the stored algorithm then stays as it was.
+            if (alg == null)
+                return;
             Settings.Default.ImageProcessingType = alg.Name;
             // Per-algorithm settings are reset only when the chosen algorithm differs from the
             // saved one; saving the same algorithm again keeps them.
