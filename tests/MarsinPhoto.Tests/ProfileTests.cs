@@ -350,6 +350,29 @@ namespace MarsinPhoto.Tests
 		}
 
 		/// <summary>
+		/// A group that no known module covers (here with the crop module left out) is not shown,
+		/// and ticking All leaves it out of the profile.
+		/// </summary>
+		[Fact]
+		public void TheAllBoxLeavesOutTheGroupsNotShown()
+		{
+			var name = NewName();
+			var modules = program.Container.Resolve<ApplicationInformation>().ModulesSettings;
+			CoreSettingsProvider.Init(modules.Where(m => m.ModuleId != "ImageProcessorModule").ToArray());
+			try
+			{
+				Assert.DoesNotContain(SettingsType.CropFrame, UserProfileSettings.AllowedTypes);
+				CreateInWizard(name, "cbAll");
+			}
+			finally
+			{
+				CoreSettingsProvider.Init(modules);
+			}
+
+			Assert.DoesNotContain(SettingsType.CropFrame.ToString(), Profiles.ProfileInfo(name).Content);
+		}
+
+		/// <summary>
 		/// Finishing with the name of a profile that exists asks first: yes replaces it, no keeps
 		/// the old one and the wizard open.
 		/// </summary>

@@ -63,8 +63,9 @@ namespace Mars.inPhoto.Core.Profiles.Wizard
                 if (inTypeEvent) return;
                 inAllEvent = true;
 
+                // Only the boxes shown follow it; a hidden box's type is not allowed.
                 new[] { cbCamera, cbCropFrame, cbImageResizing, cbImageCorrection, cbMeasurements, cbApplication }
-                    .AsEnumerable()
+                    .Where(cb => allowedTypes.Contains(FindTypeForControl(cb)))
                     .ForEach(cb => cb.Checked = cbAll.Checked);
 
                 inAllEvent = false;
