@@ -2,8 +2,8 @@
  * Wizard page where the user ticks which settings groups go into the new profile. Only types in
  * UserProfileSettings.AllowedTypes are shown, restacked without gaps. Each tick updates a local
  * list, keeps the "all" box in step, and marks the page ready while at least one type is picked.
- * On leaving, the list is appended to the shared creation data. Two flags stop the "all" box and
- * the single boxes from re-triggering each other.
+ * On leaving, the list replaces the types in the shared creation data. Two flags stop the "all"
+ * box and the single boxes from re-triggering each other.
  */
 using System.Collections.Generic;
 using System.Linq;
