@@ -42,7 +42,8 @@ namespace Mars.inPhoto.Core.Profiles
         {
             // ShowDialog is modal, so ShowManager returns only after the dialog closes;
             // ShowUpdateProfile behaves the same way.
-            managerFactory().ShowDialog();
+            using (var manager = managerFactory())
+                manager.ShowDialog();
         }
 
         public void ShowSelectProfileMenu(Point location)
@@ -52,7 +53,8 @@ namespace Mars.inPhoto.Core.Profiles
 
         public void ShowUpdateProfile()
         {
-            updaterFactory().ShowDialog();
+            using (var updater = updaterFactory())
+                updater.ShowDialog();
         }
     }
 }
