@@ -128,6 +128,12 @@ namespace Emgu.CV
             }
         }
 
+        /// <summary>A 24-bit bitmap of a Bgr image of its own, which the image no longer changes.</summary>
+        public Bitmap ToBitmap()
+        {
+            return (Bitmap)Bitmap.Clone();
+        }
+
         /// <summary>Copy of one channel as a gray image.</summary>
         public unsafe Image<Gray, TDepth> this[int channel]
         {

@@ -181,6 +181,39 @@ namespace MarsinPhoto.Tests
 			}
 		}
 
+		/// <summary>
+		/// Face tracking that finds no face marks the live view with a small yellow square.
+		/// </summary>
+		[Fact]
+		public async Task FaceTrackingThatFindsNoFaceMarksTheLiveView()
+		{
+			var detection = new FaceDetectionProcessor { ImageProcessor = new IDImageProcessorService(), FaceTrackingSpeed = 1 };
+			var worker = NewWorker(detection, new FaceDrawingProcessor { ShowFaceFrame = true });
+			try
+			{
+				using (var frame = Pictures.Plain(64, 48, Color.Gray))
+				{
+					Bitmap shown = null;
+					var marked = await Task.Run(() => RunningProgram.WaitFor(() =>
+					{
+						shown?.Dispose();
+						shown = Live(worker, frame);
+						return shown.GetPixel(20, 20).ToArgb() == Color.Yellow.ToArgb();
+					}));
+
+					using (shown)
+					{
+						Assert.True(marked, "no mark");
+						Assert.Equal(Color.Gray.ToArgb(), shown.GetPixel(10, 10).ToArgb());
+					}
+				}
+			}
+			finally
+			{
+				detection.Dispose();
+			}
+		}
+
 		private static Rectangle Bounds(Bitmap picture, int argb)
 		{
 			int left = picture.Width, top = picture.Height, right = -1, bottom = -1;

@@ -33,8 +33,12 @@ namespace Mars.inPhoto.Core.Processors
                     bgr.SetValue(new Bgr(underExpositionColor),underExposition);
                     // Over-exposure is painted last, so it wins wherever both masks overlap.
                     bgr.SetValue(new Bgr(overExpositionColor),overExposition);
+                    lightness.Dispose();
+                    underExposition.Dispose();
+                    overExposition.Dispose();
 
-                    context.Preview = bgr.Bitmap;
+                    // A copy of its own, as the image and its pixels go at the end of the block.
+                    context.Preview = bgr.ToBitmap();
                 }
             }
         }

@@ -40,7 +40,8 @@ namespace Mars.inPhoto.Core.Processors
             // A cancelled run discards its result in DoWork, so a stale detection cannot overwrite
             // the reset.
             worker.CancelAsync();
-            result = null;
+            lock (resultLock)
+                result = null;
         }
 
         FaceDetectionResult DoDetectFace(Bitmap source)
@@ -101,7 +102,8 @@ namespace Mars.inPhoto.Core.Processors
             {
                 // The previous result is cleared first, so any error or cancellation leaves no
                 // result at all.
-                result = null;
+                lock (resultLock)
+                    result = null;
                 var error = args.Error;
                 if (error != null)
                 {
@@ -122,7 +124,8 @@ namespace Mars.inPhoto.Core.Processors
                 if (args.Cancelled)
                     return;
 
-                result = args.Result as FaceDetectionResult;
+                lock (resultLock)
+                    result = args.Result as FaceDetectionResult;
             }
             catch (Exception x)
             {
@@ -135,7 +138,8 @@ namespace Mars.inPhoto.Core.Processors
         internal override void Reset()
         {
             base.Reset();
-            result = null;
+            lock (resultLock)
+                result = null;
             framesCounter = 0;
         }
 

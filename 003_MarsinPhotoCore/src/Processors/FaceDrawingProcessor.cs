@@ -61,16 +61,16 @@ namespace Mars.inPhoto.Core.Processors
                                    baseImage.VerticalResolution);
             using (Graphics g = Graphics.FromImage(newImage))
             {
-                // When detection has run but found no face, a small yellow marker is drawn; the
-                // early return skips replacing the preview, so the marker is never shown.
+                // When detection has run but found no face, a small yellow marker is drawn on the
+                // preview.
                 if (!info.IsFaceDetected)
                 {
+                    g.DrawImageUnscaled(baseImage, Point.Empty);
                     g.DrawRectangle(yellowPen, by20Rect);
-                    return;
                 }
                 // An untouched color copy is kept so that the crop region can be restored in color
                 // over the grayscale background.
-                using (var croppedCopy = baseImage.Clone(new Rectangle(Point.Empty, baseImage.Size), baseImage.PixelFormat))
+                else using (var croppedCopy = baseImage.Clone(new Rectangle(Point.Empty, baseImage.Size), baseImage.PixelFormat))
                 {
                     var crop = info.Crop;
                     // The frame is widened by the pen width on each side so its stroke sits

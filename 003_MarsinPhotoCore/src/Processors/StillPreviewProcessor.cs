@@ -70,6 +70,8 @@ namespace Mars.inPhoto.Core.Processors
             // Each call decodes a fresh bitmap, so Preview and Source never share one instance.
             // libgdiplus reads a JPEG whose header gives no resolution as 0 dpi, which no copy of
             // the frame accepts, so such a picture gets the screen's usual 96 dpi.
+            // The picture is read from its start, wherever copying or decoding left the stream.
+            memory.Position = 0;
             var frame = new Bitmap(memory);
             if (frame.HorizontalResolution <= 0 || frame.VerticalResolution <= 0)
                 frame.SetResolution(96, 96);
