@@ -103,6 +103,31 @@ namespace MarsinPhoto.Tests
 		}
 
 		/// <summary>
+		/// With switching after each capture on, a capture moves to the next camera; the only
+		/// camera stays connected.
+		/// </summary>
+		[Theory]
+		[InlineData("A B", "B")]
+		[InlineData("A", "A")]
+		public void AutoSwitchingMovesToTheNextCameraAfterACapture(string cameras, string expected)
+		{
+			var folder = RunningProgram.CameraFolder(cameras.Split(' '));
+			using (var program = new RunningProgram(folder, s => { s.NextCameraAuto = true; s.AskBeforeSave = false; s.ImageFolder = TestEnvironment.NewFolder(); }))
+			{
+				Assert.True(RunningProgram.WaitFor(() => program.OnUi(() => program.MenuItem(Resources.Main_CaptureToFile).Enabled)));
+				var changes = 0;
+				using (program.Controller.CameraConnected.Subscribe(_ => Interlocked.Increment(ref changes)))
+				{
+					program.Click(Resources.Main_CaptureToFile);
+					Thread.Sleep(1000);
+				}
+
+				Assert.True(RunningProgram.WaitFor(() => program.Controller.IsCameraConnected && program.Controller.CurrentCameraID == Path.Combine(folder, expected + ".png")));
+				Assert.Equal(cameras.Length > 1, changes > 0);
+			}
+		}
+
+		/// <summary>
 		/// The camera settings window closes when its camera goes, and the main window takes input
 		/// again.
 		/// </summary>

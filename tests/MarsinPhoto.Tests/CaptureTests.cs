@@ -5,12 +5,16 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
+using ImageProcessorModule;
 using Autofac;
 using Mars.inPhoto.Core.CommandLine;
 using Mars.inPhoto.Core.CaptureDestinations;
 using Mars.inPhoto.Core.Messaging;
 using Mars.inPhoto.Core.Messaging.Twain;
+using Mars.Common.Processing;
 using Mars.inPhoto.Core.Properties;
+using Mars.inPhoto.Core.UI.HotKeys;
 using Xunit;
 
 namespace MarsinPhoto.Tests
@@ -147,6 +151,33 @@ namespace MarsinPhoto.Tests
 				Settings.Default.LimitImageSize = false;
 				program.Click(Resources.Main_CaptureToFile);
 				Assert.Single(Directory.GetFiles(images));
+			}
+		}
+
+		/// <summary>
+		/// While a capture waits on the processing window the capture commands stay off, and the
+		/// exposure key (F2) does not give them back.
+		/// </summary>
+		[Fact]
+		public void TheExposureKeyDuringACaptureLeavesTheCaptureCommandsOff()
+		{
+			using (var program = Start(TestEnvironment.NewFolder(), s =>
+			{
+				s.EnableImageProcessing = s.EnableFaceDetection = true;
+				s.ProcessingWindowMode = (int)ImageProcessorMode.ManualProcessing;
+			}, Pictures.FaceFrame()))
+			{
+				bool? enabled = null;
+				program.WhenOpen<ImageProcessorForm>(form =>
+				{
+					program.Container.Resolve<IHotKeyManager>().ProcessKey(Keys.F2);
+					enabled = program.MenuItem(Resources.Main_CaptureToFile).Enabled;
+					RunningProgram.Find<Button>(form, "btnCancel").PerformClick();
+				});
+				program.Click(Resources.Main_CaptureToFile);
+
+				Assert.True(RunningProgram.WaitFor(() => enabled != null));
+				Assert.False(enabled);
 			}
 		}
 

@@ -106,6 +106,7 @@ namespace Mars.inPhoto.Core.Processing {
 				messaging.Error(errorMessage);
 
 				if (!fileNameProvider.AskForFilePath(ref fileName)) {
+					File.Delete(convertedImagePath);
 					return Maybe<string>.Nothing;
 				}
 

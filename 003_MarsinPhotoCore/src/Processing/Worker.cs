@@ -116,6 +116,7 @@ namespace Mars.inPhoto.Core.Processing {
 					catch (ExternalException ex) {
 						Log.WarnFormat("GDI+ error: {0}", ex);
 						messagingService.Error(Properties.Resources.LoadFileError);
+						return CaptureResult.Fail;
 					}
 					catch (Exception ex) {
 						Log.ErrorFormat("Processing captured image exception: {0}", ex);

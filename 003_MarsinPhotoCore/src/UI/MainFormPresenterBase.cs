@@ -864,6 +864,9 @@ namespace Mars.inPhoto.Core.UI
 
         public virtual void UpdateAeAf()
         {
+            if (!IsUpdateAeAfEnabled)
+                return;
+
             try
             {
                 // Disables the interface for the call. The finally block re-enables it even if the
@@ -953,11 +956,11 @@ namespace Mars.inPhoto.Core.UI
                 .ObserveOn(UIScheduler)
                 .Subscribe(_ => UpdateSwitchControls());
 
-            // This subscription is not marshalled to the UI scheduler, so NextCamera runs on
-            // whatever thread raises CaptureCompleted. Only successful captures advance the
-            // camera, and only while auto-switch is checked.
+            // Only successful captures advance the camera, and only while auto-switch is checked
+            // and enabled, i.e. there is another camera to switch to.
             ApplicationController.CaptureCompleted
-                .Where(_ => miNextCameraAuto.Checked)
+                .ObserveOn(UIScheduler)
+                .Where(_ => miNextCameraAuto.Checked && miNextCameraAuto.Enabled)
                 .Where(result => result.IsSuccessful())
                 .Subscribe(_ => NextCamera());
 
