@@ -38,9 +38,8 @@ namespace Mars.inPhoto.Core.Messaging.Twain
             try
             {
                 // Освобождает семафор и сигнализирует об этом ожидающему потоку
-                Semaphore semaphore = Semaphore.OpenExisting(semaphoreName);
-                semaphore.Release();
-                semaphore.Close();
+                using (Semaphore semaphore = Semaphore.OpenExisting(semaphoreName))
+                    semaphore.Release();
                 Log.DebugFormat("'{0}' signal have been sent", semaphoreName);
                 return true;
             }

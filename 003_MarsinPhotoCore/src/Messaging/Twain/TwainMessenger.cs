@@ -30,8 +30,9 @@ namespace Mars.inPhoto.Core.Messaging.Twain
         {
             try
             {
-                ReleaseExistingSemaphore(TwainTransferName);
+                // The state is set first, as the other side may answer with its end at once.
                 State = TwainState.Transfered;
+                ReleaseExistingSemaphore(TwainTransferName);
             }
             catch (Exception exc)
             {
