@@ -84,7 +84,9 @@ namespace ImageProcessorModule
         {
             ResetImages();
             // Non-24bpp input is drawn onto a white 24bpp bitmap, so transparent pixels end up
-            // white rather than black. Image<Bgr, byte> receives three-channel data.
+            // white rather than black. Image<Bgr, byte> receives three-channel data. That copy is
+            // released once realImage and the search image are made from it.
+            var source = image;
             if (image.PixelFormat != PixelFormat.Format24bppRgb)
             {
                 var newImage = new Bitmap(image.Width, image.Height, PixelFormat.Format24bppRgb);
@@ -116,6 +118,7 @@ namespace ImageProcessorModule
                 faceRectangle = TranslateRectangle(searchImage.Size, image.Size, faceRectangle);
             }
             searchImage.Dispose();
+            if (image != source) image.Dispose();
             // previewImage shares the same object as realImage, and ResetImages disposes both
             // references.
             previewImage = realImage;
@@ -387,18 +390,23 @@ namespace ImageProcessorModule
 
         public void RotateCW()
         {
-            // This rotates the bitmap behind realImage in place. Initialize then rebuilds every
-            // image from it and repeats face detection.
-            Bitmap bmp = realImage.Bitmap;
-            bmp.RotateFlip(RotateFlipType.Rotate90FlipNone);
-            Initialize(bmp);
+            // This rotates a copy of the bitmap behind realImage, as Initialize disposes realImage
+            // and the memory behind that bitmap. Initialize then rebuilds every image from the copy
+            // and repeats face detection.
+            using (Bitmap bmp = new Bitmap(realImage.Bitmap))
+            {
+                bmp.RotateFlip(RotateFlipType.Rotate90FlipNone);
+                Initialize(bmp);
+            }
         }
 
         public void RotateCCW()
         {
-            Bitmap bmp = realImage.Bitmap;
-            bmp.RotateFlip(RotateFlipType.Rotate270FlipNone);
-            Initialize(bmp);
+            using (Bitmap bmp = new Bitmap(realImage.Bitmap))
+            {
+                bmp.RotateFlip(RotateFlipType.Rotate270FlipNone);
+                Initialize(bmp);
+            }
         }
 
         private Image<Bgr, byte> ApplyResizing(Image<Bgr, byte> image, bool preview)
