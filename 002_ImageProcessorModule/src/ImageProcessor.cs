@@ -1,4 +1,6 @@
 using System;
+using System.ComponentModel;
+using System.Configuration;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
@@ -281,6 +283,10 @@ namespace ImageProcessorModule
         public void ResetSettings()
         {
             Settings.Default.Reset();
+            // Reset only reloads the stored values when the provider cannot reset them, as the
+            // module's provider cannot, so each setting is also set back to its default here.
+            foreach (SettingsProperty property in Settings.Default.Properties)
+                Settings.Default[property.Name] = TypeDescriptor.GetConverter(property.PropertyType).ConvertFromInvariantString((string)property.DefaultValue);
             Settings.Default.Save();
             LoadSettings();
         }

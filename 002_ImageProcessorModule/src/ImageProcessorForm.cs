@@ -84,7 +84,9 @@ namespace ImageProcessorModule
             // this.
             cmbBackground.Items.AddRange(backgrounds.ToObjectArray());
 
-            SetControlsValues();
+            // A stored value out of a control's range is reset here as LoadImage does.
+            try { SetControlsValues(); }
+            catch (ArgumentException) { imageProcessor.ResetSettings(); SetControlsValues(); }
             UpdateValuesLabels();
 
             // Shortcuts
@@ -256,7 +258,7 @@ namespace ImageProcessorModule
             trackContrast.Value = imageProcessor.Contrast;
             // The gamma track stores tenths. The range 1..30 maps to 0.1..3.0, and rounding keeps
             // a value such as 1.2999 at 13 rather than 12. Assigning a value outside 1..30 throws
-            // ArgumentOutOfRangeException.
+            // ArgumentOutOfRangeException (ArgumentException on Mono).
             trackGamma.Value = (int)Math.Round(imageProcessor.Gamma * 10);
             trackSharpness.Value = imageProcessor.Sharpness;
             chkGrayscale.Checked = imageProcessor.ConvertToGrayscale;
@@ -416,13 +418,14 @@ namespace ImageProcessorModule
                 faceRectControl.Visible = imageProcessor.ShowFaceRectangle;
             }
 
-            // A stored value outside a control's Minimum..Maximum makes the Value setter throw.
-            // The settings are reset to defaults and the values are applied once more.
+            // A stored value outside a control's Minimum..Maximum makes the Value setter throw an
+            // ArgumentException (on Mono a track bar throws that base type). The settings are
+            // reset to defaults and the values are applied once more.
             try
             {
                 SetControlsValues();
             }
-            catch (ArgumentOutOfRangeException)
+            catch (ArgumentException)
             {
                 // Config most likely became corrupted.
                 // Reseting settings will remedy the situation
@@ -1051,6 +1054,11 @@ namespace ImageProcessorModule
 
         private void chkGrayscale_CheckedChanged(object sender, EventArgs e)
         {
+            if (controlsEventsDisabled)
+            {
+                return;
+            }
+
             imageProcessor.ConvertToGrayscale = chkGrayscale.Checked;
             DrawResult();
         }

@@ -146,6 +146,31 @@ namespace MarsinPhoto.Tests
 		}
 
 		/// <summary>
+		/// The processing window opens on the stored settings: grayscale on leaves the chroma key
+		/// as stored, and a value out of a slider's range is reset instead of failing the window.
+		/// </summary>
+		[Fact]
+		public void TheProcessingWindowOpensOnTheStoredSettings()
+		{
+			var settings = ProcessingSettings.Default;
+			settings.ConvertToGrayscale = settings.ApplyChromakey = true;
+			settings.ChromakeyLowerBound = 100;
+			using (var picture = Pictures.Plain(640, 480, Color.Gray))
+			{
+				using (var processor = new ImageProcessor(picture, new IDImageProcessing()))
+				using (new ImageProcessorForm(processor, null))
+				{
+					Assert.True(processor.ChromaKey.IsEnabled);
+					Assert.Equal(100, processor.ChromaKey.LowerBound);
+				}
+				settings.Brightness = 500;
+				using (var processor = new ImageProcessor(picture, new IDImageProcessing()))
+				using (new ImageProcessorForm(processor, null))
+					Assert.Equal(0, processor.Brightness);
+			}
+		}
+
+		/// <summary>
 		/// With the window always shown, the button pressed decides the capture: Save saves the
 		/// processed picture, Close ends the program, Back and Skip save nothing.
 		/// </summary>
