@@ -358,8 +358,9 @@ namespace ImageProcessorModule
             {
                 Bitmap resMWB = null;
                 // Large images are processed on a worker thread while a modal wait form keeps the
-                // UI responsive. The worker closes the form through Invoke, and ShowDialog returns
-                // only after that happens.
+                // UI responsive. The worker starts once the form is shown, closes the form through
+                // Invoke, also when the task fails, and ShowDialog returns only after that happens.
+                // A failure is then thrown here, as on the small-image path.
                 if (res.Width >= 2000 || res.Height >= 2000)
                 {
                     var waitDialog = new Form
@@ -374,14 +375,18 @@ namespace ImageProcessorModule
                         Enabled = true,
                         ShowInTaskbar = false
                     };
+                    Exception error = null;
                     var th = new Thread(() =>
                     {
-                        resMWB = Worker.ApplyTask(res.Bitmap, magicWandTask);
+                        try { resMWB = Worker.ApplyTask(res.Bitmap, magicWandTask); }
+                        catch (Exception ex) { error = ex; }
                         waitDialog.Invoke(new MethodInvoker(() => waitDialog.Close()));
                     });
-                    th.Start();
+                    waitDialog.Shown += (s, e) => th.Start();
                     waitDialog.ShowDialog();
                     th.Join();
+                    waitDialog.Dispose();
+                    if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
                 }
                 else
                 {
