@@ -392,7 +392,11 @@ namespace ImageProcessorModule
                 {
                     resMWB = Worker.ApplyTask(res.Bitmap, magicWandTask);
                 }
-                res = new Image<Bgr, byte>(resMWB);
+                // The task's bitmap and the image it was made from are released once copied.
+                var wandImage = new Image<Bgr, byte>(resMWB);
+                resMWB.Dispose();
+                res.Dispose();
+                res = wandImage;
             }
             res = ApplyResizing(res, preview);
             DrawRoundCorner(res);
@@ -480,8 +484,15 @@ namespace ImageProcessorModule
         
         private Image<Bgr, byte> ApplyChromkey(Image<Bgr, byte> image)
         {
-            var res = ChromaKey.ProcessImage(image.Bitmap);
-            return new Image<Bgr, byte>(res);
+            // The input image is released once copied, and so is the keyed bitmap, which is a new
+            // one only when the key is on.
+            using (image)
+            {
+                var res = ChromaKey.ProcessImage(image.Bitmap);
+                var keyed = new Image<Bgr, byte>(res);
+                if (ChromaKey.IsEnabled) res.Dispose();
+                return keyed;
+            }
         }
 
         /// <summary>
@@ -711,7 +722,8 @@ namespace ImageProcessorModule
                     MagicWandForm.Threshold = (int)MagicWandThreshold;
                     MagicWandForm.BrushSize = MagicWandBrushSize;
                     MagicWandForm.LogDir = AppInfo.UserDataDir;
-                    using (var frm = new MagicWandForm(ProcessedImage.Bitmap, null))
+                    using (var processed = ProcessedImage)
+                    using (var frm = new MagicWandForm(processed.Bitmap, null))
                     {
                         if (!Settings.Default.MagicWandWindowLocation.IsEmpty)
                             frm.Location = Settings.Default.MagicWandWindowLocation;

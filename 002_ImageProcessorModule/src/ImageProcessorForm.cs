@@ -548,10 +548,15 @@ namespace ImageProcessorModule
             var rect = cropRectangle;
             rect.Offset(imageOffset);
             faceRectControl.CropRectangle = rect;
-            // The box gets its own clone of the preview.
-            imgResult.Image = imageProcessor.PreviewImage.Clone();
-
-            imgResultSize = imageProcessor.PreviewImage.Size;
+            // The box gets its own clone of the preview. The rendered preview and the box's previous
+            // image are released.
+            var shown = imgResult.Image;
+            using (var preview = imageProcessor.PreviewImage)
+            {
+                imgResult.Image = preview.Clone();
+                imgResultSize = preview.Size;
+            }
+            shown?.Dispose();
         }
 
         private void ImgResultPaint(object sender, PaintEventArgs e)
