@@ -108,9 +108,10 @@ namespace ImageProcessorModule
         unsafe private Bitmap ProcImage_ChromaKey(Bitmap image)
         {
             // The output bitmap is reused while the size stays the same, so each call overwrites
-            // the bitmap returned by the previous one.
+            // the bitmap returned by the previous one; one of another size is disposed.
             if ((procImageCache == null) || (procImageCache.Width != image.Width) || (procImageCache.Height != image.Height)) 
             {
+                procImageCache?.Dispose();
                 procImageCache = new Bitmap(image.Width, image.Height, PixelFormat.Format32bppArgb);
             }
 
@@ -182,6 +183,9 @@ namespace ImageProcessorModule
             lastCustomColor = CustomColor;
             lastCustomImage = CustomImage;
 
+            // The background it replaces is disposed, and so is the blank one when a custom
+            // image takes its place.
+            backgroundImage?.Dispose();
             Bitmap tmpej = new Bitmap(image.Width, image.Height);
             Color color = System.Drawing.Color.White;
             switch (Background) 
@@ -211,6 +215,7 @@ namespace ImageProcessorModule
                         // A custom image is used as loaded, without scaling to the photo size; if
                         // loading fails, the code falls through to a white fill.
                         backgroundImage = (Bitmap)Image.FromFile(CustomImage);
+                        tmpej.Dispose();
                         return;
                     }
                     catch (Exception ex) {
