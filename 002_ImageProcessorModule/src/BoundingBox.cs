@@ -80,6 +80,7 @@ namespace ImageProcessorModule
             smoothed.Dispose();
             cannyed.Dispose();
             dilated.Dispose();
+            contours.Dispose();
 
             return result;
         }

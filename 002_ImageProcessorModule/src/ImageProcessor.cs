@@ -466,9 +466,11 @@ namespace ImageProcessorModule
                     // The whole image is filled with the background colour first. A snapshot of
                     // the original is then redrawn, clipped to the rounded path, so only the
                     // corners keep the fill.
-                    g.FillRectangle(new SolidBrush(RoundedCornerBackground), 0, 0, nImageWidth, nImageHeight);
-                    g.Clip = new Region(roundRect);
+                    using (var brush = new SolidBrush(RoundedCornerBackground))
+                        g.FillRectangle(brush, 0, 0, nImageWidth, nImageHeight);
+                    g.SetClip(roundRect);
                     g.DrawImage(imgMask, 0, 0);
+                    roundRect.Dispose();
                 }
             }
         }

@@ -486,6 +486,8 @@ namespace ImageProcessorModule
 
         private void ImgSourceRepaint()
         {
+            // The box's previous picture is disposed once replaced, unless it is grayImage.
+            var shown = imgSource.Image;
             if (chkCropFrame.Checked)
             {
                 // Repaint around cropped rectangle area.
@@ -513,6 +515,7 @@ namespace ImageProcessorModule
                 imgSource.Image = image.Clone();
             }
 
+            if (shown != grayImage) shown?.Dispose();
             imgSource.Invalidate();
         }
 
@@ -883,8 +886,8 @@ namespace ImageProcessorModule
                             ImgSourceRepaint();
                         };
 
-            var form = new RoundCornersForm(imageProcessor, temp);
-            form.ShowDialog();
+            using (var form = new RoundCornersForm(imageProcessor, temp))
+                form.ShowDialog();
         }
 
         #region Image Transform Events
@@ -1150,6 +1153,7 @@ namespace ImageProcessorModule
                         imageProcessor.ChromaKey.CustomColor = colorDialog.Color;
                         DrawResult();
                     }
+                    colorDialog.Dispose();
                     break;
 
                 case ChromaKey.ChromaBackground.CustomImage:
@@ -1163,6 +1167,7 @@ namespace ImageProcessorModule
                         imageProcessor.ChromaKey.CustomImage = fileDialog.FileName;
                         DrawResult();
                     }
+                    fileDialog.Dispose();
                     break;
             }
         }

@@ -163,7 +163,7 @@ namespace ImageProcessorModule
 
             // Handles are drawn over the frame at each corner and edge midpoint; Move and None
             // give an empty rectangle.
-            g.DrawRectangle(new Pen(Color.Yellow), Rectangle);
+            g.DrawRectangle(Pens.Yellow, Rectangle);
 
             foreach (PosSizableRect pos in Enum.GetValues(typeof(PosSizableRect)))
             {
