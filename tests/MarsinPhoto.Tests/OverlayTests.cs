@@ -496,11 +496,15 @@ namespace MarsinPhoto.Tests
 		}
 
 		/// <summary>
-		/// Deleting the annotation selected in the list takes it out of the list and off the
-		/// view; the others stay.
+		/// Deleting the current annotation takes it out of the list and off the view; the others
+		/// stay. It is the one selected in the list, or the one drawn last (not selected there,
+		/// whether or not another one was selected before it was drawn).
 		/// </summary>
-		[Fact]
-		public void DeletingTheSelectedAnnotationTakesThatOneOff()
+		[Theory]
+		[InlineData(-1, 1, 1)]
+		[InlineData(-1, -1, 2)]
+		[InlineData(0, -1, 2)]
+		public void DeletingTheCurrentAnnotationTakesThatOneOff(int selectedBeforeLast, int selectedAfter, int deleted)
 		{
 			new MainMeasurementSettings().AddCalibration(TenPixelsAMillimetre());
 			OnUiThread(() =>
@@ -511,20 +515,22 @@ namespace MarsinPhoto.Tests
 				annotations.Converter = new Converter(() => overlay.Calibration, () => Bounds);
 				annotations.SelectAnnotationTool(() => new LineAnnotation());
 				foreach (var y in new[] { 100, 200, 300 })
+				{
+					if (y == 300)
+						list.SelectedIndex = selectedBeforeLast;
 					Drag(annotations, new Point(100, y), new Point(300, y));
-				var first = annotations.Annotations[0];
-				var last = annotations.Annotations[2];
+				}
+				var kept = annotations.Annotations.Where((a, i) => i != deleted).ToArray<object>();
 
-				list.SelectedIndex = 1;
+				if (selectedAfter >= 0)
+					list.SelectedIndex = selectedAfter;
 				annotations.DeleteCurrentAnnotation();
 
-				Assert.Equal(new[] { first, last }, annotations.Annotations);
-				Assert.Equal(new object[] { first, last }, list.Items.Cast<object>());
+				Assert.Equal(kept, annotations.Annotations);
+				Assert.Equal(kept, list.Items.Cast<object>());
 				using (var picture = Draw(overlay))
-				{
-					Assert.True(IsDrawn(picture, new Point(150, 100)) && IsDrawn(picture, new Point(150, 300)), "a line kept is not shown");
-					Assert.False(IsDrawn(picture, new Point(150, 200)), "the deleted line is still shown");
-				}
+					foreach (var y in new[] { 100, 200, 300 })
+						Assert.True(IsDrawn(picture, new Point(150, y)) == (y != 100 + deleted * 100), "wrong line shown or gone at " + y);
 			});
 		}
 

@@ -180,9 +180,12 @@ namespace Mars.inPhoto.Core.Overlay.Annotations {
 		#region Annotation actions
 
 		public void DeleteCurrentAnnotation() {
-			// Relies on the listbox selection and Annotations sharing the same index.
-			Annotations.RemoveAt( listBox.SelectedIndex );
-			listBox.Items.RemoveAt( listBox.SelectedIndex );
+			// The current annotation, picked in the listbox or just drawn, is found by reference
+			// (Equals matches others over the same points); both lists share its index.
+			int index = Annotations.FindIndex( a => ReferenceEquals( a, CurrentAnnotation ) );
+			CurrentAnnotation = null;
+			Annotations.RemoveAt( index );
+			listBox.Items.RemoveAt( index );
 			DoRefresh();
 		}
 
