@@ -66,14 +66,26 @@ namespace MarsinPhoto.Tests
 
 		/// <summary>
 		/// Runs the body on a UI thread of its own, invariant culture, and hands back its failure.
+		/// Mono's WinForms posts the work of every thread's synchronization context to one control,
+		/// made on the first thread that made a control; while the body runs, that control is one
+		/// of the body's thread, as it is of the program's one UI thread.
 		/// </summary>
 		private static void OnUiThread(Action body)
 		{
 			Exception error = null;
 			var thread = new Thread(() =>
 			{
-				try { body(); }
+				var posts = typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+				var before = posts?.GetValue(null);
+				try
+				{
+					var control = new Control();
+					control.CreateControl();
+					posts?.SetValue(null, control);
+					body();
+				}
 				catch (Exception e) { error = e; }
+				finally { posts?.SetValue(null, before); }
 			});
 			thread.SetApartmentState(ApartmentState.STA);
 			thread.CurrentCulture = CultureInfo.InvariantCulture;
@@ -91,19 +103,31 @@ namespace MarsinPhoto.Tests
 
 		/// <summary>
 		/// A left-button drag from one point to another on the controller. Moves reach the
-		/// annotation late (they are throttled), so the button goes up once the annotation has
-		/// followed the move.
+		/// annotation late (they are throttled, then handed to the UI thread's messages), so the
+		/// button goes up once the annotation has followed the move.
 		/// </summary>
 		private static void Drag(AnnotationsController controller, Point from, Point to)
 		{
 			controller.OnMouseDown(Mouse(from));
 			controller.OnMouseMove(Mouse(to));
-			Assert.True(RunningProgram.WaitFor(() =>
+			Assert.True(WaitPumping(() =>
 			{
 				var end = controller.Converter.PercentsToPixels(controller.CurrentAnnotation.End);
 				return Math.Abs(end.X - to.X) < 0.5 && Math.Abs(end.Y - to.Y) < 0.5;
 			}), "the drag did not reach " + to);
 			controller.OnMouseUp(Mouse(to));
+		}
+
+		/// <summary>
+		/// Waits for the condition while the UI thread's messages (a drag's moves) are handled.
+		/// </summary>
+		private static bool WaitPumping(Func<bool> condition)
+		{
+			return RunningProgram.WaitFor(() =>
+			{
+				Application.DoEvents();
+				return condition();
+			});
 		}
 
 		private static void RightClick(AnnotationsController controller, Point at)
@@ -446,7 +470,7 @@ namespace MarsinPhoto.Tests
 						RaiseMouse(surface, "OnMouseDown", new Point(view.Left + view.Width / 4, view.Top + view.Height / 4));
 						surface.Invalidated += (o, e) => moved.Set();
 						RaiseMouse(surface, "OnMouseMove", new Point(view.Left + view.Width * 3 / 4, view.Top + view.Height * 3 / 4));
-						Assert.True(moved.Wait(RunningProgram.Timeout), "the frame did not follow");
+						Assert.True(WaitPumping(() => moved.IsSet), "the frame did not follow");
 						RaiseMouse(surface, "OnMouseUp", new Point(view.Left + view.Width * 3 / 4, view.Top + view.Height * 3 / 4));
 						RunningProgram.Find<Button>(f, "btnSave").PerformClick();
 					});
@@ -532,6 +556,35 @@ namespace MarsinPhoto.Tests
 					foreach (var y in new[] { 100, 200, 300 })
 						Assert.True(IsDrawn(picture, new Point(150, y)) == (y != 100 + deleted * 100), "wrong line shown or gone at " + y);
 			});
+		}
+
+		/// <summary>
+		/// A drag is followed on the UI thread that pressed the button (the view is refreshed
+		/// there), and each press and release of a button is one click.
+		/// </summary>
+		[Fact]
+		public void ADragIsFollowedOnTheUiThreadAndAPressIsOneClick()
+		{
+			OnUiThread(() =>
+			{
+				var controller = MeasurementsWithList().AnnotationsController;
+				controller.SelectAnnotationTool(() => new LineAnnotation());
+				var threads = new List<int>();
+				controller.Refresh += () => threads.Add(Thread.CurrentThread.ManagedThreadId);
+				Drag(controller, new Point(100, 100), new Point(200, 200));
+				Assert.Equal(new[] { Thread.CurrentThread.ManagedThreadId }, threads.Distinct());
+			});
+
+			var adapter = new MouseDragController.Adapter();
+			var clicks = 0;
+			adapter.MouseClick.Subscribe(_ => clicks++);
+			for (var i = 0; i < 3; i++)
+				foreach (var button in new[] { MouseButtons.Right, MouseButtons.Left })
+				{
+					adapter.OnMouseDown(Mouse(new Point(100, 100), button));
+					adapter.OnMouseUp(Mouse(new Point(100, 100), button));
+				}
+			Assert.Equal(6, clicks);
 		}
 
 		/// <summary>

@@ -5,6 +5,7 @@ namespace Mars.inPhoto.Core.Overlay.Annotations
     using System.Reactive.Linq;
     using System.Reactive.Subjects;
     using System.Reactive;
+    using System.Threading;
     using System.Windows.Forms;
 
     /// <summary>
@@ -25,10 +26,10 @@ namespace Mars.inPhoto.Core.Overlay.Annotations
 
             public Adapter()
             {
-                // Pairs each down with every later up of the same button. SelectMany never ends
-                // the inner MouseUp subscriptions, so one down can match several ups.
+                // Pairs each down with the next up of the same button; the inner MouseUp
+                // subscription ends with that up, so each press gives one click.
                 this.MouseClick = MouseDown
-                    .SelectMany(down => MouseUp, (down, up) => new { down, up })
+                    .SelectMany(down => MouseUp.Where(up => up.Button == down.Button).Take(1), (down, up) => new { down, up })
                     .Where(a => a.up.Button == a.down.Button)
                     .Select(a => a.up);
             }
@@ -81,7 +82,8 @@ namespace Mars.inPhoto.Core.Overlay.Annotations
         private void DragStarted(Point start)
         {
             // Throttle waits for 1 ms without input and then emits only the latest move, so rapid
-            // moves collapse and the callbacks run on a timer thread.
+            // moves collapse; it emits on a timer thread, so the moves are handed back to the
+            // thread that pressed the button (the UI thread) before any callback runs.
             var throttleInterval = TimeSpan.FromMilliseconds(1.0);
             
             this.started(start);
@@ -92,6 +94,7 @@ namespace Mars.inPhoto.Core.Overlay.Annotations
             // IsDragging and then calls completed.
             this.mouseMove
                 .Throttle(throttleInterval)
+                .ObserveOn(SynchronizationContext.Current)
                 .TakeUntil(this.mouseUp)
                 .Subscribe(current =>
                 {
