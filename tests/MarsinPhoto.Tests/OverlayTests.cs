@@ -588,6 +588,29 @@ namespace MarsinPhoto.Tests
 		}
 
 		/// <summary>
+		/// A crop frame dragged out is announced (CropChanged) when the button goes up.
+		/// </summary>
+		[Fact]
+		public void ANewCropFrameIsAnnouncedWhenTheButtonGoesUp()
+		{
+			s.MwCropLastImageSize = Size.Empty;
+			OnUiThread(() =>
+			{
+				var crop = new CropController(new ListBox()) { Converter = new Converter(() => Calibration.Default, () => Bounds) };
+				crop.Init(Bounds.Size);
+				var announced = Rectangle.Empty;
+				crop.CropChanged += r => announced = r;
+				crop.OnMouseDown(Mouse(new Point(200, 100)));
+				crop.OnMouseMove(Mouse(new Point(380, 280)));
+				Assert.True(WaitPumping(() => crop.CropRectangle.Width > 170), "the frame did not follow");
+				crop.OnMouseUp(Mouse(new Point(380, 280)));
+
+				Assert.Equal(new Rectangle(180, 90, 180, 144), crop.CropRectangle);
+				Assert.Equal(crop.CropRectangle, announced);
+			});
+		}
+
+		/// <summary>
 		/// The calibrations and the chosen one are kept in the settings: an added one is chosen,
 		/// and after a reload each comes back with its unit (of two with one name, the one with its
 		/// caption), decimals, measure and graduation; a chosen index is kept too.

@@ -179,6 +179,7 @@ namespace Mars.inPhoto.Core.Overlay.Annotations {
 		}
 
 		protected virtual void Completed() {
+			CropChanged( CropRectangle );
 			DoRefresh();
 			OnAnnotationCompleted();
 		}
