@@ -611,6 +611,21 @@ namespace MarsinPhoto.Tests
 		}
 
 		/// <summary>
+		/// A calibration's graduation from its measure: the scale step is the measure rounded up
+		/// to 2, 5 or 10 times a power of ten, in ten divisions, with the intermediate at half
+		/// (37 gives 50, 5 and 25).
+		/// </summary>
+		[Theory]
+		[InlineData(37f, 5f, 25f, 50f)]
+		[InlineData(2.5f, 0.5f, 2.5f, 5f)]
+		[InlineData(0.15f, 0.02f, 0.1f, 0.2f)]
+		public void TheGraduationRoundsTheMeasureUp(float measure, float division, float intermediate, float scale)
+		{
+			var graduation = ScaleGraduation.FromMeasure(measure);
+			Assert.Equal(new[] { division, intermediate, scale }, new[] { graduation.Division, graduation.Intermediate, graduation.Scale });
+		}
+
+		/// <summary>
 		/// The calibrations and the chosen one are kept in the settings: an added one is chosen,
 		/// and after a reload each comes back with its unit (of two with one name, the one with its
 		/// caption), decimals, measure and graduation; a chosen index is kept too.

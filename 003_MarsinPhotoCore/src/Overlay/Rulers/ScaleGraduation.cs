@@ -90,9 +90,8 @@ namespace Mars.inPhoto.Core.Overlay.Rulers
                 throw new ArgumentOutOfRangeException(nameof(measure), "Measure should be greater or equal 1");
             if (measure >= 10)
                 throw new ArgumentOutOfRangeException(nameof(measure), "Measure should be less then 10");
-            // Maps a leading digit of 1 to step 2, 2–4 to step 5 and 5–9 to step 10, all divided
-            // by 10.
-            return scales.First(x => x[0] <= measure * 10 && measure * 10 < x[1])[2] / new decimal(10);
+            // Maps a leading digit of 1 to step 2, 2–4 to step 5 and 5–9 to step 10.
+            return scales.First(x => x[0] <= measure * 10 && measure * 10 < x[1])[2];
         }
     }
 }
