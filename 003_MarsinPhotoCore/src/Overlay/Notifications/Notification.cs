@@ -27,13 +27,12 @@ namespace Mars.inPhoto.Core.Overlay.Notifications
                     // is clipped.
                     var informationRect = new RectangleF(bounds.Left, bounds.Top, bounds.Width, 40);
                     graphics.FillRectangle(backBrush, informationRect);
-                    // The StringFormat is never disposed.
-                    var sfmt = new StringFormat(StringFormat.GenericTypographic) 
+                    using (var sfmt = new StringFormat(StringFormat.GenericTypographic) 
                     {
                         Alignment = StringAlignment.Center,
                         LineAlignment = StringAlignment.Center
-                    };
-                    graphics.DrawString(Message, Font, foreBrush, informationRect, sfmt);
+                    })
+                        graphics.DrawString(Message, Font, foreBrush, informationRect, sfmt);
                 }
             }
         }
