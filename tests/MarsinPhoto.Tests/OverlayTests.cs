@@ -450,11 +450,14 @@ namespace MarsinPhoto.Tests
 		}
 
 		/// <summary>
-		/// The crop dialog: a frame dragged over the middle of the picture (in the original ratio)
-		/// and Save give the picture cut to that frame; the frame and the picture size are kept.
+		/// The crop dialog: a frame dragged over the middle of the picture (in the original ratio,
+		/// down and right or up and left) and Save give the picture cut to that frame; the frame
+		/// and the picture size are kept.
 		/// </summary>
-		[Fact]
-		public void CropSaveCutsThePictureToTheDraggedFrame()
+		[Theory]
+		[InlineData(1, 3)]
+		[InlineData(3, 1)]
+		public void CropSaveCutsThePictureToTheDraggedFrame(int fromQuarter, int toQuarter)
 		{
 			s.MwCropLastImageSize = Size.Empty;
 			OnUiThread(() =>
@@ -467,11 +470,12 @@ namespace MarsinPhoto.Tests
 						var surface = Surface(f);
 						var view = surface.CalcPreviewRect();
 						var moved = new ManualResetEventSlim();
-						RaiseMouse(surface, "OnMouseDown", new Point(view.Left + view.Width / 4, view.Top + view.Height / 4));
+						var to = new Point(view.Left + view.Width * toQuarter / 4, view.Top + view.Height * toQuarter / 4);
+						RaiseMouse(surface, "OnMouseDown", new Point(view.Left + view.Width * fromQuarter / 4, view.Top + view.Height * fromQuarter / 4));
 						surface.Invalidated += (o, e) => moved.Set();
-						RaiseMouse(surface, "OnMouseMove", new Point(view.Left + view.Width * 3 / 4, view.Top + view.Height * 3 / 4));
+						RaiseMouse(surface, "OnMouseMove", to);
 						Assert.True(WaitPumping(() => moved.IsSet), "the frame did not follow");
-						RaiseMouse(surface, "OnMouseUp", new Point(view.Left + view.Width * 3 / 4, view.Top + view.Height * 3 / 4));
+						RaiseMouse(surface, "OnMouseUp", to);
 						RunningProgram.Find<Button>(f, "btnSave").PerformClick();
 					});
 					var result = form.ProcessImage(source);

@@ -100,14 +100,14 @@ namespace Mars.inPhoto.Core.Overlay.Annotations {
 
 		/// <summary>
 		/// Converts back to image pixels by multiplying every part by the width, matching how Init
-		/// stored them.
+		/// stored them. A frame dragged up or left has a negative size, so its edges are swapped.
 		/// </summary>
 		private Rectangle GetCropRectangle() {
 			int x = (int)( location.X * imageSize.Width );
 			int y = (int)( location.Y * imageSize.Width );
 			int width = (int)( size.Width * imageSize.Width );
 			int height = (int)( size.Height * imageSize.Width );
-			return new Rectangle( x, y, width, height );
+			return Rectangle.Truncate( new RectangleF( x, y, width, height ).Normalize() );
 		}
 
 		#region Event-Handlers - Mouse Events
