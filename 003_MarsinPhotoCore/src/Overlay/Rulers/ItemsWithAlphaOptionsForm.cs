@@ -117,26 +117,24 @@ namespace Mars.inPhoto.Core.Overlay.Rulers
                                                      System.Action<OverlayItem> setRuler)
         {
             var originalItem = currentItem.Clone();
-            using (var optionsForm = new ItemsWithAlphaOptionsForm
-                                     {
-                                         Text = title
-                                     })
+            var optionsForm = new ItemsWithAlphaOptionsForm
+                              {
+                                  Text = title
+                              };
+            optionsForm.SetItems(items.ToObjectArray());
+            optionsForm.SelectedItem = currentItem;
+            // Set after the initial selection so that loading the controls triggers no callback;
+            // on cancel, the clone made before any edit is sent back.
+            optionsForm.SetCurrent = setRuler;
+
+            if (optionsForm.ShowDialog() != DialogResult.OK)
             {
-                optionsForm.SetItems(items.ToObjectArray());
-                optionsForm.SelectedItem = currentItem;
-                // Set after the initial selection so that loading the controls triggers no
-                // callback; on cancel, the clone made before any edit is sent back.
-                optionsForm.SetCurrent = setRuler;
-
-                if (optionsForm.ShowDialog() != DialogResult.OK)
-                {
-                    // restore original
-                    setRuler(originalItem);
-                    return Maybe.Nothing;
-                }
-
-                return optionsForm.SelectedItem;
+                // restore original
+                setRuler(originalItem);
+                return Maybe.Nothing;
             }
+
+            return optionsForm.SelectedItem;
         }
 
         protected override void Dispose(bool disposing)

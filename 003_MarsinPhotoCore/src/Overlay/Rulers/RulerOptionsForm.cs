@@ -140,27 +140,25 @@ namespace Mars.inPhoto.Core.Overlay.Rulers
             // writes into the ruler; currentItem should be one of items, because the ruler is read
             // back from the list selection.
             var originalItem = (Ruler) currentItem.Clone();
-            using (var optionsForm = new RulerOptionsForm
-                                     {
-                                         Text = title
-                                     })
+            var optionsForm = new RulerOptionsForm
+                              {
+                                  Text = title
+                              };
+            optionsForm.SetItems(items.ToObjectArray());
+            optionsForm.SelectedItem = currentItem;
+            // The callback is assigned only after the initial selection, so the change events
+            // raised while loading the controls find SetCurrent null and send nothing to the
+            // caller.
+            optionsForm.SetCurrent = setRuler;
+
+            if (optionsForm.ShowDialog() != DialogResult.OK)
             {
-                optionsForm.SetItems(items.ToObjectArray());
-                optionsForm.SelectedItem = currentItem;
-                // The callback is assigned only after the initial selection, so the change events
-                // raised while loading the controls find SetCurrent null and send nothing to the
-                // caller.
-                optionsForm.SetCurrent = setRuler;
-
-                if (optionsForm.ShowDialog() != DialogResult.OK)
-                {
-                    // restore original
-                    setRuler(originalItem);
-                    return Maybe.Nothing;
-                }
-
-                return optionsForm.SelectedItem;
+                // restore original
+                setRuler(originalItem);
+                return Maybe.Nothing;
             }
+
+            return optionsForm.SelectedItem;
         }
 
         protected override void Dispose(bool disposing)
