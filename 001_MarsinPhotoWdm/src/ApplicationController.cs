@@ -181,8 +181,7 @@ namespace Mars.inPhoto.Wdm
 
 			OnImageCaptured(tempFileName);
 
-			var result = worker.ProcessCaptured(tempFileName, destination);
-			OnCaptureCompleted(result);
+			OnCaptureCompleted(worker.ProcessCaptured(tempFileName, destination));
 		}
 
 		public override void UpdateAeAf()

@@ -76,8 +76,7 @@ namespace Mars.inPhoto.Wdm
 
 				if (cameraDevice.FramesReceived <= 0 && !IsCameraAlive)
 				{
-					var eventArgs = new VideoSourceErrorEventArgs("Camera device is disconnected");
-					CameraDeviceVideoSourceError(this, eventArgs);
+					CameraDeviceVideoSourceError(this, new VideoSourceErrorEventArgs("Camera device is disconnected"));
 				}
 			}
 		}
