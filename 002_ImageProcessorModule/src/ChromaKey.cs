@@ -115,15 +115,15 @@ namespace ImageProcessorModule
                 procImageCache = new Bitmap(image.Width, image.Height, PixelFormat.Format32bppArgb);
             }
 
-            Bitmap tmpej = procImageCache;
+            Bitmap keyedImage = procImageCache;
             byte[] alphaMap = GetAlphaMap_ChromaKey();
 
             Rectangle r = new Rectangle(0, 0, image.Width, image.Height);
 
             BitmapData srcStat = image.LockBits(r, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
-            BitmapData resStat = tmpej.LockBits(r, ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
+            BitmapData resStat = keyedImage.LockBits(r, ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
 
-            bool isGarb = Color == ChromaColor.Green;
+            bool isGreen = Color == ChromaColor.Green;
 
             for (int i = 0; i < image.Height; i++) 
             {
@@ -138,7 +138,7 @@ namespace ImageProcessorModule
                     byte A = *ps++;
                     // Key strength is twice the key channel minus the other two, shifted by 510
                     // into 0..1020, e.g. G 255, R 0, B 0 gives 1020.
-                    byte New_A = isGarb ? alphaMap[(G << 1) - R - B + 510] : alphaMap[(B << 1) - R - G + 510];
+                    byte New_A = isGreen ? alphaMap[(G << 1) - R - B + 510] : alphaMap[(B << 1) - R - G + 510];
 
                     // Alpha is only ever lowered, so pixels already transparent in the source stay
                     // that way.
@@ -150,7 +150,7 @@ namespace ImageProcessorModule
                         // pixel takes the channel to 0.
                         if (New_A < 255) 
                         {
-                            if (isGarb)
+                            if (isGreen)
                                 G = (byte)(G - (((G * ((255 - A) * Soften)) / 65025)));
                             else
                                 B = (byte)(B - (((B * ((255 - A) * Soften)) / 65025)));
@@ -165,8 +165,8 @@ namespace ImageProcessorModule
             }
 
             image.UnlockBits(srcStat);
-            tmpej.UnlockBits(resStat);
-            return tmpej;
+            keyedImage.UnlockBits(resStat);
+            return keyedImage;
         }
 
         public void MakeBackgroundImage(Bitmap image)
@@ -186,7 +186,7 @@ namespace ImageProcessorModule
             // The background it replaces is disposed, and so is the blank one when a custom
             // image takes its place.
             backgroundImage?.Dispose();
-            Bitmap tmpej = new Bitmap(image.Width, image.Height);
+            Bitmap background = new Bitmap(image.Width, image.Height);
             Color color = System.Drawing.Color.White;
             switch (Background) 
             {
@@ -215,7 +215,7 @@ namespace ImageProcessorModule
                         // A custom image is used as loaded, without scaling to the photo size; if
                         // loading fails, the code falls through to a white fill.
                         backgroundImage = (Bitmap)Image.FromFile(CustomImage);
-                        tmpej.Dispose();
+                        background.Dispose();
                         return;
                     }
                     catch (Exception ex) {
@@ -224,11 +224,11 @@ namespace ImageProcessorModule
                     break;
             }
 
-            using (Graphics gr = Graphics.FromImage(tmpej))
+            using (Graphics gr = Graphics.FromImage(background))
             using (var brush = new SolidBrush(color))
                 gr.FillRectangle(brush, 0, 0, image.Width, image.Height);
 
-            backgroundImage = tmpej;
+            backgroundImage = background;
         }
 
         #endregion
