@@ -19,19 +19,19 @@ namespace ImageProcessorModule
             // With a 400x300 image and 200x200 bounds, ratio is 1.333; fitting the width gives
             // 200x150, fitting the height gives 267x200.
             double ratio = (double)imageSize.Width / imageSize.Height;
-            var maxWidth1 = new Size(
+            var widthBoundSize = new Size(
 				bounds.Width,
 				(int)Math.Round(bounds.Width / ratio)
 			);
-			var maxWidth2 = new Size(
+			var heightBoundSize = new Size(
 				(int)Math.Round(bounds.Height * ratio),
 				bounds.Height
 			);
 
 			// The width-bound size is used when it fits; otherwise the height-bound one.
-			var result = maxWidth1.FillsIn(bounds)
-				? maxWidth1
-				: maxWidth2;
+			var result = widthBoundSize.FillsIn(bounds)
+				? widthBoundSize
+				: heightBoundSize;
 			// last resort clamps:
 			if (result.Width == bounds.Width && result.Height + 1 == bounds.Height)
 				result.Height = bounds.Height;
