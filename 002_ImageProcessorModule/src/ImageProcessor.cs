@@ -274,7 +274,7 @@ namespace ImageProcessorModule
             Settings.Default.UseMagicWand = UseMagicWand;
             Settings.Default.MagicWandColor1 = MagicWandColor1;
             Settings.Default.MagicWandColor2 = MagicWandColor2;
-            Settings.Default.MagicWandThreshold = (uint)MagicWandThreshold;
+            Settings.Default.MagicWandThreshold = MagicWandThreshold;
             Settings.Default.MagicWandBrushSize = MagicWandBrushSize;
             ChromaKey.SaveSettings();
             Settings.Default.Save();
