@@ -455,8 +455,7 @@ namespace ImageProcessorModule
                 using (var g = Graphics.FromImage(img.Bitmap))
                 {
                     // The radius is RoundedCornerRad percent of a quarter of the shorter side. For
-                    // example, 400x600 at 50 gives 100/4... more precisely, 400/4 = 100, and 50%
-                    // of that is a radius of 50.
+                    // example, for 400x600 at 50, 400/4 = 100, and 50% of that is a radius of 50.
                     var radCoeff = RoundedCornerRad / 100f;
                     float minSide = img.Bitmap.Width / 4f;
                     if (img.Bitmap.Width > img.Bitmap.Height)
