@@ -760,7 +760,7 @@ namespace ImageProcessorModule
             // Enable Background settings button only
             // if chromakey is enabled and current background type
             // is either CustomColor or CustomImage.
-            btnChromaSettings.Enabled = chkApplyChromakey.Checked && cmbBackground.SelectedIndex >= 4;
+            btnChromaSettings.Enabled = chkApplyChromakey.Checked && cmbBackground.SelectedIndex >= (int)ChromaKey.ChromaBackground.CustomColor;
         }
 
         #endregion ChromaKey Events
