@@ -880,13 +880,13 @@ namespace ImageProcessorModule
 
         private void BtnFrameEffectSettingsClick(object sender, EventArgs e)
         {
-            EventHandler temp = (s, args) =>
+            EventHandler changed = (s, args) =>
                         {
                             DrawResult();
                             ImgSourceRepaint();
                         };
 
-            using (var form = new RoundCornersForm(imageProcessor, temp))
+            using (var form = new RoundCornersForm(imageProcessor, changed))
                 form.ShowDialog();
         }
 
