@@ -907,8 +907,7 @@ namespace ImageProcessorModule
 
             // The step is a fraction of the face box size. Example: a width of 150 gives 3 px
             // normally and 7.5 px with Control. With Shift the step is always 1 px.
-            var dimensionOffsetStep = value * StandardStep;
-            return dimensionOffsetStep;
+            return value * StandardStep;
         }
 
         private void btnOffsetLeft_Click(object sender, EventArgs e)
