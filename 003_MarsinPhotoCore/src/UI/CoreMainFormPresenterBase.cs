@@ -29,7 +29,7 @@ using Mars.inPhoto.Core.Services;
 using Mars.inPhoto.Core.UI.HotKeys;
 using Autofac;
 using ImageProcessorModule;
-using ActivationRes = Mars.inPhoto.Core.Properties.Resources;
+using Resources = Mars.inPhoto.Core.Properties.Resources;
 using TxtRes = Mars.inPhoto.Core.Protection.TxtRes;
 using ControlScheduler = Mars.inPhoto.Core.Concurrency.ControlScheduler;
 
@@ -194,7 +194,7 @@ namespace Mars.inPhoto.Core.UI
             if (GetOpenImageProcessorForm() != null)
             {
                 Log.Error("'TwainEnd' event was received before TWAIN Transfer was done. Current capture operation will be aborted.");
-                MessagingService.Error(ActivationRes.UnexpectedTwainEnd);
+                MessagingService.Error(Resources.UnexpectedTwainEnd);
                 CloseImageProcessorForm();
             }
 
@@ -350,9 +350,9 @@ namespace Mars.inPhoto.Core.UI
 
         private void BuildTrayMenu()
         {
-            mainForm.TrayMenu.Items.Add(ActivationRes.Tray_Restore, null, OnRestoreClick);
+            mainForm.TrayMenu.Items.Add(Resources.Tray_Restore, null, OnRestoreClick);
 			mainForm.TrayMenu.Items.Add(new ToolStripSeparator());
-			mainForm.TrayMenu.Items.Add(ActivationRes.Tray_Close, null, OnExitClick);
+			mainForm.TrayMenu.Items.Add(Resources.Tray_Close, null, OnExitClick);
 			mainForm.TrayIcon.DoubleClick += OnRestoreClick;
         }
 
@@ -403,9 +403,9 @@ namespace Mars.inPhoto.Core.UI
             // When both capture buttons are visible, each gets its specific caption. When only one
             // is visible, it gets the generic Capture caption.
             if (btnCaptureToTwain.Visible)
-                btnCaptureToTwain.HeaderText = btnCaptureToFile.Visible ? ActivationRes.Main_CaptureToTwain : ActivationRes.Main_Capture;
+                btnCaptureToTwain.HeaderText = btnCaptureToFile.Visible ? Resources.Main_CaptureToTwain : Resources.Main_Capture;
             if (btnCaptureToFile.Visible)
-                btnCaptureToFile.HeaderText = btnCaptureToTwain.Visible ? ActivationRes.Main_CaptureToFile : ActivationRes.Main_Capture;
+                btnCaptureToFile.HeaderText = btnCaptureToTwain.Visible ? Resources.Main_CaptureToFile : Resources.Main_Capture;
         }
 
         protected virtual void ApplySettings()
@@ -451,7 +451,7 @@ namespace Mars.inPhoto.Core.UI
         protected virtual void OnShown(object sender, EventArgs e)
         {
             mainForm.UseWaitCursor = true;
-            var busy = BusyIndicator.Show(ActivationRes.Main_Loading);
+            var busy = BusyIndicator.Show(Resources.Main_Loading);
             try
             {
                 StartApplication();
@@ -473,7 +473,7 @@ namespace Mars.inPhoto.Core.UI
             catch (MarsException ex)
             {
                 Log.Error(ex.ToString());
-                MessagingService.Error(ActivationRes.Main_FatalError);
+                MessagingService.Error(Resources.Main_FatalError);
                 return;
             }
             Started();
@@ -609,13 +609,13 @@ namespace Mars.inPhoto.Core.UI
         {
             if (string.IsNullOrEmpty(profileName))
             {
-                btnSelectProfile.HeaderText = ActivationRes.Main_Profile;
+                btnSelectProfile.HeaderText = Resources.Main_Profile;
                 return;
             }
 
             // The shown form is "Profile: name", with "*" appended while the profile has unsaved
             // changes.
-            btnSelectProfile.HeaderText = string.Format("{0}: {1}", ActivationRes.Main_Profile, profileName);
+            btnSelectProfile.HeaderText = string.Format("{0}: {1}", Resources.Main_Profile, profileName);
 
             if (isModified)
                 btnSelectProfile.HeaderText += "*";
@@ -702,7 +702,7 @@ namespace Mars.inPhoto.Core.UI
         protected virtual void LockedModeChanged(bool isLocked)
         {
             mainForm.SetLocked(isLocked);
-            var lockText = isLocked ? ActivationRes.Main_UnblockParameters : ActivationRes.Main_BlockParameters;
+            var lockText = isLocked ? Resources.Main_UnblockParameters : Resources.Main_BlockParameters;
             miAdminLockSettings.Text = lockText;
             miAdminPassword.Enabled = !isLocked;
             miLockOnExit.Enabled = !isLocked;
