@@ -153,19 +153,19 @@ namespace Mars.inPhoto.Core.Cli
 
 		protected void CaptureImage(ICaptureDestination destination)
 		{
-			var indicatorsEnabled = true;
+			var nothingPending = true;
 			try
 			{
 				OnCaptureBefore();
 				// If the controller returns false, completion is expected to come from
 				// CaptureCompleted instead.
-				indicatorsEnabled = ApplicationController.CaptureImage(destination);
+				nothingPending = ApplicationController.CaptureImage(destination);
 			}
 			finally
 			{
-				// An exception leaves indicatorsEnabled true, so capturing is still reset to
+				// An exception leaves nothingPending true, so capturing is still reset to
 				// false.
-				if (indicatorsEnabled)
+				if (nothingPending)
 					OnCaptureAfter();
 			}
 		}

@@ -888,17 +888,17 @@ namespace Mars.inPhoto.Core.UI
             // capture call, the finally block still restores the interface. When the controller
             // returns false, OnCaptureAfter is skipped here, and the interface stays disabled
             // until something else calls it.
-            var testComplete = true;
+            var nothingPending = true;
             try
             {
                 OnCaptureBefore();
                 capturingIndicator = BusyIndicator.Show(Resources.Main_Capturing);
 
-            	testComplete = ApplicationController.CaptureImage(destination);
+            	nothingPending = ApplicationController.CaptureImage(destination);
             }
             finally
             {
-                if (testComplete)
+                if (nothingPending)
                 {
                     OnCaptureAfter();
                 }
