@@ -743,18 +743,18 @@ namespace Mars.inPhoto.Core.UI
         {
             // Camera actions need both an enabled interface and a connected camera. Commands that
             // change settings are also blocked in locked mode.
-            var cap = enable && IsCameraConnected;
+            var allowCameraOperations = enable && IsCameraConnected;
 
-            btnCaptureToTwain.Enabled = miCaptureToTwain.Enabled = cap && IsTwainMode;
-            btnCaptureToFile.Enabled = miCaptureToFile.Enabled = cap;
-            btnCaptureToClipboard.Enabled = miCaptureToClipboard.Enabled = cap;
+            btnCaptureToTwain.Enabled = miCaptureToTwain.Enabled = allowCameraOperations && IsTwainMode;
+            btnCaptureToFile.Enabled = miCaptureToFile.Enabled = allowCameraOperations;
+            btnCaptureToClipboard.Enabled = miCaptureToClipboard.Enabled = allowCameraOperations;
 
-            btnRotateRight.Enabled = miRotateRight.Enabled = cap && !AuthService.LockedMode;
-            btnRotateLeft.Enabled = miRotateLeft.Enabled = cap && !AuthService.LockedMode;
-            miRotationReset.Enabled = cap && !AuthService.LockedMode;
+            btnRotateRight.Enabled = miRotateRight.Enabled = allowCameraOperations && !AuthService.LockedMode;
+            btnRotateLeft.Enabled = miRotateLeft.Enabled = allowCameraOperations && !AuthService.LockedMode;
+            miRotationReset.Enabled = allowCameraOperations && !AuthService.LockedMode;
 
-            btnUpdateAeAf.Enabled = miUpdateAeAf.Enabled = cap;
-            btnCameraSettings.Enabled = miCameraSettings.Enabled = cap && !AuthService.LockedMode;
+            btnUpdateAeAf.Enabled = miUpdateAeAf.Enabled = allowCameraOperations;
+            btnCameraSettings.Enabled = miCameraSettings.Enabled = allowCameraOperations && !AuthService.LockedMode;
 
             btnSelectProfile.Enabled = enable;
             btnProcessingSettings.Enabled = miProcessingSettings.Enabled = enable && !AuthService.LockedMode;
@@ -766,11 +766,11 @@ namespace Mars.inPhoto.Core.UI
 
             miWindowMode.Enabled = miCompactMode.Enabled = enable && !AuthService.LockedMode;
 
-            UpdateInterfaceInternal(enable, cap);
+            UpdateInterfaceInternal(enable, allowCameraOperations);
 
             InfoBarUpdater.Value.Update();
             // The camera settings form is locked whenever camera operations are unavailable.
-            CameraSettingsUI.SetLocked(!cap);
+            CameraSettingsUI.SetLocked(!allowCameraOperations);
         }
 
         protected virtual void CameraConnected(bool connected)
