@@ -484,7 +484,7 @@ namespace Mars.inPhoto.Core.UI
             // The menu check always follows the settings form, but the saved setting changes only
             // while a camera is connected. Otherwise the form being closed on disconnect would
             // overwrite the user's preference.
-            cameraSettingsUIstate = CameraSettingsUI.FormVisible.Subscribe(visible =>
+            cameraSettingsVisibleSubscription = CameraSettingsUI.FormVisible.Subscribe(visible =>
             {
                 miCameraSettings.Checked = visible;
                 if (!IsCameraConnected)
@@ -499,7 +499,7 @@ namespace Mars.inPhoto.Core.UI
 
             // Same rule as for camera settings: the preview window visibility is saved only while
             // a camera is connected.
-            previewWindowVisible = PreviewWindow.IsVisible.Subscribe(visible =>
+            previewWindowVisibleSubscription = PreviewWindow.IsVisible.Subscribe(visible =>
             {
                 miPreviewWindow.Checked = visible;
                 if (!IsCameraConnected)
@@ -555,8 +555,8 @@ namespace Mars.inPhoto.Core.UI
             // Shutdown errors are swallowed so the base close handling always runs.
             try
             {
-                cameraSettingsUIstate.Dispose();
-                previewWindowVisible.Dispose();
+                cameraSettingsVisibleSubscription.Dispose();
+                previewWindowVisibleSubscription.Dispose();
                 ApplicationController.Stop();
                 (CameraList as IDisposable)?.Dispose();
             }
@@ -669,10 +669,10 @@ namespace Mars.inPhoto.Core.UI
             mainForm.Size = sizeWithoutMainPanel + newSize;
         }
 
-        private IDisposable cameraSettingsUIstate;
+        private IDisposable cameraSettingsVisibleSubscription;
         private IDisposable initializingCameraIndicator;
         private IDisposable capturingIndicator;
-        private IDisposable previewWindowVisible;
+        private IDisposable previewWindowVisibleSubscription;
 
         public virtual void ToggleCameraSettings()
         {
