@@ -57,15 +57,15 @@ namespace Mars.inPhoto.Core.Cli
 					// Gives the windowed instance up to 5 seconds to exit.
 					if (!ShutdownMaster(5))
 					{
-						var msg2 = "Can not close " + AppInfo.ProductName + " GUI instance. Exiting.";
-						CliLog.Instance.ErrorFormat(msg2);
-						Console.WriteLine(msg2);
+						var notClosedMsg = "Can not close " + AppInfo.ProductName + " GUI instance. Exiting.";
+						CliLog.Instance.ErrorFormat(notClosedMsg);
+						Console.WriteLine(notClosedMsg);
 						return false;
 					}
 
-					var msg3 = AppInfo.ProductName + " GUI was successfully closed.";
-					CliLog.Instance.InfoFormat(msg3);
-					Console.WriteLine(msg3);
+					var closedMsg = AppInfo.ProductName + " GUI was successfully closed.";
+					CliLog.Instance.InfoFormat(closedMsg);
+					Console.WriteLine(closedMsg);
 				}
 			}
 			return true;
