@@ -101,10 +101,10 @@ namespace Mars.inPhoto.Core.Cli
 
 		protected virtual void Started()
 		{
-			var PreviewTimeout = TimeSpan.FromSeconds(5);
+			var previewTimeout = TimeSpan.FromSeconds(5);
 			// Waits up to 5 seconds for the preview, captures on this thread, then blocks until the
 			// capture ends; an exit request (no camera) ends either wait.
-			var signalled = WaitHandle.WaitAny(new[] { previewStarted, exitRequested }, PreviewTimeout);
+			var signalled = WaitHandle.WaitAny(new[] { previewStarted, exitRequested }, previewTimeout);
 			if (signalled == 0)
 			{
 				CaptureInCurrentMode();
