@@ -41,7 +41,7 @@ namespace Mars.inPhoto.Core.Cli
 			{
 				// A running command-line instance wins; a running windowed instance is asked to
 				// shut down.
-				if (IsMasterIsCli())
+				if (IsMasterCli())
 				{
 					var msg = AppInfo.ProductName + " CLI is already running. Exiting.";
 					CliLog.Instance.Error(msg);
@@ -165,7 +165,7 @@ namespace Mars.inPhoto.Core.Cli
 			return messenger.Value.IsSecondaryInstance();
 		}
 
-		private bool IsMasterIsCli()
+		private bool IsMasterCli()
 		{
 			return messenger.Value.RequestIsCli();
 		}
