@@ -34,7 +34,7 @@ namespace Mars.inPhoto.Core.Cli
 			get { return path == "" || !Entries.Any(); }
 		}
 
-		public bool IsMulty
+		public bool IsMulti
 		{
 			get { return !IsEmpty && Entries.Count() > 1; }
 		}
