@@ -13,7 +13,7 @@ namespace Mars.inPhoto.Core
         /// <summary>
         /// Returns the display names of the "Saraff.Twain.DS" assemblies installed in the GAC.
         /// </summary>
-        public static IEnumerable<string> IsTwainAdapterInstalled()
+        public static IEnumerable<string> GetInstalledTwainAdapters()
         {
             // Lazy iterator: the GAC is enumerated only while the caller iterates.
             IAssemblyEnum asmEnum = AssemblyCache.CreateGACEnum();
@@ -28,7 +28,7 @@ namespace Mars.inPhoto.Core
                 }
 
                 // The display name is built for every entry, but only matching ones are yielded.
-                string version = AssemblyCache.GetDisplayName(
+                string displayName = AssemblyCache.GetDisplayName(
                     asmName,
                     ASM_DISPLAY_FLAGS.VERSION
                   | ASM_DISPLAY_FLAGS.PUBLIC_KEY
@@ -37,7 +37,7 @@ namespace Mars.inPhoto.Core
 
                 if (AssemblyCache.GetName(asmName) == "Saraff.Twain.DS")
                 {
-                    yield return version;
+                    yield return displayName;
                 }
             }
         }
