@@ -19,7 +19,7 @@ namespace Mars.inPhoto.Core
         {
             var connector = autoCaptureMode
                 ? (IImageSourceConnector) new AutoCaptureCameraConnector(source)
-                : (IImageSourceConnector) new CameraConnector();
+                : new CameraConnector();
 
             componentContext.InjectUnsetProperties(connector);
 
