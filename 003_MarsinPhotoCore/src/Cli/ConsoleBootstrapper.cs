@@ -84,9 +84,8 @@ namespace Mars.inPhoto.Core.Cli
 			// 500 ms pause gives it time to finish exiting.
 			while (DateTime.Now < endTime)
 			{
-				var isAlreadyRunning = IsAlreadyRunning();
 				// Compared with false, so an unknown Maybe result counts as still running.
-				if (isAlreadyRunning == false)
+				if (IsAlreadyRunning() == false)
 				{
 					Thread.Sleep(500);
 					return true;
