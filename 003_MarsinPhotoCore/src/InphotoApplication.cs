@@ -111,8 +111,7 @@ namespace Mars.inPhoto.Core
             
             if (isoImageProcessingModule != null)
             {
-                var isoModuleAppSettting = (ModuleAppSettings)Activator.CreateInstance(isoImageProcessingModule);
-                result.Add(isoModuleAppSettting);
+                result.Add((ModuleAppSettings)Activator.CreateInstance(isoImageProcessingModule));
             }
             return result.ToArray();
         }
