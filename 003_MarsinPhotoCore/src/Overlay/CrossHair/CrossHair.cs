@@ -53,14 +53,13 @@ namespace Mars.inPhoto.Core.Overlay.CrossHair
         protected override void InternalDraw(Graphics graphics, Rectangle bounds)
         {
             float centerX = bounds.Left + bounds.Width/2f;
-            // Despite the names, rightX is the left end of the gap and leftX the right end.
-            float rightX = centerX - CrossHairSize/2;
-            float leftX = centerX + CrossHairSize/2;
+            float leftX = centerX - CrossHairSize/2;
+            float rightX = centerX + CrossHairSize/2;
             float centerY = bounds.Top + bounds.Height/2f;
             float topY = centerY - CrossHairSize/2;
             float bottomY = centerY + CrossHairSize/2;
-            graphics.DrawLine(Pen, bounds.Left, centerY, rightX, centerY);
-            graphics.DrawLine(Pen, leftX, centerY, bounds.Right, centerY);
+            graphics.DrawLine(Pen, bounds.Left, centerY, leftX, centerY);
+            graphics.DrawLine(Pen, rightX, centerY, bounds.Right, centerY);
             graphics.DrawLine(Pen, centerX, bounds.Top, centerX, topY);
             graphics.DrawLine(Pen, centerX, bottomY, centerX, bounds.Bottom);
         }
@@ -94,12 +93,11 @@ namespace Mars.inPhoto.Core.Overlay.CrossHair
 
         private void DrawCross(Graphics graphics, float centerX, float centerY)
         {
-            // The names are swapped here as well: rightX is the left end of the horizontal stroke.
-            float rightX = centerX - CrossHairSize / 2;
-            float leftX = centerX + CrossHairSize / 2;
+            float leftX = centerX - CrossHairSize / 2;
+            float rightX = centerX + CrossHairSize / 2;
             float topY = centerY - CrossHairSize / 2;
             float bottomY = centerY + CrossHairSize / 2;
-            graphics.DrawLine(Pen, rightX, centerY, leftX, centerY);
+            graphics.DrawLine(Pen, leftX, centerY, rightX, centerY);
             graphics.DrawLine(Pen, centerX, topY, centerX, bottomY);
         }
     }
