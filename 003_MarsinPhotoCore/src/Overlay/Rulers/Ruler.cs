@@ -62,7 +62,7 @@ namespace Mars.inPhoto.Core.Overlay.Rulers
                 scale.Calibration = Calibration;
                 scale.Draw(graphics, bounds);
                 if (ShowGrid)
-                    new Grid(Calibration.Measure.CalcUnitPixels(bounds.Size)*Calibration.Graduation.Division, 45)
+                    new Grid(Calibration.Measure.CalcUnitPixels(bounds.Size)*Calibration.Graduation.Division, Scale1.RulerWidth)
                     {
                         Color = Color,
                         Alpha = 0.3,
@@ -93,7 +93,7 @@ namespace Mars.inPhoto.Core.Overlay.Rulers
                 scale.Calibration = Calibration;
                 scale.Draw(graphics, bounds);
                 if (ShowGrid)
-                    new Grid(Calibration.Measure.CalcUnitPixels(bounds.Size) * Calibration.Graduation.Scale, 45)
+                    new Grid(Calibration.Measure.CalcUnitPixels(bounds.Size) * Calibration.Graduation.Scale, Scale2.RulerWidth)
                     {
                         Color = Color,
                         Alpha = 0.3,
