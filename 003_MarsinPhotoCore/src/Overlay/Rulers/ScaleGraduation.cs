@@ -36,8 +36,7 @@ namespace Mars.inPhoto.Core.Overlay.Rulers
             // Decimal arithmetic avoids float error, e.g. 0.3/0.1 giving 2.9999.
             decimal dValue = new decimal(value);
             var dDivision = new decimal(Division);
-            float rounded = (float)(Math.Round(dValue / dDivision, 0) * dDivision);
-            return rounded;
+            return (float)(Math.Round(dValue / dDivision, 0) * dDivision);
         }
 
         public ScaleGraduation Clone() => new ScaleGraduation(this);
