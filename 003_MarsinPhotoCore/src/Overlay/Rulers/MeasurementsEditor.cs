@@ -67,9 +67,9 @@ namespace Mars.inPhoto.Core.Overlay.Rulers
 
         public void NewCalibration(VectorMeasureParams measureParams, Action<Calibration> onAdded)
         {
-            var collibrations = settings.LoadCalibrations();
+            var calibrations = settings.LoadCalibrations();
             // Existing names are passed in, presumably so the form can reject a duplicate.
-            using (var form = new NewCalibrationForm(collibrations.Select(x => x.Name)))
+            using (var form = new NewCalibrationForm(calibrations.Select(x => x.Name)))
             {
                 if (form.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
