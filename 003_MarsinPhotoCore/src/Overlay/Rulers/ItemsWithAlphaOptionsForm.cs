@@ -114,7 +114,7 @@ namespace Mars.inPhoto.Core.Overlay.Rulers
         public static Maybe<OverlayItem> ShowOptions(string title,
                                                      OverlayItem[] items,
                                                      OverlayItem currentItem,
-                                                     System.Action<OverlayItem> setRuler)
+                                                     System.Action<OverlayItem> setItem)
         {
             var originalItem = currentItem.Clone();
             var optionsForm = new ItemsWithAlphaOptionsForm
@@ -125,12 +125,12 @@ namespace Mars.inPhoto.Core.Overlay.Rulers
             optionsForm.SelectedItem = currentItem;
             // Set after the initial selection so that loading the controls triggers no callback;
             // on cancel, the clone made before any edit is sent back.
-            optionsForm.SetCurrent = setRuler;
+            optionsForm.SetCurrent = setItem;
 
             if (optionsForm.ShowDialog() != DialogResult.OK)
             {
                 // restore original
-                setRuler(originalItem);
+                setItem(originalItem);
                 return Maybe.Nothing;
             }
 
