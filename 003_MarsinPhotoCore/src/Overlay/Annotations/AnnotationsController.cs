@@ -62,7 +62,7 @@ namespace Mars.inPhoto.Core.Overlay.Annotations {
 			adapter.MouseClick
 				.Where( _ => !dragController.IsDragging )
 				.Where( e => e.Button == MouseButtons.Right )
-				.Subscribe( _ => OnMouseRightlClick() );
+				.Subscribe( _ => OnMouseRightClick() );
 		}
 
 		private void UpdateCurrentAnnotation() {
@@ -136,7 +136,7 @@ namespace Mars.inPhoto.Core.Overlay.Annotations {
 		}
 		#endregion
 
-		public void OnMouseRightlClick() {
+		public void OnMouseRightClick() {
 			CompleteCurrentAnnotation();
 		}
 
