@@ -68,7 +68,7 @@ namespace Mars.inPhoto.Core.Overlay.Rulers
         public void NewCalibration(VectorMeasureParams measureParams, Action<Calibration> onAdded)
         {
             var calibrations = settings.LoadCalibrations();
-            // Existing names are passed in, presumably so the form can reject a duplicate.
+            // Existing names are passed in so the form can reject a duplicate.
             using (var form = new NewCalibrationForm(calibrations.Select(x => x.Name)))
             {
                 if (form.ShowDialog() == System.Windows.Forms.DialogResult.OK)
