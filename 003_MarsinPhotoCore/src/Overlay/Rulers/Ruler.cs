@@ -137,11 +137,11 @@ namespace Mars.inPhoto.Core.Overlay.Rulers
             {
                 // Index 0 sits on the edge itself, so it never gets a long mark or a label.
                 var secondary = index > 0 && index % secondaryLabeled == 0;
-                var labeld = index > 0 && index % labeled == 0;
-                int length = labeld ? LabeledMarkLength : secondary ? SecondaryLabeledMarkLength : MarkLength;
+                var isLabeled = index > 0 && index % labeled == 0;
+                int length = isLabeled ? LabeledMarkLength : secondary ? SecondaryLabeledMarkLength : MarkLength;
                 // Ticks grow upward from the band's inner edge toward the image border.
                 graphics.DrawLine(Pen, xPos, bounds.Top + RulerWidth, xPos, bounds.Top + RulerWidth - length);
-                if (labeld)
+                if (isLabeled)
                 {
                     var label = Calibration.GetDivisionUnits(index);
                     DrawLabel(graphics, label, LabelXPos + xPos, bounds.Top + LabelYPos);
@@ -153,10 +153,10 @@ namespace Mars.inPhoto.Core.Overlay.Rulers
             for (float yPos = bounds.Top; yPos < bounds.Bottom; index++, yPos += step)
             {
                 var secondary = index > 0 && index % secondaryLabeled == 0;
-                var labeld = index > 0 && index % labeled == 0;
-                int length = labeld ? LabeledMarkLength : secondary ? SecondaryLabeledMarkLength : MarkLength;
+                var isLabeled = index > 0 && index % labeled == 0;
+                int length = isLabeled ? LabeledMarkLength : secondary ? SecondaryLabeledMarkLength : MarkLength;
                 graphics.DrawLine(Pen, bounds.Left + RulerWidth, yPos, bounds.Left + RulerWidth - length, yPos);
-                if (labeld)
+                if (isLabeled)
                 {
                     // The left band's labels are rotated to read along the vertical edge. The
                     // transform is reset after each label.
@@ -243,10 +243,10 @@ namespace Mars.inPhoto.Core.Overlay.Rulers
             for (float xPos = bounds.Left; xPos < bounds.Right; index++, xPos += step)
             {
                 var secondary = index > 0 && index % secondaryLabeled == 0;
-                var labeld = index > 0 && index % labeled == 0;
-                int length = labeld ? LabeledMarkLength : secondary ? SecondaryLabeledMarkLength : MarkLength;
+                var isLabeled = index > 0 && index % labeled == 0;
+                int length = isLabeled ? LabeledMarkLength : secondary ? SecondaryLabeledMarkLength : MarkLength;
                 graphics.DrawLine(Pen, xPos, bounds.Top + RulerWidth, xPos, bounds.Top + RulerWidth - length);
-                if (labeld)
+                if (isLabeled)
                 {
                     var label = Calibration.GetDivisionUnits(index);
                     DrawLabel(graphics, label, LabelXPos + xPos, bounds.Top + LabelYPos);
@@ -258,10 +258,10 @@ namespace Mars.inPhoto.Core.Overlay.Rulers
             for (float yPos = bounds.Top; yPos < bounds.Bottom; index++, yPos += step)
             {
                 var secondary = index > 0 && index % secondaryLabeled == 0;
-                var labeld = index > 0 && index % labeled == 0;
-                int length = labeld ? LabeledMarkLength : secondary ? SecondaryLabeledMarkLength : MarkLength;
+                var isLabeled = index > 0 && index % labeled == 0;
+                int length = isLabeled ? LabeledMarkLength : secondary ? SecondaryLabeledMarkLength : MarkLength;
                 graphics.DrawLine(Pen, bounds.Left + RulerWidth, yPos, bounds.Left + RulerWidth - length, yPos);
-                if (labeld)
+                if (isLabeled)
                 {
                     var label = Calibration.GetDivisionUnits(index);
                     // Vertical-band labels are not rotated. They sit one font height above their
