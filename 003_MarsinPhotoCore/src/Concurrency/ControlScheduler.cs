@@ -79,8 +79,8 @@ namespace Mars.inPhoto.Core.Concurrency
 			Func<IScheduler, TState, IDisposable> run = (scheduler1, state1) =>
 				{
 					// Normalize turns a past due time into zero, so overdue work runs at once.
-					var timeSpan = (int) Scheduler.Normalize(dt - Now).TotalMilliseconds;
-					if (timeSpan == 0)
+					var delayMilliseconds = (int) Scheduler.Normalize(dt - Now).TotalMilliseconds;
+					if (delayMilliseconds == 0)
 						return action(scheduler1, state1);
 					var disposable = new MultipleAssignmentDisposable();
 					// A Windows Forms timer ticks on the UI thread, which is why it must be
@@ -97,7 +97,7 @@ namespace Mars.inPhoto.Core.Concurrency
 								timer = null;
 								disposable.Disposable = action(scheduler1, state1);
 							};
-					timer.Interval = timeSpan;
+					timer.Interval = delayMilliseconds;
 					timer.Enabled = true;
 					disposable.Disposable = Disposable.Create(
 						() =>
