@@ -50,15 +50,15 @@ namespace Mars.inPhoto.Core.Overlay.Annotations
             var ry = p1.Y - rect.Y;
             // Ray distances to the right and bottom edges; horizontal and vertical rays divide by
             // zero, which gives infinity or NaN, and those fail the > 0 filter or lose to the Min.
-            var horizontal = (rect.Width - rx) / cos;
-            var vertical = (rect.Height - ry) / sin;
+            var toRight = (rect.Width - rx) / cos;
+            var toBottom = (rect.Height - ry) / sin;
 
-            var horizontal2 = (-rx) / cos;
-            var vertical2 = (-ry) / sin;
+            var toLeft = (-rx) / cos;
+            var toTop = (-ry) / sin;
 
             // Only positive distances lie ahead of p1; the nearest is where the ray first leaves
             // the rect.
-            var usable = new[] { horizontal, vertical, horizontal2, vertical2 }
+            var usable = new[] { toRight, toBottom, toLeft, toTop }
                 .Where(n => n > 0)
                 .ToArray();
 
