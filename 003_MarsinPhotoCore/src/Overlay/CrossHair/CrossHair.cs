@@ -78,17 +78,17 @@ namespace Mars.inPhoto.Core.Overlay.CrossHair
         /// </summary>
         protected override void InternalDraw(Graphics graphics, Rectangle bounds)
         {
-            float centerX_1 = bounds.Left + bounds.Width / 3f;
-            float centerX_2 = bounds.Right - bounds.Width / 3f;
-            float centerX_3 = bounds.Left + bounds.Width / 2f;
-            float centerY_1 = bounds.Top + bounds.Height / 3f;
-            float centerY_2 = bounds.Bottom - bounds.Height / 3f;
-            float centerY_3 = bounds.Top + bounds.Height / 2f;
-            DrawCross(graphics, centerX_1, centerY_1);
-            DrawCross(graphics, centerX_2, centerY_1);
-            DrawCross(graphics, centerX_1, centerY_2);
-            DrawCross(graphics, centerX_2, centerY_2);
-            DrawCross(graphics, centerX_3, centerY_3);
+            float leftThirdX = bounds.Left + bounds.Width / 3f;
+            float rightThirdX = bounds.Right - bounds.Width / 3f;
+            float centerX = bounds.Left + bounds.Width / 2f;
+            float topThirdY = bounds.Top + bounds.Height / 3f;
+            float bottomThirdY = bounds.Bottom - bounds.Height / 3f;
+            float centerY = bounds.Top + bounds.Height / 2f;
+            DrawCross(graphics, leftThirdX, topThirdY);
+            DrawCross(graphics, rightThirdX, topThirdY);
+            DrawCross(graphics, leftThirdX, bottomThirdY);
+            DrawCross(graphics, rightThirdX, bottomThirdY);
+            DrawCross(graphics, centerX, centerY);
         }
 
         private void DrawCross(Graphics graphics, float centerX, float centerY)
