@@ -12,7 +12,7 @@ namespace Mars.inPhoto.Core.Processors
         readonly Pen yellowPen = new Pen(Brushes.Yellow, 1);
         readonly Pen greenPen = new Pen(Brushes.Green, 2);
         readonly Pen redPen = new Pen(Brushes.Red, 2);
-        readonly Rectangle by20Rect = new Rectangle(20, 20, 4, 4);
+        readonly Rectangle noFaceMark = new Rectangle(20, 20, 4, 4);
         const int CropPenWidth = 2;
 
         public bool ShowFaceFrame{ get; set; }
@@ -66,7 +66,7 @@ namespace Mars.inPhoto.Core.Processors
                 if (!info.IsFaceDetected)
                 {
                     g.DrawImageUnscaled(baseImage, Point.Empty);
-                    g.DrawRectangle(yellowPen, by20Rect);
+                    g.DrawRectangle(yellowPen, noFaceMark);
                 }
                 // An untouched color copy is kept so that the crop region can be restored in color
                 // over the grayscale background.
