@@ -75,12 +75,12 @@ namespace Mars.inPhoto.Core.Processing
 
         protected bool ShouldLeaveSourceFileIntact(string fileName)
         {
-            var skipConversion1 = extension == string.Empty;
+            var noTargetFormat = extension == string.Empty;
             // Files that already have the target extension are kept as they are; the comparison
             // ignores case.
-            var skipConversion2 = string.Compare(Path.GetExtension(fileName), extension,
+            var hasTargetExtension = string.Compare(Path.GetExtension(fileName), extension,
                 StringComparison.InvariantCultureIgnoreCase) == 0;
-            return skipConversion1 || skipConversion2;
+            return noTargetFormat || hasTargetExtension;
         }
 
         string GetNewName(string fileName)
