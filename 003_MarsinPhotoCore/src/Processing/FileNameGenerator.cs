@@ -18,7 +18,7 @@ namespace Mars.inPhoto.Core.Processing {
 		static string Generate(ImageFormat format, Params @params) {
 			var file = string.Empty;
 			var prefix = @params.ImagePrefix;
-			var num = @params.ImageCounter.ToString();
+			var counterText = @params.ImageCounter.ToString();
 
 			var flattenDate = @params.FlattenDate;
 			var sepYear = @params.SeparateYear;
@@ -77,7 +77,7 @@ namespace Mars.inPhoto.Core.Processing {
 			file += prefix;
 			if (@params.UseImageCounter) {
 				// Pads to at least four digits; 7 gives "0007", while 12345 stays "12345".
-				var counter = num.PadLeft(4, '0');
+				var counter = counterText.PadLeft(4, '0');
 				file += counter;
 				// The counter advances after its value is used, so the next call gets the
 				// following number.
