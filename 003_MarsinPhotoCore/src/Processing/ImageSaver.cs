@@ -57,9 +57,9 @@ namespace Mars.inPhoto.Core.Processing {
 			}
 
 			// Renames the temp file to a .jpg extension before the conversion step.
-			var jpgConvertedFileName = Path.ChangeExtension(temp.Path, "jpg");
+			var jpgFileName = Path.ChangeExtension(temp.Path, "jpg");
 			try {
-				temp.Rename(jpgConvertedFileName);
+				temp.Rename(jpgFileName);
 			}
 			catch (ArgumentOutOfRangeException) {
 				messaging.Error(Properties.Resources.ImageSizeLimitTooLow);
@@ -68,7 +68,7 @@ namespace Mars.inPhoto.Core.Processing {
 			}
 
 			var jpgConverter = new ImageFormatConverter(destinationFormatInfo);
-			var convertedImagePath = jpgConverter.Convert(jpgConvertedFileName);
+			var convertedImagePath = jpgConverter.Convert(jpgFileName);
 
 			var shouldAskUserForPath = false;
 			// ReSharper disable TooWideLocalVariableScope
