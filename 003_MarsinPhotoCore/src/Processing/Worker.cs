@@ -146,15 +146,15 @@ namespace Mars.inPhoto.Core.Processing {
 			// Processing runs only when face detection is on or the mode is StayInvisible. It runs
 			// on the UI scheduler and blocks this thread while the lock is held.
 			if (coreSettings.EnableFaceDetection || mode == ImageProcessorMode.StayInvisible) {
-				var r = uiScheduler.ScheduleAndWait(() => {
+				var result = uiScheduler.ScheduleAndWait(() => {
 					var processor = imageProcessorService();
 					return processor.ProcessImage(context.Preview, sourceFile, mode, authService.LockedMode);
 				});
-				if (r.IsError) {
-					Log.ErrorFormat("ProcessCapturedImage: processing failed. {0}", r.Error);
+				if (result.IsError) {
+					Log.ErrorFormat("ProcessCapturedImage: processing failed. {0}", result.Error);
 					return CaptureResult.Fail;
 				}
-				ImageProcessorResult processed = r.Ok;
+				ImageProcessorResult processed = result.Ok;
 				if (processed.Image == null) {
 					Log.Warn("ProcessCapturedImage: processed.Image == null");
 					return CaptureResult.Fail;
