@@ -96,8 +96,7 @@ namespace Mars.inPhoto.Core.Options
             var algorithmName = Settings.Default.ImageProcessingType;
             // SingleOrDefault gives null when no listed algorithm has the saved name, which leaves
             // the combo with no selection; it throws if two listed algorithms share that name.
-            var alg = cmbProcessingType.Items.Cast<IImageProcessorService>().SingleOrDefault(a => a.Name == algorithmName);
-            cmbProcessingType.SelectedItem = alg;
+            cmbProcessingType.SelectedItem = cmbProcessingType.Items.Cast<IImageProcessorService>().SingleOrDefault(a => a.Name == algorithmName);
 
             // Setting Checked only raises CheckedChanged when the value differs, so the enable
             // chain is rerun here to match controls whose state did not change.

@@ -77,8 +77,7 @@ namespace Mars.inPhoto.Core.Processing {
 			file += prefix;
 			if (@params.UseImageCounter) {
 				// Pads to at least four digits; 7 gives "0007", while 12345 stays "12345".
-				var counter = counterText.PadLeft(4, '0');
-				file += counter;
+				file += counterText.PadLeft(4, '0');
 				// The counter advances after its value is used, so the next call gets the
 				// following number.
 				@params.AdvanceCounter();

@@ -53,9 +53,7 @@ namespace Mars.inPhoto.Core.Profiles
 
         private void EnableButtons()
         {
-            var state = lstProfiles.SelectedIndex >= 0;
-            
-            btnOK.Enabled = state;
+            btnOK.Enabled = lstProfiles.SelectedIndex >= 0;
         }
 
         public string SelectedProfileName
