@@ -23,10 +23,10 @@ namespace Mars.inPhoto.Core.Processing
         /// </summary>
         public static int? GetEffectiveDpi(int? dpi)
         {
-            return dpi ?? GetSystemDpi();
+            return dpi ?? GetConfiguredDpi();
         }
 
-        static int? GetSystemDpi()
+        static int? GetConfiguredDpi()
         {
             return Settings.Default.SetImageResolution
                        ? Settings.Default.ImageResolution
