@@ -32,15 +32,15 @@ namespace Mars.inPhoto.Core.Profiles
 
         protected override void CreateWizardPages()
         {
-            var page1 = new Common.Wizard.Page(false);
-            Common.Wizard.Page.First = page1;
-            wizardPages[page1] = new ChooseProfileTypePage(data);
+            var firstPage = new Common.Wizard.Page(false);
+            Common.Wizard.Page.First = firstPage;
+            wizardPages[firstPage] = new ChooseProfileTypePage(data);
 
-            var page2 = new Common.Wizard.Page();
-            Common.Wizard.Page.Last = page2;
+            var lastPage = new Common.Wizard.Page();
+            Common.Wizard.Page.Last = lastPage;
             // Both pages get the same data instance, so Finish sees the type and name choices
             // together.
-            wizardPages[page2] = new ChooseProfileNamePage { Data = data };
+            wizardPages[lastPage] = new ChooseProfileNamePage { Data = data };
         }
 
         private bool ValidateProfileNameDuplication()
