@@ -485,13 +485,14 @@ namespace ImageProcessorModule
         
         private Image<Bgr, byte> ApplyChromkey(Image<Bgr, byte> image)
         {
-            // The input image is released once copied, and so is the keyed bitmap, which is a new
-            // one only when the key is on.
+            // The input image is released once copied, and so is the keyed bitmap when it is a new
+            // one (the key is on).
             using (image)
             {
-                var res = ChromaKey.ProcessImage(image.Bitmap);
+                var source = image.Bitmap;
+                var res = ChromaKey.ProcessImage(source);
                 var keyed = new Image<Bgr, byte>(res);
-                if (ChromaKey.IsEnabled) res.Dispose();
+                if (res != source) res.Dispose();
                 return keyed;
             }
         }

@@ -29,9 +29,7 @@ namespace Mars.inPhoto.Core.Overlay.Annotations
                 // Pairs each down with the next up of the same button; the inner MouseUp
                 // subscription ends with that up, so each press gives one click.
                 this.MouseClick = MouseDown
-                    .SelectMany(down => MouseUp.Where(up => up.Button == down.Button).Take(1), (down, up) => new { down, up })
-                    .Where(a => a.up.Button == a.down.Button)
-                    .Select(a => a.up);
+                    .SelectMany(down => MouseUp.Where(up => up.Button == down.Button).Take(1));
             }
 
             public void OnMouseDown(MouseEventArgs e) => this.MouseDown.OnNext(e);
