@@ -615,14 +615,14 @@ namespace MarsinPhoto.Tests
 		}
 
 		/// <summary>
-		/// A calibration's graduation from its measure: the scale step is the measure rounded up
-		/// to 2, 5 or 10 times a power of ten, in ten divisions, with the intermediate at half
-		/// (37 gives 50, 5 and 25).
+		/// A calibration's graduation from its measure: the scale step is a tenth of the measure
+		/// rounded up to 2, 5 or 10 times a power of ten, in ten divisions, with the intermediate
+		/// at half (37 gives 5, 0.5 and 2.5; 10 gives 2 in divisions of 0.2).
 		/// </summary>
 		[Theory]
-		[InlineData(37f, 5f, 25f, 50f)]
-		[InlineData(2.5f, 0.5f, 2.5f, 5f)]
-		[InlineData(0.15f, 0.02f, 0.1f, 0.2f)]
+		[InlineData(37f, 0.5f, 2.5f, 5f)]
+		[InlineData(10f, 0.2f, 1f, 2f)]
+		[InlineData(0.15f, 0.002f, 0.01f, 0.02f)]
 		public void TheGraduationRoundsTheMeasureUp(float measure, float division, float intermediate, float scale)
 		{
 			var graduation = ScaleGraduation.FromMeasure(measure);

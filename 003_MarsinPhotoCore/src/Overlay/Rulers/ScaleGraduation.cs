@@ -43,7 +43,7 @@ namespace Mars.inPhoto.Core.Overlay.Rulers
 
         /// <summary>
         /// Picks a scale step from a measured length. For example 37 normalises to 3 with pow 1,
-        /// the step is 5*10=50, division is 5 and intermediate is 25.
+        /// the step is 0.5*10=5, division is 0.5 and intermediate is 2.5.
         /// </summary>
         public static ScaleGraduation FromMeasure(float measure)
         {
@@ -89,8 +89,9 @@ namespace Mars.inPhoto.Core.Overlay.Rulers
                 throw new ArgumentOutOfRangeException(nameof(measure), "Measure should be greater or equal 1");
             if (measure >= 10)
                 throw new ArgumentOutOfRangeException(nameof(measure), "Measure should be less then 10");
-            // Maps a leading digit of 1 to step 2, 2–4 to step 5 and 5–9 to step 10.
-            return scales.First(x => x[0] <= measure * 10 && measure * 10 < x[1])[2];
+            // Maps a leading digit of 1 to step 2, 2–4 to step 5 and 5–9 to step 10, all divided
+            // by 10.
+            return scales.First(x => x[0] <= measure * 10 && measure * 10 < x[1])[2] / new decimal(10);
         }
     }
 }
