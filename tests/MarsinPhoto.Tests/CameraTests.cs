@@ -187,6 +187,26 @@ namespace MarsinPhoto.Tests
 		}
 
 		/// <summary>
+		/// Reconnect camera after the camera has gone connects the one that is left.
+		/// </summary>
+		[Fact]
+		public void ReconnectAfterTheCameraIsLostConnectsTheOneLeft()
+		{
+			var folder = RunningProgram.CameraFolder("A", "B");
+			using (var program = new RunningProgram(folder))
+			{
+				Assert.True(RunningProgram.WaitFor(() => program.StatusText == Resources.Main_CameraFound), program.StatusText);
+				File.Delete(Path.Combine(folder, "A.png"));
+				Assert.True(RunningProgram.WaitFor(() => program.StatusText == Resources.Status_NoCamera), program.StatusText);
+
+				program.Click(Resources.Main_MenuReconnectCamera);
+
+				Assert.True(RunningProgram.WaitFor(() => program.Controller.IsCameraConnected && program.Controller.CurrentCameraID == Path.Combine(folder, "B.png")),
+					"" + program.Controller.CurrentCameraID);
+			}
+		}
+
+		/// <summary>
 		/// A camera that failed is checked no more: its file going away later does not disconnect
 		/// the camera chosen after it.
 		/// </summary>

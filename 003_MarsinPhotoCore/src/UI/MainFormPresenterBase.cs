@@ -843,7 +843,10 @@ namespace Mars.inPhoto.Core.UI
 
         protected void ReconnectCamera()
         {
-            DisconnectThenExecute(ReconnectToSource);
+            if (IsCameraConnected)
+                DisconnectThenExecute(ReconnectToSource);
+            else
+                ReconnectToSource();
         }
 
         private void OnNextPreviewFrame(Bitmap frame)
