@@ -813,10 +813,17 @@ namespace Mars.inPhoto.Core.UI
         /// <summary>
         /// Subscribes before calling Stop so the disconnect notification cannot be missed. Take(1)
         /// runs the action once, on the first "not connected" value only, and then drops the
-        /// subscription, so later disconnects do not repeat it.
+        /// subscription, so later disconnects do not repeat it. With no camera connected there is
+        /// nothing to stop and no such value comes, so the action runs at once.
         /// </summary>
         protected void DisconnectThenExecute(Action action)
         {
+            if (!IsCameraConnected)
+            {
+                action();
+                return;
+            }
+
             ApplicationController.CameraConnected
                 .ObserveOn(UIScheduler)
                 .Where(connected => !connected)
@@ -835,18 +842,13 @@ namespace Mars.inPhoto.Core.UI
         {
             var running = imageSourceConnector != null;
             base.Capture(source);
-            if (running && IsCameraConnected)
+            if (running)
                 DisconnectThenExecute(ConnectToSource);
-            else if (running)
-                ConnectToSource();
         }
 
         protected void ReconnectCamera()
         {
-            if (IsCameraConnected)
-                DisconnectThenExecute(ReconnectToSource);
-            else
-                ReconnectToSource();
+            DisconnectThenExecute(ReconnectToSource);
         }
 
         private void OnNextPreviewFrame(Bitmap frame)
